@@ -1,0 +1,12 @@
+namespace TelnoNia {
+    /// <summary>
+    /// Selectable editor themes; each is expected to map to one ScintillaTheme value.
+    /// </summary>
+    public enum ScintillaThemes {
+        ZENLETIX,
+        DARKJUSTICE,
+        PROGRAMMERSHAZE,
+        BLUETHUNDER,
+        ROWSDOWER
+    }
+}
