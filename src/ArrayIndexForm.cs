@@ -1,3 +1,4 @@
+using MeltaDex;
 namespace TelnoNia
 {
     using System;

@@ -4,6 +4,7 @@ using System.Drawing.Drawing2D;
 
 
 using C = System.Drawing.Color;
+using MeltaDex;
 namespace TelnoNia
 {
     public class CInsideDraw

@@ -122,6 +122,7 @@ namespace TelnoNia
             if (TextBox_.Text != "")
             {
                 ListView_.Items.Add(TextBox_.Text);
+                Parent_.Parent_.ProjectSettings_.Libraries_.Add(TextBox_.Text);
             }
 
         }
@@ -137,6 +138,7 @@ namespace TelnoNia
             foreach (ListViewItem item in itemsSelected)
             {
                 ListView_.Items.Remove(item);
+                Parent_.Parent_.ProjectSettings_.Libraries_.Remove(item.Text);
             }
         }
     }

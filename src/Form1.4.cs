@@ -207,8 +207,8 @@ namespace TelnoNia
             {
                 // The exception is logged with the current method's signature and then with its
                 // stack. Nothing is rethrown, so callers never see a theming failure.
-                FenviRiaToolset.NppPlugin.LogComponent.logCritical(ex, System.Reflection.MethodBase.GetCurrentMethod().ToString());
-                FenviRiaToolset.NppPlugin.LogComponent.logStack(ex, "");
+                LogComponent.logCritical(ex, System.Reflection.MethodBase.GetCurrentMethod().ToString());
+                LogComponent.logStack(ex, "");
             }
         }
         /// <summary>
@@ -378,8 +378,8 @@ namespace TelnoNia
             }
             catch (Exception ex)
             {
-                FenviRiaToolset.NppPlugin.LogComponent.logCritical(ex, System.Reflection.MethodBase.GetCurrentMethod().ToString());
-                FenviRiaToolset.NppPlugin.LogComponent.logStack(ex, "");
+                LogComponent.logCritical(ex, System.Reflection.MethodBase.GetCurrentMethod().ToString());
+                LogComponent.logStack(ex, "");
             }
         }
         /// <summary>
@@ -468,8 +468,8 @@ namespace TelnoNia
             }
             catch (Exception ex)
             {
-                FenviRiaToolset.NppPlugin.LogComponent.logCritical(ex, System.Reflection.MethodBase.GetCurrentMethod().ToString());
-                FenviRiaToolset.NppPlugin.LogComponent.logStack(ex, "");
+                LogComponent.logCritical(ex, System.Reflection.MethodBase.GetCurrentMethod().ToString());
+                LogComponent.logStack(ex, "");
             }
         }
         #endregion

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Reflection;
 using System.Drawing.Drawing2D;
 using QlmLicenseLib;
-using QlmControls;
 
 namespace TelnoNia
 {

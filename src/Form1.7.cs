@@ -1,6 +1,3 @@
-using paxlib;
-using PaxLicense;
-using QLM.SDK.Events;
 using QlmLicenseLib;
 using System;
 using System.Collections.Generic;
@@ -510,7 +507,7 @@ namespace TelnoNia {
 
 				// The timer starts in the state that matches whether the project window is open or
 				// closed.
-				if (ProjWin_.ProjWinTabState_ == ProjectWindow.ProjWinState.CLOSED) TimerState_ = TimerStates.CLOSE_PROJ;
+				if (ProjWin_.ProjWinTabState_ == TabState.COLLAPSED) TimerState_ = TimerStates.CLOSE_PROJ;
 				else TimerState_ = TimerStates.OPEN_PROJ;
 
 				MainTimer_.Enabled = true;

@@ -11,17 +11,6 @@ namespace TelnoNia
     public partial class Form1 : Form
     {
         #region DECLARATIONS
-
-        /// <summary>
-        /// Feature tier. In this file only FULL changes behaviour, through the object-view key
-        /// capture in ProcessCmdKey.
-        /// </summary>
-        public enum TCFeatures
-        {
-            DEMO,
-            BASIC,
-            FULL
-        };
         #endregion DECLARATIONS
 
         #region DEBUGGING

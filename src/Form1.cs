@@ -318,7 +318,7 @@ namespace TelnoNia
 
         public string GetFileName(string strFullFileAddress)
         {
-            string[] temp = strFullFileAddress.Split(DelimFwdSlash);
+            string[] temp = strFullFileAddress.Split('\\', '/');
             return temp[temp.Length - 1];
         }
 

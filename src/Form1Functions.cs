@@ -639,7 +639,7 @@ namespace TelnoNia
             // serialized.
             Stream projFileS = File.Open(ProjectSettings_.ProjectNameFullPath_, System.IO.FileMode.Create);
             System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bin = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-            bin.Serialize(projFileS, ProjectSettings_);
+            bin.Serialize(projFileS, new ProjectSettingsSerializer(ProjectSettings_));
             projFileS.Close();
         }
 
@@ -1081,7 +1081,7 @@ namespace TelnoNia
                     return;
                 }
 
-                if (tcFeatures_ == TCFeatures.TRIAL)
+                if (tcFeatures_ == TCFeatures.EVAL)
                 {
                     // Limits are compared with ">", so a project exactly at a limit still runs.
                     // With a limit of 500 lines, 500 lines run and 501 opens the upgrade dialog.

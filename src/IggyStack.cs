@@ -5,9 +5,6 @@ using System.Reflection;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using CTools2;
-using TenaciousCTypes;
-using TenaciousCMemory;
 
 namespace TelnoNia {
 	public class IggyStack : Form {

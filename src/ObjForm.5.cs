@@ -9,8 +9,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-using SectionProcessorNS;
-using QLib;
 
 namespace TelnoNia
 {

@@ -9,7 +9,6 @@ using System.Xml.Linq;
 using System.Xml.XPath;
 using System.Reflection;
 using QlmLicenseLib;
-using QlmNS;
 using System.Collections.Concurrent;
 
 namespace TelnoNia

@@ -327,6 +327,7 @@ namespace TelnoNia
         {
             SOURCE,
             TARGET,
+            SINGLECLICK = SOURCE,
         }
 
         public ObjectRow FindUpTreeVectorPoint(ObjectRow or)

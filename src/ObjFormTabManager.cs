@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using MeltaDex;
 
 
 namespace TelnoNia
@@ -226,7 +227,7 @@ namespace TelnoNia
             {
                 ObjForm of = this.Parent_.ObjFormManager_.ObjFormLst_[this.SelectedIndex];
 
-                if (of.ObjViewPopState_ == ObjViewPopState.NORMAL)
+                if (of.ObjViewPopState_ == ObjectViewPopState.PUSHED)
                 {
                     // Image 11 and 12 select the pop-out button's icon for normal and non-normal
                     // pop state.
@@ -284,7 +285,7 @@ namespace TelnoNia
 
                         // The current form index is set directly only when the previous view is
                         // popped out; otherwise the normal tab selection is relied on.
-                        if (objPrev.ObjViewPopState_ != ObjViewPopState.NORMAL)
+                        if (objPrev.ObjViewPopState_ != ObjectViewPopState.PUSHED)
                         {
                             this.Parent_.ObjFormManager_.SetCurrentFormIndex(TabPageNum);
                         }

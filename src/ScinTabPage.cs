@@ -386,7 +386,7 @@ namespace TelnoNia
         {
             try
             {
-                long curPos = SendMessage(HwndScin_, 0x7e8, IntPtr.Zero, IntPtr.Zero);
+                long curPos = SendMessage(HwndScin_, 0x7D8, IntPtr.Zero, IntPtr.Zero);
                 CurrentWord cw = new CurrentWord();
                 cw = TenaciousC_.GetCurrentWord(curPos);
                 if ( CallTipForm_ != null && CallTipForm_.Visible)
@@ -441,7 +441,7 @@ namespace TelnoNia
             {
                 if (!TenaciousC_.ScintillaUseIntelli_)
                     return;
-                long curPos = SendMessage(HwndScin_, 0x7e8, IntPtr.Zero, IntPtr.Zero);
+                long curPos = SendMessage(HwndScin_, 0x7D8, IntPtr.Zero, IntPtr.Zero);
 
                 int LineNum = SendMessage(HwndScin_, 2166, (IntPtr)curPos, IntPtr.Zero);
                 long LineStartPos = SendMessage(HwndScin_, 2167, (IntPtr)LineNum, IntPtr.Zero);
@@ -501,7 +501,7 @@ namespace TelnoNia
             {
                 if (!TenaciousC_.ScintillaUseIntelli_)
                     return;
-                long curPos = SendMessage(HwndScin_, 0x7e8, IntPtr.Zero, IntPtr.Zero);
+                long curPos = SendMessage(HwndScin_, 0x7D8, IntPtr.Zero, IntPtr.Zero);
 
                 CurrentWord cw = new CurrentWord();
                 cw = TenaciousC_.GetCurrentWord(curPos);

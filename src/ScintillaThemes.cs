@@ -3,7 +3,7 @@ namespace TelnoNia {
     /// Selectable editor themes; each is expected to map to one ScintillaTheme value.
     /// </summary>
     public enum ScintillaThemes {
-        ZENLETIX,
+        PAULYP,
         DARKJUSTICE,
         PROGRAMMERSHAZE,
         BLUETHUNDER,

@@ -15,6 +15,7 @@ namespace TelnoNia {
     public enum TabState {
         COLLAPSED,
         EXPANDED,
+        SHUT = COLLAPSED,
     }
 
     public struct StructData {

@@ -1,4 +1,4 @@
-namespace Intellisense
+namespace TelnoNia.Intellisense
 
 {
     using System;
@@ -194,13 +194,13 @@ namespace Intellisense
                 Process pProcess = new Process();
 
                 string strCmdText;
-                strCmdText = "\"" + currentDir + "\\ctags.exe\"";
+                strCmdText = currentDir + "\\ctags.exe";
 
                 string strArguments;
                 // The kind list keeps only locals (l) and variables (v) and drops every other C
                 // kind. "-f-" sends the tags to standard output, where the handlers read them, and
                 // "+n" adds the "line:N" field that parseLocalLine reads.
-                strArguments = @"−−sort=no --c-kinds=+lv-cdefgmnpstux −−fields=+n -f- " + sFileList + "";
+                strArguments = @"--sort=no --c-kinds=+lv-cdefgmnpstux --fields=+n -f- " + sFileList + "";
 
                 pProcess.StartInfo.FileName = strCmdText;
                 pProcess.StartInfo.RedirectStandardOutput = true;
@@ -234,10 +234,10 @@ namespace Intellisense
             Process pProcess = new Process();
 
             string strCmdText;
-            strCmdText = "\"" + currentDir + "\\ctags.exe\"";
+            strCmdText = currentDir + "\\ctags.exe";
 
             string strArguments;
-            strArguments = @"−−sort=no --c-kinds=+lv-cdefgmnpstux −−fields=+n -f- " + "\"" + sourcePath + "\\*.h\" " + "\"" + sourcePath + "\\*.c\"";
+            strArguments = @"--sort=no --c-kinds=+lv-cdefgmnpstux --fields=+n -f- " + "\"" + sourcePath + "\\*.h\" " + "\"" + sourcePath + "\\*.c\"";
 
             pProcess.StartInfo.FileName = strCmdText;
             pProcess.StartInfo.RedirectStandardOutput = true;
@@ -269,7 +269,7 @@ namespace Intellisense
             strCmdText = currentDir + "\\ctags.exe";
 
             string strArguments;
-            strArguments = @"-e −−sort=no --c-kinds=-lv −−fields=+n -f- *.h *.c";
+            strArguments = @"-e --sort=no --c-kinds=-lv --fields=+n -f- *.h *.c";
 
 
             pProcess.StartInfo.FileName = strCmdText;
@@ -306,13 +306,13 @@ namespace Intellisense
                 Process pProcess = new Process();
 
                 string strCmdText;
-                strCmdText = "\"" + currentDir + "\\ctags.exe\"";
+                strCmdText = currentDir + "\\ctags.exe";
 
                 string strArguments;
                 // This drops locals, variables, classes, enumerators, enums and namespaces.
                 // Functions, structs, unions, members, typedefs, macros, prototypes and externs
                 // stay, so parseLine can hang members under their struct nodes.
-                strArguments = @"−−sort=no --c-kinds=-lvcegn −−fields=+n -f- " + sFileList + "";
+                strArguments = @"--sort=no --c-kinds=-lvcegn --fields=+n -f- " + sFileList + "";
 
                 pProcess.StartInfo.FileName = strCmdText;
                 pProcess.StartInfo.RedirectStandardOutput = true;
@@ -337,10 +337,10 @@ namespace Intellisense
             Process pProcess = new Process();
 
             string strCmdText;
-            strCmdText = "\"" + currentDir + "\\ctags.exe\"";
+            strCmdText = currentDir + "\\ctags.exe";
 
             string strArguments;
-            strArguments = @"−−sort=no --c-kinds=-lvcegn −−fields=+n -f- " + "\"" + sourcePath + "\\*.h\" " + "\"" + sourcePath + "\\*.c\"";
+            strArguments = @"--sort=no --c-kinds=-lvcegn --fields=+n -f- " + "\"" + sourcePath + "\\*.h\" " + "\"" + sourcePath + "\\*.c\"";
 
             pProcess.StartInfo.FileName = strCmdText;
             pProcess.StartInfo.RedirectStandardOutput = true;

@@ -1,0 +1,795 @@
+/*
+ * ijp stand-in (libijp.so, mapped from "ijp.dll" by App.config).
+ *
+ * Replaces the program's native C interpreter and debugger engine, ijp.dll, which is not part of
+ * the sources. It does not interpret C itself: it hands the real work on to Debian's tools.
+ *  - compile(): runs gcc (debug information, no PIE, no column numbers) and passes its messages
+ *    to the callbacks; switches that this gcc refuses (the MinGW engine's -gstabs+, -mthreads,
+ *    -mno-cygwin ...) are dropped.
+ *  - debug(): returns at once and runs the built program under gdb's machine interface
+ *    (gdb --interpreter=mi2) on its own thread, with the program's terminal on a pseudo-terminal
+ *    whose output goes to the out callback. Stops become the yacc callback (line and path, no
+ *    symbol records) followed by an empty dynamic-memory callback; fatal signals become the crash
+ *    callback; the end of the program (or stop_debug) becomes the finish callback.
+ *  - step/into/outta/continue_debug/break_debug map to gdb's next/step/finish/continue/interrupt;
+ *    set_breakpoint adds (op 0) or removes (op 1) a breakpoint at any time.
+ *  - read_memory reads the debugged process; get_stack_dir tells how the stack grows.
+ *  - AutomaticIndentation indents a new editor line through the editor window's messages
+ *    (SendMessage of libuser32.so, the user32 stand-in next to this library).
+ * The engine's variable data (globals, locals, struct layouts, heap blocks, string-literal
+ * range, stack meter) is not produced.
+ *
+ * Needs the Debian packages gcc and gdb.
+ */
+#define _GNU_SOURCE
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+#include <stdarg.h>
+#include <stdint.h>
+#include <unistd.h>
+#include <fcntl.h>
+#include <errno.h>
+#include <poll.h>
+#include <signal.h>
+#include <spawn.h>
+#include <termios.h>
+#include <pthread.h>
+#include <dlfcn.h>
+#include <libgen.h>
+#include <sys/types.h>
+#include <sys/wait.h>
+#include <sys/uio.h>
+#include <sys/socket.h>
+#include <sys/un.h>
+#include <sys/time.h>
+
+extern char **environ;
+
+typedef void (*callback)(unsigned char *buf, int len);
+typedef void (*string_literal_callback)(unsigned int addr1, unsigned int addr2);
+
+/* ------------------------------------------------------------------ small string buffer */
+
+typedef struct { char *p; size_t n, cap; } sbuf;
+
+static void sb_addn(sbuf *b, const char *s, size_t n)
+{
+	if (b->n + n + 1 > b->cap) {
+		b->cap = (b->n + n + 1) * 2 + 64;
+		b->p = realloc(b->p, b->cap);
+	}
+	memcpy(b->p + b->n, s, n);
+	b->n += n;
+	b->p[b->n] = 0;
+}
+static void sb_add(sbuf *b, const char *s) { sb_addn(b, s, strlen(s)); }
+static void sb_addf(sbuf *b, const char *fmt, ...)
+{
+	char *t = NULL;
+	va_list ap;
+	va_start(ap, fmt);
+	if (vasprintf(&t, fmt, ap) >= 0) { sb_add(b, t); free(t); }
+	va_end(ap);
+}
+/* A word for /bin/sh, in single quotes. */
+static void sb_addq(sbuf *b, const char *s)
+{
+	sb_add(b, "'");
+	for (; *s; s++) {
+		if (*s == '\'') sb_add(b, "'\\''");
+		else sb_addn(b, s, 1);
+	}
+	sb_add(b, "'");
+}
+/* A C string for gdb's MI. */
+static void sb_addc(sbuf *b, const char *s)
+{
+	sb_add(b, "\"");
+	for (; *s; s++) {
+		if (*s == '"' || *s == '\\') sb_addn(b, "\\", 1);
+		sb_addn(b, s, 1);
+	}
+	sb_add(b, "\"");
+}
+static const char *nz(const char *s) { return s ? s : ""; }
+
+/* ------------------------------------------------------------------ compile */
+
+/* Does this gcc accept the switch? Tried on an empty translation unit. */
+static int gcc_accepts(const char *sw)
+{
+	sbuf c = {0};
+	int ok;
+	sb_add(&c, "gcc ");
+	sb_addq(&c, sw);
+	sb_add(&c, " -c -x c /dev/null -o /dev/null >/dev/null 2>&1");
+	ok = system(c.p) == 0;
+	free(c.p);
+	return ok;
+}
+
+int compile(const char *sources, const char *libs, const char *outName, const char *incs,
+            const char *libDirs, unsigned char detach, const char *switches, callback out, callback err)
+{
+	sbuf cmd = {0}, text = {0};
+	char *dir, *tmp, *tok, *save;
+	char line[4096];
+	int errors = 0, status;
+	FILE *p;
+
+	(void)detach; /* the engine's own console window: there is none here */
+	tmp = strdup(nz(outName));
+	dir = strdup(dirname(tmp));
+	free(tmp);
+
+	sb_add(&cmd, "gcc -g -O0 -no-pie -fno-show-column -fno-diagnostics-show-caret -fdiagnostics-color=never");
+	tmp = strdup(nz(switches));
+	for (tok = strtok_r(tmp, " \t", &save); tok; tok = strtok_r(NULL, " \t", &save)) {
+		if (gcc_accepts(tok)) { sb_add(&cmd, " "); sb_addq(&cmd, tok); }
+	}
+	free(tmp);
+	/* Sources relative to the project file are made absolute, so diagnostics and debug
+	   information carry the same full paths as the editor tabs. */
+	tmp = strdup(nz(sources));
+	for (tok = strtok_r(tmp, " \t", &save); tok; tok = strtok_r(NULL, " \t", &save)) {
+		sb_add(&cmd, " ");
+		if (tok[0] == '/') sb_addq(&cmd, tok);
+		else {
+			sbuf a = {0};
+			sb_addf(&a, "%s/%s", dir, tok);
+			sb_addq(&cmd, a.p);
+			free(a.p);
+		}
+	}
+	free(tmp);
+	sb_add(&cmd, " -o ");
+	sb_addq(&cmd, nz(outName));
+	/* -I"dir" and -L"dir" arrive quoted for a shell. */
+	sb_add(&cmd, " ");
+	sb_add(&cmd, nz(incs));
+	sb_add(&cmd, " ");
+	sb_add(&cmd, nz(libDirs));
+	tmp = strdup(nz(libs));
+	for (tok = strtok_r(tmp, " \t", &save); tok; tok = strtok_r(NULL, " \t", &save)) {
+		sb_add(&cmd, " ");
+		if (tok[0] == '-' || strchr(tok, '.') || strchr(tok, '/')) sb_addq(&cmd, tok);
+		else { sb_add(&cmd, "-l"); sb_addq(&cmd, tok); }
+	}
+	free(tmp);
+	sb_add(&cmd, " 2>&1");
+
+	p = popen(cmd.p, "r");
+	if (!p) {
+		sb_add(&text, "cannot run gcc\n");
+		errors = 1;
+	}
+	else {
+		while (fgets(line, sizeof line, p)) {
+			sb_add(&text, line);
+			if (strstr(line, "error:")) errors++;
+		}
+		status = pclose(p);
+		if (status != 0 && errors == 0) errors = 1;
+	}
+	if (!text.p) sb_add(&text, "");
+	/* The error callback replaces the Build pane's text: it gets every message at once. */
+	if (errors > 0) { if (err) err((unsigned char *)text.p, (int)text.n); }
+	else if (text.n > 0 && out) out((unsigned char *)text.p, (int)text.n);
+	free(text.p);
+	free(cmd.p);
+	free(dir);
+	return errors;
+}
+
+/* ------------------------------------------------------------------ debug session */
+
+typedef struct { char *file; int line; } bpoint;
+
+static pthread_mutex_t g_lock = PTHREAD_MUTEX_INITIALIZER;
+static bpoint *g_bps;
+static int g_nbps;
+
+static struct {
+	int active;          /* a session thread exists and has not ended */
+	int gdb_ready;       /* gdb takes commands */
+	int running;         /* the program runs (gdb said *running) */
+	int stop_requested;
+	int user_break;
+	pid_t gdb_pid;
+	int to_gdb;
+	FILE *from_gdb;
+	int pty;
+	volatile int pty_done;
+	pid_t inferior;
+	pthread_t thr, pty_thr;
+	int have_thr;
+	int io_fd, prompt_fd;
+	char *exe, *args;
+	int exec_type;
+	callback yacc, globals, out, structInfo, dynMem, finish, crash, stackmeter;
+	string_literal_callback strLit;
+	int token;
+} S;
+
+static pid_t g_last_inferior;
+
+/* Caller holds g_lock. */
+static void send_cmd_locked(const char *cmd)
+{
+	size_t n = strlen(cmd);
+	if (S.to_gdb < 0) return;
+	if (write(S.to_gdb, cmd, n) < 0 || write(S.to_gdb, "\n", 1) < 0) { /* gdb is gone */ }
+}
+static void send_cmd(const char *cmd)
+{
+	pthread_mutex_lock(&g_lock);
+	send_cmd_locked(cmd);
+	pthread_mutex_unlock(&g_lock);
+}
+
+static void bp_cmd_locked(int op, const char *file, int line)
+{
+	sbuf c = {0}, loc = {0};
+	sb_addf(&loc, "%s:%d", file, line);
+	if (op == 0) {
+		sb_add(&c, "-break-insert -f ");
+		sb_addc(&c, loc.p);
+	}
+	else {
+		sbuf cl = {0};
+		sb_add(&cl, "clear ");
+		sb_add(&cl, loc.p);
+		sb_add(&c, "-interpreter-exec console ");
+		sb_addc(&c, cl.p);
+		free(cl.p);
+	}
+	send_cmd_locked(c.p);
+	free(c.p);
+	free(loc.p);
+}
+
+void set_breakpoint(int op, const char *file, int line)
+{
+	int i, found = -1;
+	if (!file) return;
+	pthread_mutex_lock(&g_lock);
+	for (i = 0; i < g_nbps; i++)
+		if (g_bps[i].line == line && strcmp(g_bps[i].file, file) == 0) { found = i; break; }
+	if (op == 0 && found < 0) {
+		g_bps = realloc(g_bps, sizeof(bpoint) * (g_nbps + 1));
+		g_bps[g_nbps].file = strdup(file);
+		g_bps[g_nbps].line = line;
+		g_nbps++;
+		if (S.active && S.gdb_ready) bp_cmd_locked(0, file, line);
+	}
+	else if (op == 1 && found >= 0) {
+		free(g_bps[found].file);
+		g_bps[found] = g_bps[--g_nbps];
+		if (S.active && S.gdb_ready) bp_cmd_locked(1, file, line);
+	}
+	pthread_mutex_unlock(&g_lock);
+}
+
+/* --- reading gdb's MI records */
+
+/* Value of key="..." in s (searched up to end, or the whole string), unescaped into out. */
+static int mi_get(const char *s, const char *end, const char *key, char *out, size_t n)
+{
+	size_t kl = strlen(key);
+	const char *p = s;
+	while ((p = strstr(p, key)) != NULL && (!end || p < end)) {
+		if ((p == s || p[-1] == ',' || p[-1] == '{' || p[-1] == '*' || p[-1] == '^' || p[-1] == '=')
+		    && p[kl] == '=' && p[kl + 1] == '"') {
+			size_t o = 0;
+			p += kl + 2;
+			while (*p && *p != '"') {
+				char c = *p++;
+				if (c == '\\' && *p) {
+					c = *p++;
+					if (c == 'n') c = '\n';
+					else if (c == 't') c = '\t';
+				}
+				if (o + 1 < n) out[o++] = c;
+			}
+			out[o] = 0;
+			return 1;
+		}
+		p += kl;
+	}
+	if (n) out[0] = 0;
+	return 0;
+}
+
+/* A frame of the user's program: its source file is an absolute path that exists. */
+static int user_source(const char *fullname)
+{
+	return fullname[0] == '/' && access(fullname, R_OK) == 0;
+}
+
+static void handle_line(char *line);
+
+/* Sends a command and waits (on the session thread) for its result record. */
+static char *mi_query(const char *cmd)
+{
+	char *line = NULL;
+	size_t cap = 0;
+	char tok[32];
+	sbuf c = {0};
+	int t;
+	pthread_mutex_lock(&g_lock);
+	t = ++S.token;
+	sb_addf(&c, "%d%s", t, cmd);
+	send_cmd_locked(c.p);
+	pthread_mutex_unlock(&g_lock);
+	free(c.p);
+	snprintf(tok, sizeof tok, "%d^", t);
+	while (getline(&line, &cap, S.from_gdb) > 0) {
+		if (strncmp(line, tok, strlen(tok)) == 0) return line;
+		handle_line(line);
+	}
+	free(line);
+	return NULL;
+}
+
+/* Finds the innermost frame in the user's sources: its level, file and line. */
+static int find_user_frame(char *file, size_t n, int *line)
+{
+	char *res = mi_query("-stack-list-frames");
+	char *p, *next;
+	char lv[16], ln[16];
+	int level = -1;
+	if (!res) return -1;
+	p = strstr(res, "frame={");
+	while (p) {
+		next = strstr(p + 7, "frame={");
+		mi_get(p + 7, next, "fullname", file, n);
+		if (user_source(file)) {
+			mi_get(p + 7, next, "level", lv, sizeof lv);
+			mi_get(p + 7, next, "line", ln, sizeof ln);
+			level = atoi(lv);
+			*line = atoi(ln);
+			break;
+		}
+		p = next;
+	}
+	free(res);
+	return level;
+}
+
+static void put4(unsigned char *b, int v)
+{
+	b[0] = v & 0xFF; b[1] = (v >> 8) & 0xFF; b[2] = (v >> 16) & 0xFF; b[3] = (v >> 24) & 0xFF;
+}
+
+static void report_stop(const char *file, int line)
+{
+	size_t fl = strlen(file);
+	unsigned char *b = malloc(4 + fl + 1);
+	unsigned char zero[4] = {0, 0, 0, 0};
+	put4(b, line);
+	memcpy(b + 4, file, fl + 1);
+	if (S.yacc) S.yacc(b, (int)(4 + fl + 1));
+	free(b);
+	/* No heap blocks; a count of 0 still makes the views redraw. */
+	if (S.dynMem) S.dynMem(zero, 4);
+}
+
+static void report_crash(const char *file, int line, const char *msg)
+{
+	size_t fl = strlen(file), ml = strlen(msg);
+	unsigned char *b = malloc(1 + fl + 1 + 4 + ml + 1);
+	b[0] = 0;
+	memcpy(b + 1, file, fl + 1);
+	put4(b + 1 + fl + 1, line);
+	memcpy(b + 1 + fl + 1 + 4, msg, ml + 1);
+	if (S.crash) S.crash(b, (int)(1 + fl + 1 + 4 + ml + 1));
+	free(b);
+}
+
+static int fatal_signal(const char *name)
+{
+	return !strcmp(name, "SIGSEGV") || !strcmp(name, "SIGFPE") || !strcmp(name, "SIGBUS")
+	    || !strcmp(name, "SIGILL") || !strcmp(name, "SIGABRT") || !strcmp(name, "SIGSYS");
+}
+
+static void handle_stop(const char *rec)
+{
+	char reason[64], sig[64], meaning[128], file[4096], ln[16];
+	const char *fr;
+	int line = 0, level;
+	int stopping;
+
+	pthread_mutex_lock(&g_lock);
+	S.running = 0;
+	stopping = S.stop_requested;
+	S.user_break = 0;
+	pthread_mutex_unlock(&g_lock);
+
+	mi_get(rec, NULL, "reason", reason, sizeof reason);
+	if (stopping || !strncmp(reason, "exited", 6)) return;
+	mi_get(rec, NULL, "signal-name", sig, sizeof sig);
+	mi_get(rec, NULL, "signal-meaning", meaning, sizeof meaning);
+	fr = strstr(rec, "frame={");
+	file[0] = 0;
+	if (fr) {
+		mi_get(fr + 7, NULL, "fullname", file, sizeof file);
+		mi_get(fr + 7, NULL, "line", ln, sizeof ln);
+		line = atoi(ln);
+	}
+
+	if (!strcmp(reason, "signal-received") && fatal_signal(sig)) {
+		sbuf m = {0};
+		if (!user_source(file)) {
+			if (find_user_frame(file, sizeof file, &line) < 0) { file[0] = 0; line = 0; }
+		}
+		sb_addf(&m, "Program received signal %s, %s.", sig, meaning);
+		report_crash(file, line, m.p);
+		free(m.p);
+		return;
+	}
+	if (!user_source(file)) {
+		/* Stopped outside the user's sources (an interrupt inside a library call, a step into
+		   a library function with line information): run on until the innermost user frame
+		   gets control back, or to the end when there is none (past the end of main). */
+		level = find_user_frame(file, sizeof file, &line);
+		if (level > 0) {
+			char c[64];
+			snprintf(c, sizeof c, "-stack-select-frame %d", level - 1);
+			send_cmd(c);
+			send_cmd("-exec-finish");
+		}
+		else send_cmd("-exec-continue");
+		return;
+	}
+	report_stop(file, line);
+}
+
+static void kill_inferior_locked(void)
+{
+	if (S.inferior > 0) {
+		kill(S.inferior, SIGKILL);
+		/* A program stopped under gdb dies only when gdb notices: tell it too. */
+		if (!S.running) send_cmd_locked("-interpreter-exec console \"kill\"");
+	}
+}
+
+static int g_ended;
+
+static void handle_line(char *line)
+{
+	char v[64];
+	size_t l = strlen(line);
+	while (l && (line[l - 1] == '\n' || line[l - 1] == '\r')) line[--l] = 0;
+	if (!strncmp(line, "*running", 8)) {
+		pthread_mutex_lock(&g_lock);
+		S.running = 1;
+		pthread_mutex_unlock(&g_lock);
+	}
+	else if (!strncmp(line, "*stopped", 8)) {
+		handle_stop(line);
+	}
+	else if (!strncmp(line, "=thread-group-started", 21)) {
+		mi_get(line, NULL, "pid", v, sizeof v);
+		pthread_mutex_lock(&g_lock);
+		S.inferior = atoi(v);
+		g_last_inferior = S.inferior;
+		if (S.stop_requested) kill_inferior_locked();
+		pthread_mutex_unlock(&g_lock);
+	}
+	else if (!strncmp(line, "=thread-group-exited", 20)) {
+		g_ended = 1;
+	}
+}
+
+/* The program's terminal: everything it writes goes to the out callback. */
+static void *pty_reader(void *arg)
+{
+	char buf[4096];
+	struct pollfd pf;
+	(void)arg;
+	pf.fd = S.pty;
+	pf.events = POLLIN;
+	for (;;) {
+		int r = poll(&pf, 1, 50);
+		if (r == 0) { if (S.pty_done) break; continue; }
+		if (r < 0) { if (errno == EINTR) continue; break; }
+		{
+			ssize_t n = read(S.pty, buf, sizeof buf);
+			ssize_t i, o = 0;
+			if (n <= 0) { if (n < 0 && errno == EINTR) continue; break; }
+			for (i = 0; i < n; i++) if (buf[i] != '\r') buf[o++] = buf[i];
+			if (o > 0 && S.out) S.out((unsigned char *)buf, (int)o);
+		}
+	}
+	return NULL;
+}
+
+/* Connects as a client to one of the program's named pipes (pipe.cs): under Mono a named pipe
+   is a Unix socket named CoreFxPipe_<name> in the temporary directory. */
+static int connect_pipe(const char *name, int ms)
+{
+	struct sockaddr_un a;
+	const char *td = getenv("TMPDIR");
+	int fd, waited = 0;
+	size_t tl;
+	memset(&a, 0, sizeof a);
+	a.sun_family = AF_UNIX;
+	if (!td || !*td) td = "/tmp";
+	tl = strlen(td);
+	snprintf(a.sun_path, sizeof a.sun_path, "%s%sCoreFxPipe_%s", td, (tl && td[tl - 1] == '/') ? "" : "/", name);
+	for (;;) {
+		fd = socket(AF_UNIX, SOCK_STREAM | SOCK_CLOEXEC, 0);
+		if (fd >= 0 && connect(fd, (struct sockaddr *)&a, sizeof a) == 0) return fd;
+		if (fd >= 0) close(fd);
+		if (waited >= ms) return -1;
+		usleep(20000);
+		waited += 20;
+	}
+}
+
+static void end_session(void)
+{
+	int i, st;
+	S.pty_done = 1;
+	pthread_join(S.pty_thr, NULL);
+	if (S.io_fd >= 0) close(S.io_fd);
+	if (S.prompt_fd >= 0) close(S.prompt_fd);
+	S.io_fd = S.prompt_fd = -1;
+	pthread_mutex_lock(&g_lock);
+	send_cmd_locked("-gdb-exit");
+	close(S.to_gdb);
+	S.to_gdb = -1;
+	S.gdb_ready = 0;
+	S.active = 0;
+	S.running = 0;
+	S.inferior = 0;
+	pthread_mutex_unlock(&g_lock);
+	fclose(S.from_gdb);
+	for (i = 0; i < 100 && waitpid(S.gdb_pid, &st, WNOHANG) == 0; i++) usleep(10000);
+	if (i == 100) { kill(S.gdb_pid, SIGKILL); waitpid(S.gdb_pid, &st, 0); }
+	close(S.pty);
+	if (S.finish) {
+		unsigned char dummy = 0;
+		S.finish(&dummy, 0);
+	}
+}
+
+static void *session(void *arg)
+{
+	int in[2], outp[2], i;
+	posix_spawn_file_actions_t fa;
+	char *argv[] = { "gdb", "--interpreter=mi2", "-q", "-nx", "-iex", "set debuginfod enabled off", S.exe, NULL };
+	char *line = NULL;
+	size_t cap = 0;
+	struct termios tio;
+	sbuf c = {0};
+	(void)arg;
+
+	g_ended = 0;
+	S.pty = posix_openpt(O_RDWR | O_NOCTTY | O_CLOEXEC);
+	grantpt(S.pty);
+	unlockpt(S.pty);
+	/* Plain "\n" line ends and no echo of the program's input. */
+	if (tcgetattr(S.pty, &tio) == 0) {
+		tio.c_oflag &= ~(OPOST | ONLCR);
+		tio.c_lflag &= ~(ECHO | ECHONL);
+		tcsetattr(S.pty, TCSANOW, &tio);
+	}
+	if (pipe2(in, O_CLOEXEC) || pipe2(outp, O_CLOEXEC)) return NULL;
+	posix_spawn_file_actions_init(&fa);
+	posix_spawn_file_actions_adddup2(&fa, in[0], 0);
+	posix_spawn_file_actions_adddup2(&fa, outp[1], 1);
+	posix_spawn_file_actions_adddup2(&fa, outp[1], 2);
+	if (posix_spawnp(&S.gdb_pid, "gdb", &fa, NULL, argv, environ) != 0) {
+		posix_spawn_file_actions_destroy(&fa);
+		close(in[0]); close(in[1]); close(outp[0]); close(outp[1]);
+		S.to_gdb = -1;
+		S.active = 0;
+		if (S.finish) { unsigned char d = 0; S.finish(&d, 0); }
+		return NULL;
+	}
+	posix_spawn_file_actions_destroy(&fa);
+	close(in[0]);
+	close(outp[1]);
+	S.to_gdb = in[1];
+	S.from_gdb = fdopen(outp[0], "r");
+	pthread_create(&S.pty_thr, NULL, pty_reader, NULL);
+
+	/* The program's IO and prompt pipes (pipe.cs) are opened by the window after debug()
+	   returns; the engine holds them for the run and closes them at its end. */
+	S.io_fd = connect_pipe("TENACIOUS_C_IO_PIPE", 3000);
+	S.prompt_fd = connect_pipe("TENACIOUS_C_PROMPT_PIPE", S.io_fd >= 0 ? 2000 : 0);
+
+	pthread_mutex_lock(&g_lock);
+	send_cmd_locked("-gdb-set confirm off");
+	send_cmd_locked("-gdb-set mi-async on");
+	send_cmd_locked("-gdb-set pagination off");
+	sb_add(&c, "-inferior-tty-set ");
+	sb_add(&c, ptsname(S.pty));
+	send_cmd_locked(c.p);
+	free(c.p);
+	c.p = NULL; c.n = c.cap = 0;
+	if (S.args && *S.args) {
+		sb_add(&c, "-exec-arguments ");
+		sb_add(&c, S.args);
+		send_cmd_locked(c.p);
+		free(c.p);
+	}
+	for (i = 0; i < g_nbps; i++) bp_cmd_locked(0, g_bps[i].file, g_bps[i].line);
+	/* ExecutionType FIRST: stop on the first line of main. */
+	if (S.exec_type == 1) send_cmd_locked("-break-insert -t main");
+	S.gdb_ready = 1;
+	if (S.stop_requested) g_ended = 1;
+	else send_cmd_locked("-exec-run");
+	pthread_mutex_unlock(&g_lock);
+
+	while (!g_ended && getline(&line, &cap, S.from_gdb) > 0) {
+		if (!strncmp(line, "^exit", 5)) break;
+		handle_line(line);
+	}
+	free(line);
+	end_session();
+	return NULL;
+}
+
+void debug(const char *exe, const char *args, unsigned char execType, const unsigned char *breakpoints,
+           callback yacc, callback globals, callback out, callback structInfo, callback dynMem,
+           callback finish, string_literal_callback strLit, callback crash, callback stackmeter)
+{
+	int i, n = 0;
+	const unsigned char *p = breakpoints;
+
+	if (S.have_thr) { pthread_join(S.thr, NULL); S.have_thr = 0; }
+	pthread_mutex_lock(&g_lock);
+	for (i = 0; i < g_nbps; i++) free(g_bps[i].file);
+	g_nbps = 0;
+	/* The pack: int32 count, then per breakpoint int32 line and a NUL-terminated '/' path. */
+	if (p) {
+		n = p[0] | p[1] << 8 | p[2] << 16 | p[3] << 24;
+		p += 4;
+		g_bps = realloc(g_bps, sizeof(bpoint) * (n > 0 ? n : 1));
+		for (i = 0; i < n; i++) {
+			g_bps[i].line = p[0] | p[1] << 8 | p[2] << 16 | p[3] << 24;
+			p += 4;
+			g_bps[i].file = strdup((const char *)p);
+			p += strlen((const char *)p) + 1;
+		}
+		g_nbps = n;
+	}
+	free(S.exe);
+	free(S.args);
+	S.exe = strdup(nz(exe));
+	S.args = strdup(nz(args));
+	S.exec_type = execType;
+	S.yacc = yacc; S.globals = globals; S.out = out; S.structInfo = structInfo; S.dynMem = dynMem;
+	S.finish = finish; S.strLit = strLit; S.crash = crash; S.stackmeter = stackmeter;
+	S.active = 1;
+	S.gdb_ready = 0;
+	S.running = 0;
+	S.stop_requested = 0;
+	S.user_break = 0;
+	S.inferior = 0;
+	S.pty_done = 0;
+	S.io_fd = S.prompt_fd = -1;
+	S.to_gdb = -1;
+	pthread_mutex_unlock(&g_lock);
+	if (pthread_create(&S.thr, NULL, session, NULL) == 0) S.have_thr = 1;
+	else S.active = 0;
+}
+
+/* Execution commands act while the program is stopped; break_debug while it runs. */
+static void exec_cmd(const char *cmd, int when_running)
+{
+	pthread_mutex_lock(&g_lock);
+	if (S.active && S.gdb_ready && S.inferior > 0 && !S.stop_requested && S.running == when_running) {
+		if (when_running) S.user_break = 1;
+		send_cmd_locked(cmd);
+	}
+	pthread_mutex_unlock(&g_lock);
+}
+
+void step(void) { exec_cmd("-exec-next", 0); }
+void into(void) { exec_cmd("-exec-step", 0); }
+void outta(void) { exec_cmd("-exec-finish", 0); }
+void continue_debug(void) { exec_cmd("-exec-continue", 0); }
+void break_debug(void) { exec_cmd("-exec-interrupt", 1); }
+
+void stop_debug(void)
+{
+	pthread_mutex_lock(&g_lock);
+	if (S.active && !S.stop_requested) {
+		S.stop_requested = 1;
+		kill_inferior_locked();
+	}
+	pthread_mutex_unlock(&g_lock);
+}
+
+/* ------------------------------------------------------------------ memory, stack */
+
+void read_memory(unsigned int addr, unsigned char *dst, unsigned int size)
+{
+	struct iovec l = { dst, size }, r = { (void *)(uintptr_t)addr, size };
+	pid_t pid = S.inferior ? S.inferior : g_last_inferior;
+	if (!dst || size == 0) return;
+	if (pid > 0 && process_vm_readv(pid, &l, 1, &r, 1, 0) == (ssize_t)size) return;
+	memset(dst, 0, size);
+}
+
+static int __attribute__((noinline)) stack_probe(volatile char *outer)
+{
+	volatile char inner = 0;
+	return (uintptr_t)&inner < (uintptr_t)outer ? 0 : 1;
+}
+
+/* 0: the stack grows down (StackDir.DOWN), 1: up. */
+int get_stack_dir(void)
+{
+	volatile char outer = 0;
+	int (*volatile probe)(volatile char *) = stack_probe;
+	return probe(&outer);
+}
+
+/* ------------------------------------------------------------------ editor indentation */
+
+typedef intptr_t (*sendmessage_fn)(intptr_t hwnd, unsigned int msg, intptr_t w, intptr_t l);
+
+static sendmessage_fn user32_sendmessage(void)
+{
+	static sendmessage_fn fn;
+	Dl_info info;
+	if (fn) return fn;
+	if (dladdr((void *)user32_sendmessage, &info) && info.dli_fname) {
+		char *t = strdup(info.dli_fname);
+		sbuf path = {0};
+		void *h;
+		sb_addf(&path, "%s/libuser32.so", dirname(t));
+		h = dlopen(path.p, RTLD_LAZY);
+		if (!h) h = dlopen("libuser32.so", RTLD_LAZY);
+		if (h) fn = (sendmessage_fn)dlsym(h, "SendMessage");
+		free(path.p);
+		free(t);
+	}
+	return fn;
+}
+
+#define SCI_GETCHARAT 2007
+#define SCI_GETCURRENTPOS 2008
+#define SCI_GOTOPOS 2025
+#define SCI_GETEOLMODE 2030
+#define SCI_GETTABWIDTH 2121
+#define SCI_GETINDENT 2123
+#define SCI_SETLINEINDENTATION 2126
+#define SCI_GETLINEINDENTATION 2127
+#define SCI_GETLINEINDENTPOSITION 2128
+#define SCI_POSITIONFROMLINE 2167
+#define SCI_GETLINEENDPOSITION 2136
+#define SCI_LINEFROMPOSITION 2166
+
+/* On a new line: the indentation of the line above, one level more after '{'. */
+void AutomaticIndentation(unsigned char ch, void *hwnd)
+{
+	sendmessage_fn sm = user32_sendmessage();
+	intptr_t h = (intptr_t)hwnd;
+	int line, indent, width;
+	intptr_t pos, start, end;
+	if (!sm) return;
+	if (!(ch == '\n' || (ch == '\r' && (int)sm(h, SCI_GETEOLMODE, 0, 0) == 1))) return;
+	line = (int)sm(h, SCI_LINEFROMPOSITION, sm(h, SCI_GETCURRENTPOS, 0, 0), 0);
+	if (line <= 0) return;
+	indent = (int)sm(h, SCI_GETLINEINDENTATION, line - 1, 0);
+	start = sm(h, SCI_POSITIONFROMLINE, line - 1, 0);
+	end = sm(h, SCI_GETLINEENDPOSITION, line - 1, 0);
+	for (pos = end - 1; pos >= start; pos--) {
+		int c = (int)sm(h, SCI_GETCHARAT, pos, 0);
+		if (c == ' ' || c == '\t') continue;
+		if (c == '{') {
+			width = (int)sm(h, SCI_GETINDENT, 0, 0);
+			if (width <= 0) width = (int)sm(h, SCI_GETTABWIDTH, 0, 0);
+			indent += width;
+		}
+		break;
+	}
+	sm(h, SCI_SETLINEINDENTATION, line, indent);
+	sm(h, SCI_GOTOPOS, sm(h, SCI_GETLINEINDENTPOSITION, line, 0), 0);
+}
