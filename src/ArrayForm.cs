@@ -394,6 +394,8 @@ namespace TelnoNia
                 {
                     NumArrayElements_ = 1;
                 }
+
+                ShowIndexChild(ToTextBox);
             }
             catch (Exception ex)
             {
@@ -420,12 +422,32 @@ namespace TelnoNia
                 {
                     NumArrayElements_ = 1;
                 }
+
+                ShowIndexChild(FromTextBox);
             }
             catch (Exception ex)
             {
                 LogComponent.logCritical(ex, MethodBase.GetCurrentMethod().ToString());
                 LogComponent.logStack(ex, "");
             }
+        }
+
+        /// <summary>
+        /// Opens the digit picker under the form for the clicked box; the picked index is written
+        /// into that box.
+        /// </summary>
+        private void ShowIndexChild(TextBox box)
+        {
+            if (IndexChild_ != null)
+            {
+                IndexChild_.CloseAndDispose();
+            }
+
+            Point ptOrigin = Parent_.PointToScreen(new Point(0, 0));
+            PtRelativeDiff_ = new Point(-ptOrigin.X, -ptOrigin.Y);
+            IndexChild_ = new ArrayIndexForm(NumArrayElements_, this, Parent_);
+            IndexChild_.ParentTextBox_ = box;
+            IndexChild_.Show(this);
         }
 
         public void ArrayForm_MouseClick(object sender, MouseEventArgs e)

@@ -114,6 +114,7 @@ namespace TelnoNia
             {
                 case CallTipType.AUTOCOMPLETE:
                 case CallTipType.STRUCT:
+                case CallTipType.MOUSEDWELL:
                     CallTipListBox_ = new TenaciousCListBox(_imageList, _itemList, _isDrawList);
                     CallTipListBox_.DoubleClick += new EventHandler(CallTipListBox__DoubleClick);
                     Controls.Add(this.CallTipListBox_);
@@ -128,8 +129,6 @@ namespace TelnoNia
                     SetCallTipFunctionText(CurrentWord_.Word_, false);
 
                     ShowWindow(hwndScintilla_, SW_SHOW);
-                    break;
-                case CallTipType.MOUSEDWELL:
                     break;
             }
         }
@@ -254,7 +253,7 @@ namespace TelnoNia
             Path = TenaciousC_.FindDirectory("source_c.png", "Images");
             // Image.FromFile keeps the file open while the image lives, and the same file is
             // loaded again for every word.
-            Img = Image.FromFile(Path + @"\source_c.png");
+            Img = Image.FromFile(System.IO.Path.Combine(Path, "source_c.png"));
             _imageList.Images.Add(Img);
         }
         #endregion

@@ -218,50 +218,77 @@ namespace TelnoNia
 
         #endregion RECENT PROJECTS
 
-        #region PROJECT EXPLORER
+        #region TAB TEXT
 
         /// <summary>
-        /// Keeps ProjWin_'s current source and header indexes on the selected file node.
+        /// The whole text of tab tabIndex. The page's buffer ends in the terminating zero, which
+        /// is dropped, so the bytes can be written to a file as they are.
         /// </summary>
-        void ProjTreeView_AfterSelect(object sender, TreeViewEventArgs e)
-        {
-            string fileName = "";
-            if (!this.IsSource(ProjWin_.ProjTreeView_, ref fileName))
-            {
-                if (!this.IsHeader(ProjWin_.ProjTreeView_, ref fileName))
-                {
-                    ProjWin_.CurrentSourceIndex_ = -1;
-                    ProjWin_.CurrentHeaderIndex_ = -1;
-                }
-            }
-        }
-
-        /// <summary>
-        /// Gives the form, its split containers and their panels the scheme's form colour.
-        /// </summary>
-        public void AssignColors2Panels()
+        public byte[] GetText(int tabIndex)
         {
             try
             {
-                Color back = TCColor_.clrFormBackColor_;
-                this.BackColor = back;
-                foreach (SplitContainer sc in new SplitContainer[] { splitConsole, splitCnslExp, splitEditAndObj, splitEditorAndProj })
-                {
-                    if (sc == null)
-                        continue;
-                    sc.BackColor = back;
-                    sc.Panel1.BackColor = back;
-                    sc.Panel2.BackColor = back;
-                }
+                byte[] text = TCM_.TabInfoL_[tabIndex].TabPage_.GetText(tabIndex);
+                if (text.Length > 0)
+                    Array.Resize(ref text, text.Length - 1);
+                return text;
             }
             catch (Exception e)
             {
                 LogComponent.logCritical(e, MethodBase.GetCurrentMethod().ToString());
                 LogComponent.logStack(e, "");
             }
+            return new byte[0];
         }
 
-        #endregion PROJECT EXPLORER
+        /// <summary>
+        /// One line of the selected tab, as the page gives it: linelen bytes and a zero.
+        /// </summary>
+        public byte[] GetLineText(int linelen, int line)
+        {
+            try
+            {
+                return TCM_.TabInfoL_[TCM_.GetSelectedTabIndex()].TabPage_.GetLineText(linelen, line);
+            }
+            catch (Exception e)
+            {
+                LogComponent.logCritical(e, MethodBase.GetCurrentMethod().ToString());
+                LogComponent.logStack(e, "");
+            }
+            return new byte[0];
+        }
+
+        /// <summary>
+        /// The selected text of tab tabIndex followed by a zero byte, or an empty array when
+        /// nothing is selected.
+        /// </summary>
+        public unsafe byte[] GetSelectedText(int tabIndex)
+        {
+            try
+            {
+                IntPtr hScin = TCM_.GetScinHandleAt(tabIndex);
+                // 2143 is SCI_GETSELECTIONSTART, 2145 SCI_GETSELECTIONEND.
+                int start = SendMessage(hScin, 2143, IntPtr.Zero, IntPtr.Zero);
+                int end = SendMessage(hScin, 2145, IntPtr.Zero, IntPtr.Zero);
+                if (end <= start)
+                    return new byte[0];
+                byte[] selText = new byte[end - start + 1];
+                fixed (byte* p = selText)
+                {
+                    // SCI_GETSELTEXT copies the selection and a terminating zero.
+                    SendMessage(hScin, 2161, IntPtr.Zero, (IntPtr)p);
+                }
+                return selText;
+            }
+            catch (Exception e)
+            {
+                LogComponent.logCritical(e, MethodBase.GetCurrentMethod().ToString());
+                LogComponent.logStack(e, "");
+            }
+            return new byte[0];
+        }
+
+        #endregion TAB TEXT
 
         #region BREAKPOINTS
 

@@ -14,6 +14,11 @@ namespace TelnoNia
     /// </summary>
     public partial class Form1
     {
+        /// <summary>
+        /// The Find / Replace / Go To form, made once in the constructor and only hidden when closed.
+        /// </summary>
+        public Search frmSearch_;
+
         #region CONTEXT MENU ITEMS
         public ToolStripItem ScinUndo_;
         public ToolStripItem ScinRedo_;
@@ -440,8 +445,11 @@ namespace TelnoNia
                 {
                     explanation = "";
                 }
+                // the pane is read-only (InitializeCDeclTab) except while the program writes to it
                 ScintillaFunctions SF = new ScintillaFunctions();
+                FormSendMessage(frmObjectView5.hWndCDecl_, 2171, (IntPtr)0, IntPtr.Zero); //SCI_SETREADONLY
                 SF.ScintillaAppendText(frmObjectView5.hWndCDecl_, declaration + "\r\n    " + explanation + "\r\n", false);
+                FormSendMessage(frmObjectView5.hWndCDecl_, 2171, (IntPtr)1, IntPtr.Zero); //SCI_SETREADONLY
             }
             catch (Exception ex)
             {
@@ -500,7 +508,9 @@ namespace TelnoNia
 
         private void CDeclClearAll__Click(object sender, EventArgs e)
         {
+            FormSendMessage(frmObjectView5.hWndCDecl_, 2171, (IntPtr)0, IntPtr.Zero); //SCI_SETREADONLY
             FormSendMessage(frmObjectView5.hWndCDecl_, 2004, IntPtr.Zero, IntPtr.Zero); //SCI_CLEARALL
+            FormSendMessage(frmObjectView5.hWndCDecl_, 2171, (IntPtr)1, IntPtr.Zero); //SCI_SETREADONLY
         }
         #endregion
     }

@@ -6,5 +6,10 @@ namespace TelnoNia
 		public bool UseIndentGuide_ = true;
 		public bool ScintillaUseIntelli_ = true;
 		public int FoldSymbolIndex_ = 0;
+
+		//line of the last debugger stop (Form1.8.cs), -1 for none.
+		public int CurrentLine_ = -1;
+		//left button went down on the main window (Form1.9.cs WndProc).
+		bool blnDown = false;
 	}
 }

@@ -85,13 +85,13 @@ namespace TelnoNia
             catch
             {
                 // Image.FromFile keeps the file open until the image is disposed.
-                popOutToolStripButton.Image = Image.FromFile(directory + @"\popout.bmp");
+                popOutToolStripButton.Image = Image.FromFile(Path.Combine(directory, "popout.bmp"));
             }
 
             directory = FindDirectory("add_source.png", "Images");
             try
             {
-                IconAddSource_ = Image.FromFile(directory + @"\add_source.png");
+                IconAddSource_ = Image.FromFile(Path.Combine(directory, "add_source.png"));
             }
             catch
             {
@@ -101,7 +101,7 @@ namespace TelnoNia
             directory = FindDirectory("NewTab.png", "Images");
             try
             {
-                IconNewSource_ = Image.FromFile(directory + @"\NewTab.png");
+                IconNewSource_ = Image.FromFile(Path.Combine(directory, "NewTab.png"));
             }
             catch
             {
@@ -112,7 +112,7 @@ namespace TelnoNia
             directory = FindDirectory("NewTab.png", "Images");
             try
             {
-                IconNewSourceSmall_ = Image.FromFile(directory + @"\NewTab.png");
+                IconNewSourceSmall_ = Image.FromFile(Path.Combine(directory, "NewTab.png"));
             }
             catch
             {
@@ -122,7 +122,7 @@ namespace TelnoNia
             directory = FindDirectory("source_c.png", "Images");
             try
             {
-                IconSourceC_ = Image.FromFile(directory + @"\source_c.png");
+                IconSourceC_ = Image.FromFile(Path.Combine(directory, "source_c.png"));
             }
             catch
             {
@@ -132,7 +132,7 @@ namespace TelnoNia
             directory = FindDirectory("source_h.png", "Images");
             try
             {
-                IconSourceH_ = Image.FromFile(directory + @"\source_h.png");
+                IconSourceH_ = Image.FromFile(Path.Combine(directory, "source_h.png"));
             }
             catch
             {
@@ -142,7 +142,7 @@ namespace TelnoNia
             directory = FindDirectory("project.png", "Images");
             try
             {
-                IconProject_ = Image.FromFile(directory + @"\project.png");
+                IconProject_ = Image.FromFile(Path.Combine(directory, "project.png"));
             }
             catch
             {
@@ -152,7 +152,7 @@ namespace TelnoNia
             directory = FindDirectory("open_folder.png", "Images");
             try
             {
-                IconOpenFile_ = Image.FromFile(directory + @"\open_folder.png");
+                IconOpenFile_ = Image.FromFile(Path.Combine(directory, "open_folder.png"));
             }
             catch
             {
@@ -162,7 +162,7 @@ namespace TelnoNia
             directory = FindDirectory("minimize.png", "Images");
             try
             {
-                IconMinimize_ = Image.FromFile(directory + @"\minimize.png");
+                IconMinimize_ = Image.FromFile(Path.Combine(directory, "minimize.png"));
             }
             catch
             {
@@ -172,7 +172,7 @@ namespace TelnoNia
             directory = FindDirectory("maximize.png", "Images");
             try
             {
-                IconMaximize_ = Image.FromFile(directory + @"\maximize.png");
+                IconMaximize_ = Image.FromFile(Path.Combine(directory, "maximize.png"));
             }
             catch
             {
@@ -182,7 +182,7 @@ namespace TelnoNia
             directory = FindDirectory("restore_new.png", "Images");
             try
             {
-                IconRestore_ = Image.FromFile(directory + @"\restore_new.png");
+                IconRestore_ = Image.FromFile(Path.Combine(directory, "restore_new.png"));
             }
             catch
             {
@@ -192,7 +192,7 @@ namespace TelnoNia
             directory = FindDirectory("move.png", "Images");
             try
             {
-                IconMove_ = Image.FromFile(directory + @"\move.png");
+                IconMove_ = Image.FromFile(Path.Combine(directory, "move.png"));
             }
             catch
             {
@@ -202,7 +202,7 @@ namespace TelnoNia
             directory = FindDirectory("pop_out.png", "Images");
             try
             {
-                IconPopOut_ = Image.FromFile(directory + @"\pop_out.png");
+                IconPopOut_ = Image.FromFile(Path.Combine(directory, "pop_out.png"));
             }
             catch
             {
@@ -212,7 +212,7 @@ namespace TelnoNia
             directory = FindDirectory("push_in.png", "Images");
             try
             {
-                IconPopIn_ = Image.FromFile(directory + @"\push_in.png");
+                IconPopIn_ = Image.FromFile(Path.Combine(directory, "push_in.png"));
             }
             catch
             {
@@ -222,7 +222,7 @@ namespace TelnoNia
             directory = FindDirectory("save_16X16.png", "Images");
             try
             {
-                IconSave_ = Image.FromFile(directory + @"\save_16X16.png");
+                IconSave_ = Image.FromFile(Path.Combine(directory, "save_16X16.png"));
             }
             catch
             {
@@ -232,7 +232,7 @@ namespace TelnoNia
             directory = FindDirectory("save_all_16X16.png", "Images");
             try
             {
-                IconSaveAll_ = Image.FromFile(directory + @"\save_all_16X16.png");
+                IconSaveAll_ = Image.FromFile(Path.Combine(directory, "save_all_16X16.png"));
             }
             catch
             {
@@ -242,7 +242,7 @@ namespace TelnoNia
             directory = FindDirectory("comment3.png", "Images");
             try
             {
-                IconComment_ = Image.FromFile(directory + @"\comment3.png");
+                IconComment_ = Image.FromFile(Path.Combine(directory, "comment3.png"));
             }
             catch
             {
@@ -252,7 +252,7 @@ namespace TelnoNia
             directory = FindDirectory("uncomment3.png", "Images");
             try
             {
-                IconUncomment_ = Image.FromFile(directory + @"\uncomment3.png");
+                IconUncomment_ = Image.FromFile(Path.Combine(directory, "uncomment3.png"));
             }
             catch
             {
@@ -262,7 +262,7 @@ namespace TelnoNia
             directory = FindDirectory("openProject.png", "Images");
             try
             {
-                IconOpenProject_ = Image.FromFile(directory + @"\openProject.png");
+                IconOpenProject_ = Image.FromFile(Path.Combine(directory, "openProject.png"));
             }
             catch
             {
@@ -272,7 +272,7 @@ namespace TelnoNia
             directory = FindDirectory("closeProject.png", "Images");
             try
             {
-                IconCloseProject_ = Image.FromFile(directory + @"\closeProject.png");
+                IconCloseProject_ = Image.FromFile(Path.Combine(directory, "closeProject.png"));
             }
             catch
             {
@@ -282,7 +282,7 @@ namespace TelnoNia
             directory = FindDirectory("removeSource.png", "Images");
             try
             {
-                IconRemoveSource_ = Image.FromFile(directory + @"\removeSource.png");
+                IconRemoveSource_ = Image.FromFile(Path.Combine(directory, "removeSource.png"));
             }
             catch
             {
@@ -292,7 +292,7 @@ namespace TelnoNia
             directory = FindDirectory("expand_all.png", "Images");
             try
             {
-                IconExpand_ = Image.FromFile(directory + @"\expand_all.png");
+                IconExpand_ = Image.FromFile(Path.Combine(directory, "expand_all.png"));
             }
             catch
             {
@@ -302,7 +302,7 @@ namespace TelnoNia
             directory = FindDirectory("collapse_all.png", "Images");
             try
             {
-                IconCollapse_ = Image.FromFile(directory + @"\collapse_all.png");
+                IconCollapse_ = Image.FromFile(Path.Combine(directory, "collapse_all.png"));
             }
             catch
             {
@@ -312,7 +312,7 @@ namespace TelnoNia
             directory = FindDirectory("pin.png", "Images");
             try
             {
-                IconPin_ = Image.FromFile(directory + @"\pin.png");
+                IconPin_ = Image.FromFile(Path.Combine(directory, "pin.png"));
             }
             catch
             {
@@ -322,7 +322,7 @@ namespace TelnoNia
             directory = FindDirectory("ghost.png", "Images");
             try
             {
-                IconGhost_ = Image.FromFile(directory + @"\ghost.png");
+                IconGhost_ = Image.FromFile(Path.Combine(directory, "ghost.png"));
             }
             catch
             {
@@ -332,7 +332,7 @@ namespace TelnoNia
             directory = FindDirectory("cmd_window.png", "Images");
             try
             {
-                IconCmd_ = Image.FromFile(directory + @"\cmd_window.png");
+                IconCmd_ = Image.FromFile(Path.Combine(directory, "cmd_window.png"));
             }
             catch
             {
@@ -342,7 +342,7 @@ namespace TelnoNia
             directory = FindDirectory("close.png", "Images");
             try
             {
-                IconClose_ = Image.FromFile(directory + @"\close.png");
+                IconClose_ = Image.FromFile(Path.Combine(directory, "close.png"));
             }
             catch
             {
@@ -352,7 +352,7 @@ namespace TelnoNia
             directory = FindDirectory("ms_window.png", "Images");
             try
             {
-                IconWindow_ = Image.FromFile(directory + @"\ms_window.png");
+                IconWindow_ = Image.FromFile(Path.Combine(directory, "ms_window.png"));
             }
             catch
             {
@@ -362,7 +362,7 @@ namespace TelnoNia
             directory = FindDirectory("fileDNE.png", "Images");
             try
             {
-                IconFileDNE_ = Image.FromFile(directory + @"\fileDNE.png");
+                IconFileDNE_ = Image.FromFile(Path.Combine(directory, "fileDNE.png"));
             }
             catch
             {
@@ -371,7 +371,7 @@ namespace TelnoNia
 
             directory = FindDirectory("TC_1_256x256.png", "Images");
             // This load has no fallback, so a missing file throws out of the method.
-            Bitmap bmp = new Bitmap(directory + @"\TC_1_256x256.png");
+            Bitmap bmp = new Bitmap(Path.Combine(directory, "TC_1_256x256.png"));
             IntPtr Hicon = bmp.GetHicon();
             Icon newIcon = Icon.FromHandle(Hicon);
             this.Icon = newIcon;

@@ -174,10 +174,10 @@ namespace TelnoNia {
 			// example, 12 in the buffer becomes 11 here.
 			int num = br.Build4(ref ptr) - 1;
 			string s = br.BuildString(ref ptr);
-			// Double slashes are collapsed first so that each becomes one backslash. For example,
-			// "src//a/b.c" becomes "src\a\b.c".
+			// Double slashes are collapsed first so that each becomes one separator of this
+			// system. For example, on Windows "src//a/b.c" becomes "src\a\b.c".
 			s = s.Replace(@"//", @"/");
-			s = s.Replace("/", @"\");
+			s = s.Replace("/", Path.DirectorySeparatorChar.ToString());
 			foreach (var obj in ObjFormManager_.ObjFormLst_) {
 				// Every form re-reads the whole buffer from its start, so the header has to be
 				// skipped again for each one.

@@ -159,6 +159,10 @@ namespace TelnoNia
                 // screen point and given a tool-window border. Image 11 on the toolbar button
                 // marks the popped state, and 12 marks the pushed state.
                 ObjFormCurrent.MdiParent = null;
+                // What clearing MdiParent does under .NET (the docked view is no MDI child under
+                // Mono, so there it does nothing): out of the tab, a window of its own.
+                ObjFormCurrent.Parent = null;
+                ObjFormCurrent.SetTopLevelSucka(true);
                 ObjFormCurrent.Visible = true;
                 ObjFormCurrent.Location = new Point(500, 300);
                 ObjFormCurrent.ObjViewPopState_ = ObjectViewPopState.POPPED;
@@ -187,12 +191,13 @@ namespace TelnoNia
                 }
 
                 ObjFormCurrent.SetTopLevelSucka(false);
-                // After going back under this MDI parent, FindFormParent moves the form into its
-                // matching tab. If no tab matches, it stays an MDI child.
-                ObjFormCurrent.MdiParent = this;
+                // FindFormParent moves the form into its matching tab. Mono refuses an MDI child
+                // there (and leaves a non-top-level form hidden), so the form goes in directly
+                // and is shown again.
                 ObjFormCurrent.ObjViewPopState_ = ObjectViewPopState.PUSHED;
                 popOutToolStripButton.ImageIndex = 12;
                 FindFormParent(ObjFormCurrent);
+                ObjFormCurrent.Visible = true;
                 ResizeEditor();
             }
             catch (Exception e)

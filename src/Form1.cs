@@ -324,12 +324,12 @@ namespace TelnoNia
 
         public string GetCurrentProjectDirectory(string projDir)
         {
-            // Takes the text before the first ".proj" and cuts it at its last backslash, so
-            // "C:\work\app.proj" gives "C:\work". A path with no backslash gives "".
+            // Takes the text before the first ".proj" and cuts it at its last backslash or slash,
+            // so "C:\work\app.proj" gives "C:\work". A path with neither gives "".
             string[] stringParts = projDir.Split(new string[] { ".proj" }, StringSplitOptions.RemoveEmptyEntries);
             if (stringParts.Length < 1)
                 return "";
-            int index = stringParts[0].LastIndexOf("\\");
+            int index = stringParts[0].LastIndexOfAny(new char[] { '\\', '/' });
             if (index < 0)
                 return "";
             else
@@ -453,9 +453,10 @@ namespace TelnoNia
 
         /// <summary>
         /// Looks for a subdirectory named DirToFind in the startup directory, then in each parent
-        /// in turn via TrimPath. It returns the full path, or "" once TrimPath runs out of levels.
-        /// Example: from C:\app\bin it tries C:\app\bin\data, then C:\app\data. Matching is an
-        /// exact string comparison with the paths GetDirectories returns.
+        /// in turn via TrimPath. It returns the full path as GetDirectories gives it, or "" once
+        /// TrimPath runs out of levels.
+        /// Example: from C:\app\bin it tries C:\app\bin\data, then C:\app\data. Matching compares
+        /// the paths GetDirectories returns with '\' and '/' taken as the same separator.
         /// </summary>
         public string FindDirectory(string PathToFind, string DirToFind)
         {
@@ -471,9 +472,9 @@ namespace TelnoNia
                     string[] stuff = Directory.GetDirectories(dirToCheck);
                     foreach (string s in stuff)
                     {
-                        if (s == dir)
+                        if (s.Replace('\\', '/') == dir.Replace('\\', '/'))
                         {
-                            resDir = dir;
+                            resDir = s;
                             bFound = true;
                             break;
                         }

@@ -491,7 +491,7 @@ namespace TelnoNia
                 // -1, which skips both the file switch and the highlight but still clears existing
                 // highlights.
                 --lineNumber;
-                fullFileName = fullFileName.Replace("/", "\\");
+                fullFileName = fullFileName.Replace("/", Path.DirectorySeparatorChar.ToString());
                 if (lineNumber >= 0)
                 {
                     SetSourceF(fullFileName);
@@ -874,14 +874,14 @@ namespace TelnoNia
                     allLibDirs += " ";
                 }
 
-                // GetBytes replaces characters outside ASCII with '?'. If every project file is a
-                // header, allSource is empty and fixed yields a null pointer for it.
-                fixed(byte* b_all_source = System.Text.Encoding.ASCII.GetBytes(allSource))
-                fixed (byte* b_all_libs = System.Text.Encoding.ASCII.GetBytes(allLibs))
-                fixed (byte* b_out_name = System.Text.Encoding.ASCII.GetBytes(outName))
-                fixed (byte* b_all_incs = System.Text.Encoding.ASCII.GetBytes(allIncs))
-                fixed (byte* b_lib_dirs = System.Text.Encoding.ASCII.GetBytes(allLibDirs))
-                fixed (byte* p_extra_switches = System.Text.Encoding.ASCII.GetBytes(GetCompilerSwitches()))
+                // GetBytes replaces characters outside ASCII with '?'. Each string ends in a NUL,
+                // which is where the engine finds its end, so an empty one is still a valid pointer.
+                fixed(byte* b_all_source = System.Text.Encoding.ASCII.GetBytes(allSource + '\0'))
+                fixed (byte* b_all_libs = System.Text.Encoding.ASCII.GetBytes(allLibs + '\0'))
+                fixed (byte* b_out_name = System.Text.Encoding.ASCII.GetBytes(outName + '\0'))
+                fixed (byte* b_all_incs = System.Text.Encoding.ASCII.GetBytes(allIncs + '\0'))
+                fixed (byte* b_lib_dirs = System.Text.Encoding.ASCII.GetBytes(allLibDirs + '\0'))
+                fixed (byte* p_extra_switches = System.Text.Encoding.ASCII.GetBytes(GetCompilerSwitches() + '\0'))
                 {
                     // compile returns the number of errors. Only zero leads to debugging.
                     numErrors = compile(b_all_source, b_all_libs, b_out_name, b_all_incs, b_lib_dirs, DetachConsole_ == true ? (byte)1 : (byte)0, p_extra_switches, static_out_callback, static_error_callback);
@@ -896,8 +896,8 @@ namespace TelnoNia
                     InitializeCodeWorks();
                     InitializeAllObjForms();
                     IsRunning_ = true;
-                    fixed (byte* v_exe_name = System.Text.Encoding.ASCII.GetBytes(outName))
-                    fixed (byte* v_execmd = System.Text.Encoding.ASCII.GetBytes(CommandLineText.Text))
+                    fixed (byte* v_exe_name = System.Text.Encoding.ASCII.GetBytes(outName + '\0'))
+                    fixed (byte* v_execmd = System.Text.Encoding.ASCII.GetBytes(CommandLineText.Text + '\0'))
                     fixed (byte* initBreakpoints = PackInitialBreakpoints())
                     {
                         debug(v_exe_name, v_execmd, (byte)(int)ExecutionType_, initBreakpoints, static_yacc_callback, static_globals_callback, static_out_callback

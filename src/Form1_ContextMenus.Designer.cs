@@ -359,6 +359,7 @@ namespace TelnoNia
 
       WatchRemove_.Click += new EventHandler(WatchRemove__Click);
       ObjView_CMS_Watch_.VisibleChanged += new EventHandler(ObjView_CMS_Watch__VisibleChanged);
+      toolStripTextBox1.KeyDown += new KeyEventHandler(toolStripTextBox1_KeyDown);
 
       ObjForm ObjForm = ObjFormManager_.GetCurrentForm();
       if(ObjForm != null)

@@ -82,15 +82,18 @@ namespace TelnoNia
 
         #region Columns
 
+        /// <summary>
+        /// A title bar is one name field across the whole row; other rows have every column.
+        /// </summary>
         public virtual int GetNumColumns(ObjectRow or)
         {
+            if (or != null && or.ObjRowIs_.IsTitleBar_)
+            {
+                return 1;
+            }
             return Columns_.ColumnInfo_.Length;
         }
 
-        /// <summary>
-        /// A title bar is one name field across the whole row: its column 0 is the name and spans
-        /// the row, so only that column of a title bar is drawn.
-        /// </summary>
         public virtual Bar GetColumnTypeAt(int index, ObjectRow or)
         {
             if (or != null && or.ObjRowIs_.IsTitleBar_ && index == 0)

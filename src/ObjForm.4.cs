@@ -218,8 +218,9 @@ namespace TelnoNia
                                         // which one is linked.
                                         foreach (var o2 in Otree2)
                                         {
-                                            // Rows with an Idx_ of -3 can never be targets.
-                                            if (o2.Sd_.Idx_ != -3)
+                                            // Rows with an Idx_ of -3 can never be targets, nor
+                                            // can title and header bars, which hold no memory.
+                                            if (o2.Sd_.Idx_ != -3 && !o2.ObjRowIs_.IsTitleBar_ && !o2.ObjRowIs_.IsHeaderBar_)
                                             {
                                                 if (address1 == o2.Sd_.Address_)
                                                 {

@@ -905,7 +905,7 @@ namespace TelnoNia
         public List<Point> ElectricPencilPath_ = new List<Point>();
         public SeparatorAndBorder SepAndBord_ = new SeparatorAndBorder();
         public RoundRect RR_ = new RoundRect();
-        public CInsideColorScheme.structClrScheme CInColor_ = new CInsideColorScheme.structClrScheme();
+        public CInsideColorScheme.structClrScheme CInColor_ = new CInsideColorScheme().DefaultColors();
         public Symbols Syms_ = new Symbols();
         public MeltaDex.DrawingTools DrawTools_ = new MeltaDex.DrawingTools();
         public List<ArrowAtrributes> lstArrowAttr_ = new List<ArrowAtrributes>();

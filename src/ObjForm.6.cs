@@ -747,6 +747,12 @@ namespace TelnoNia
         public void SetTopLevelSucka(bool blnTop)
         {
             SetTopLevel(blnTop);
+            // .NET makes the window again for a form turned top-level; Mono keeps the child
+            // window it had, which never shows on its own.
+            if (blnTop && IsHandleCreated)
+            {
+                RecreateHandle();
+            }
         }
 
         #region ArrayAndPointerRowFuncs

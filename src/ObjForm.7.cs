@@ -139,6 +139,9 @@ namespace TelnoNia
             WatchlistMemTreeL_[0].MappedView_ = WatchlistMemTreeL_[0].MappedView_.MergeLeft(dict);
 
             TreeFxn_.GenerateCurrentView(WatchlistMemTreeL_[0]);
+            // The rows are laid out again so the changed list is drawn.
+            PredrawMemoryViews();
+            Invalidate();
 
          }
          catch (Exception ex)
@@ -169,6 +172,9 @@ namespace TelnoNia
             // row stays mapped.
             WatchlistMemTreeL_[0].MappedView_ = TreeFxn_.MapTree(WatchlistMemTreeL_[0].Tree_);
             TreeFxn_.GenerateCurrentView(WatchlistMemTreeL_[0]);
+            // The rows are laid out again so the changed list is drawn.
+            PredrawMemoryViews();
+            Invalidate();
          }
          catch (Exception ex)
          {

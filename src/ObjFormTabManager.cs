@@ -227,10 +227,10 @@ namespace TelnoNia
             {
                 ObjForm of = this.Parent_.ObjFormManager_.ObjFormLst_[this.SelectedIndex];
 
-                if (of.ObjViewPopState_ == ObjectViewPopState.PUSHED)
+                if (of.ObjViewPopState_ == ObjectViewPopState.POPPED)
                 {
-                    // Image 11 and 12 select the pop-out button's icon for normal and non-normal
-                    // pop state.
+                    // Image 11 (push in) and 12 (pop out) select the pop-out button's icon for a
+                    // popped out and a docked view, as PopObjView and PushObjView set it.
                     this.Parent_.popOutToolStripButton.ImageIndex = 11;
                      
                 }
@@ -269,6 +269,20 @@ namespace TelnoNia
 
             if (e.Button == MouseButtons.Left)
             {
+                // The arrow box drawn right of the tabs collapses or expands the object view.
+                if (this.RectArrow_.Contains(e.Location))
+                {
+                    if (this.TabState_ == TabState.EXPANDED)
+                    {
+                        this.Parent_.CollapseObjectViewTabs();
+                    }
+                    else
+                    {
+                        this.Parent_.ExpandObjectViewTabs();
+                    }
+                    return;
+                }
+
                 if (this.TabCount > 0)
                 {
                     int TabPageNum = this.FindTabPageIndex(e.Location);

@@ -353,6 +353,11 @@ namespace TelnoNia
                 if (Parent_.ContainsFocus)
                     return false;
 
+                // A wheel meant for another window (the array form, say) stays there.
+                Control target = Control.FromChildHandle(m.HWnd);
+                if (target != null && target.TopLevelControl != Parent_.TopLevelControl)
+                    return false;
+
                 Point pt = Parent_.PointToClient(Cursor.Position);
                 if (!Parent_.ClientRectangle.Contains(pt))
                     return false;

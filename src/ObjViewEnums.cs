@@ -23,14 +23,14 @@ namespace TelnoNia
     /// </summary>
     public enum FieldType
     {
-        NAME = Bar.NAME,
-        TYPE = Bar.TYPE,
-        VALUE = Bar.VALU,
-        ADDR = Bar.ADDR,
-        LANDING = Bar.LAND,
-        UP = Bar.UP,
-        DOWN = Bar.DOWN,
-        JUMP = Bar.JUMP
+        NAME = (int)Bar.NAME,
+        TYPE = (int)Bar.TYPE,
+        VALUE = (int)Bar.VALU,
+        ADDR = (int)Bar.ADDR,
+        LANDING = (int)Bar.LAND,
+        UP = (int)Bar.UP,
+        DOWN = (int)Bar.DOWN,
+        JUMP = (int)Bar.JUMP
     }
 
     /// <summary>

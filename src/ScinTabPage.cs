@@ -556,9 +556,10 @@ namespace TelnoNia
         public void InitializeCallTipFormParams(CallTipAction cta, FormBorderStyle frmBorderStyle)
         {
             CallTipForm_.CTA_ = cta;
-            // The form is an MDI child but is placed in the editor panel, so Location is relative
-            // to that panel.
-            CallTipForm_.MdiParent = TenaciousC_;
+            // The form is placed in the editor panel as a child, so Location is relative to that
+            // panel. (Made an MDI child of the main window first, as under .NET, Mono refuses it
+            // in a panel that is not its MDI parent, so it goes in as a plain child form.)
+            CallTipForm_.TopLevel = false;
             CallTipForm_.Parent = TenaciousC_.splitEditorAndProj.Panel2;
             CallTipForm_.StartPosition = FormStartPosition.Manual;
             CallTipForm_.FormBorderStyle = frmBorderStyle;
@@ -747,7 +748,9 @@ namespace TelnoNia
             try
             {
                 int count = 0;
-                curDir = curDir + "\\";
+                // The system's separator: the temporary names go to ctags on a command line, where
+                // Mono reads a '\' as an escape and drops it.
+                curDir = curDir + Path.DirectorySeparatorChar;
                 foreach (TabInfo ti in TenaciousC_.TCM_.TabInfoL_)
                 {
                     if (ti.TabPage_.Dirty_ == true)
@@ -1296,6 +1299,7 @@ namespace TelnoNia
                         case ScintillaNotifications.SCN_URIDROPPED:
                             break;
                         case ScintillaNotifications.SCN_DWELLSTART:
+                            ShowCallTip(pScn, CallTipAction.MOUSEDWELL);
                             break;
                         case ScintillaNotifications.SCN_DWELLEND:
                             break;

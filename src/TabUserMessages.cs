@@ -164,15 +164,14 @@ namespace TelnoNia
                 int width2 = Convert.ToInt32(width * .40f);
                 int width3 = Convert.ToInt32(width * .40f);
                 int width4 = Convert.ToInt32(width * .10f);
-                DataGridSearch_.Columns[0].Width = width1;
-                DataGridSearch_.Columns[1].Width = width2;
-                DataGridSearch_.Columns[2].Width = width3;
-                DataGridSearch_.Columns[3].Width = width4;
-
                 DataGridSearch_.Columns[0].MinimumWidth = width1;
                 DataGridSearch_.Columns[1].MinimumWidth = width2;
                 DataGridSearch_.Columns[2].MinimumWidth = width3;
                 DataGridSearch_.Columns[3].MinimumWidth = width4;
+                DataGridSearch_.Columns[0].Width = width1;
+                DataGridSearch_.Columns[1].Width = width2;
+                DataGridSearch_.Columns[2].Width = width3;
+                DataGridSearch_.Columns[3].Width = width4;
             }
             catch (Exception ex)
             {

@@ -9,7 +9,7 @@ namespace TelnoNia
     /// <summary>
     /// Project explorer tree with multiple selection. A plain click selects one node, Ctrl+click
     /// adds or removes a node, and Shift+click selects the run of siblings from the last clicked
-    /// node. The selection is kept in SelectedNodes and drawn with the highlight colours.
+    /// node. The selection is kept in SelectedNodes and drawn on the highlight colour.
     /// KeyEventHandled_ is raised when Delete is pressed in the tree, before the form's own key
     /// handling sees the key; the form clears it and removes the selected sources.
     /// </summary>
@@ -137,13 +137,11 @@ namespace TelnoNia
         private void PaintNode(TreeNode tn)
         {
             tn.BackColor = SystemColors.Highlight;
-            tn.ForeColor = SystemColors.HighlightText;
         }
 
         private void UnPaintNode(TreeNode tn)
         {
             tn.BackColor = Color.Empty;
-            tn.ForeColor = Color.Empty;
         }
     }
 }

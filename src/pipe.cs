@@ -118,10 +118,10 @@ namespace TelnoNia
           PipeSecurity security = new PipeSecurity();
           security.AddAccessRule(rule);
 			Run_ = true ;
-			// Passing the security object lets processes under other accounts connect. Up to 8
+			// The security object is not passed: Mono refuses pipe security settings. Up to 8
 			// instances, with 4096-byte buffers each way.
 			using( Pipe_ = new NamedPipeServerStream(@"TENACIOUS_C_IO_PIPE",PipeDirection.InOut
-					,8,PipeTransmissionMode.Byte,PipeOptions.Asynchronous,4096,4096,security )) { 
+					,8,PipeTransmissionMode.Byte,PipeOptions.Asynchronous,4096,4096 )) { 
 
 				// this is synchronous
 				try {

@@ -94,6 +94,37 @@ static void sb_addc(sbuf *b, const char *s)
 }
 static const char *nz(const char *s) { return s ? s : ""; }
 
+/* The program's paths may use '\' (Windows spelling, mapped by MONO_IOMAP): gcc gets '/'. */
+static char *slashes(const char *s)
+{
+	char *t = strdup(nz(s)), *p;
+	for (p = t; *p; p++) if (*p == '\\') *p = '/';
+	return t;
+}
+
+/* The sources of the last compile: the path gcc got (absolute, '/') and the program's own
+   spelling, so that stops and messages name files the way the editor tabs do. */
+typedef struct { char *norm, *real, *orig; } srcpath;
+static srcpath *g_srcs;
+static int g_nsrcs;
+static pthread_mutex_t g_src_lock = PTHREAD_MUTEX_INITIALIZER;
+
+static const char *ui_path(const char *path)
+{
+	char *r = realpath(path, NULL);
+	const char *res = path;
+	int i;
+	pthread_mutex_lock(&g_src_lock);
+	for (i = 0; i < g_nsrcs; i++)
+		if (!strcmp(g_srcs[i].norm, path) || (r && g_srcs[i].real && !strcmp(g_srcs[i].real, r))) {
+			res = g_srcs[i].orig;
+			break;
+		}
+	pthread_mutex_unlock(&g_src_lock);
+	free(r);
+	return res;
+}
+
 /* ------------------------------------------------------------------ compile */
 
 /* Does this gcc accept the switch? Tried on an empty translation unit. */
@@ -115,11 +146,11 @@ int compile(const char *sources, const char *libs, const char *outName, const ch
 	sbuf cmd = {0}, text = {0};
 	char *dir, *tmp, *tok, *save;
 	char line[4096];
-	int errors = 0, status;
+	int errors = 0, status, i;
 	FILE *p;
 
 	(void)detach; /* the engine's own console window: there is none here */
-	tmp = strdup(nz(outName));
+	tmp = slashes(outName);
 	dir = strdup(dirname(tmp));
 	free(tmp);
 
@@ -130,27 +161,39 @@ int compile(const char *sources, const char *libs, const char *outName, const ch
 	}
 	free(tmp);
 	/* Sources relative to the project file are made absolute, so diagnostics and debug
-	   information carry the same full paths as the editor tabs. */
+	   information carry full paths. */
+	pthread_mutex_lock(&g_src_lock);
+	for (i = 0; i < g_nsrcs; i++) { free(g_srcs[i].norm); free(g_srcs[i].real); free(g_srcs[i].orig); }
+	g_nsrcs = 0;
 	tmp = strdup(nz(sources));
 	for (tok = strtok_r(tmp, " \t", &save); tok; tok = strtok_r(NULL, " \t", &save)) {
+		sbuf a = {0};
+		char *sl = slashes(tok);
+		if (sl[0] == '/') sb_add(&a, sl);
+		else sb_addf(&a, "%s/%s", dir, sl);
+		free(sl);
 		sb_add(&cmd, " ");
-		if (tok[0] == '/') sb_addq(&cmd, tok);
-		else {
-			sbuf a = {0};
-			sb_addf(&a, "%s/%s", dir, tok);
-			sb_addq(&cmd, a.p);
-			free(a.p);
-		}
+		sb_addq(&cmd, a.p);
+		g_srcs = realloc(g_srcs, sizeof(srcpath) * (g_nsrcs + 1));
+		g_srcs[g_nsrcs].norm = a.p;
+		g_srcs[g_nsrcs].real = realpath(a.p, NULL);
+		g_srcs[g_nsrcs].orig = strdup(tok[0] == '/' ? tok : a.p);
+		g_nsrcs++;
 	}
+	pthread_mutex_unlock(&g_src_lock);
 	free(tmp);
 	sb_add(&cmd, " -o ");
-	sb_addq(&cmd, nz(outName));
+	{ char *o = slashes(outName); sb_addq(&cmd, o); free(o); }
 	/* -I"dir" and -L"dir" arrive quoted for a shell. */
+	tmp = slashes(incs);
 	sb_add(&cmd, " ");
-	sb_add(&cmd, nz(incs));
+	sb_add(&cmd, tmp);
+	free(tmp);
+	tmp = slashes(libDirs);
 	sb_add(&cmd, " ");
-	sb_add(&cmd, nz(libDirs));
-	tmp = strdup(nz(libs));
+	sb_add(&cmd, tmp);
+	free(tmp);
+	tmp = slashes(libs);
 	for (tok = strtok_r(tmp, " \t", &save); tok; tok = strtok_r(NULL, " \t", &save)) {
 		sb_add(&cmd, " ");
 		if (tok[0] == '-' || strchr(tok, '.') || strchr(tok, '/')) sb_addq(&cmd, tok);
@@ -166,7 +209,15 @@ int compile(const char *sources, const char *libs, const char *outName, const ch
 	}
 	else {
 		while (fgets(line, sizeof line, p)) {
-			sb_add(&text, line);
+			char *c = strchr(line, ':');
+			/* "path:line: ..." names the source the program's way */
+			if (c && c > line) {
+				*c = 0;
+				sb_add(&text, ui_path(line));
+				*c = ':';
+				sb_add(&text, c);
+			}
+			else sb_add(&text, line);
 			if (strstr(line, "error:")) errors++;
 		}
 		status = pclose(p);
@@ -364,8 +415,11 @@ static void put4(unsigned char *b, int v)
 
 static void report_stop(const char *file, int line)
 {
-	size_t fl = strlen(file);
-	unsigned char *b = malloc(4 + fl + 1);
+	size_t fl;
+	unsigned char *b;
+	file = ui_path(file);
+	fl = strlen(file);
+	b = malloc(4 + fl + 1);
 	unsigned char zero[4] = {0, 0, 0, 0};
 	put4(b, line);
 	memcpy(b + 4, file, fl + 1);
@@ -377,8 +431,11 @@ static void report_stop(const char *file, int line)
 
 static void report_crash(const char *file, int line, const char *msg)
 {
-	size_t fl = strlen(file), ml = strlen(msg);
-	unsigned char *b = malloc(1 + fl + 1 + 4 + ml + 1);
+	size_t fl, ml = strlen(msg);
+	unsigned char *b;
+	file = ui_path(file);
+	fl = strlen(file);
+	b = malloc(1 + fl + 1 + 4 + ml + 1);
 	b[0] = 0;
 	memcpy(b + 1, file, fl + 1);
 	put4(b + 1 + fl + 1, line);
@@ -753,43 +810,52 @@ static sendmessage_fn user32_sendmessage(void)
 	return fn;
 }
 
+#define SCI_INSERTTEXT 2003
 #define SCI_GETCHARAT 2007
 #define SCI_GETCURRENTPOS 2008
 #define SCI_GOTOPOS 2025
-#define SCI_GETEOLMODE 2030
 #define SCI_GETTABWIDTH 2121
 #define SCI_GETINDENT 2123
-#define SCI_SETLINEINDENTATION 2126
-#define SCI_GETLINEINDENTATION 2127
-#define SCI_GETLINEINDENTPOSITION 2128
-#define SCI_POSITIONFROMLINE 2167
+#define SCI_GETUSETABS 2125
 #define SCI_GETLINEENDPOSITION 2136
 #define SCI_LINEFROMPOSITION 2166
+#define SCI_POSITIONFROMLINE 2167
 
-/* On a new line: the indentation of the line above, one level more after '{'. */
+/* On a new line ('\n' ends every line end): the indentation of the line above, one level more
+   after '{', inserted at the caret. */
 void AutomaticIndentation(unsigned char ch, void *hwnd)
 {
 	sendmessage_fn sm = user32_sendmessage();
 	intptr_t h = (intptr_t)hwnd;
-	int line, indent, width;
-	intptr_t pos, start, end;
-	if (!sm) return;
-	if (!(ch == '\n' || (ch == '\r' && (int)sm(h, SCI_GETEOLMODE, 0, 0) == 1))) return;
-	line = (int)sm(h, SCI_LINEFROMPOSITION, sm(h, SCI_GETCURRENTPOS, 0, 0), 0);
+	intptr_t caret, start, end, pos;
+	int line, last = 0;
+	sbuf ind = {0};
+	if (!sm || ch != '\n') return;
+	caret = sm(h, SCI_GETCURRENTPOS, 0, 0);
+	line = (int)sm(h, SCI_LINEFROMPOSITION, caret, 0);
 	if (line <= 0) return;
-	indent = (int)sm(h, SCI_GETLINEINDENTATION, line - 1, 0);
 	start = sm(h, SCI_POSITIONFROMLINE, line - 1, 0);
 	end = sm(h, SCI_GETLINEENDPOSITION, line - 1, 0);
-	for (pos = end - 1; pos >= start; pos--) {
-		int c = (int)sm(h, SCI_GETCHARAT, pos, 0);
-		if (c == ' ' || c == '\t') continue;
-		if (c == '{') {
-			width = (int)sm(h, SCI_GETINDENT, 0, 0);
-			if (width <= 0) width = (int)sm(h, SCI_GETTABWIDTH, 0, 0);
-			indent += width;
-		}
-		break;
+	for (pos = start; pos < end; pos++) {
+		char c = (char)sm(h, SCI_GETCHARAT, pos, 0);
+		if (c != ' ' && c != '\t') break;
+		sb_addn(&ind, &c, 1);
 	}
-	sm(h, SCI_SETLINEINDENTATION, line, indent);
-	sm(h, SCI_GOTOPOS, sm(h, SCI_GETLINEINDENTPOSITION, line, 0), 0);
+	for (pos = end - 1; pos >= start; pos--) {
+		last = (int)sm(h, SCI_GETCHARAT, pos, 0);
+		if (last != ' ' && last != '\t') break;
+	}
+	if (last == '{') {
+		if (sm(h, SCI_GETUSETABS, 0, 0)) sb_add(&ind, "\t");
+		else {
+			int w = (int)sm(h, SCI_GETINDENT, 0, 0);
+			if (w <= 0) w = (int)sm(h, SCI_GETTABWIDTH, 0, 0);
+			while (w-- > 0) sb_add(&ind, " ");
+		}
+	}
+	if (ind.n > 0) {
+		sm(h, SCI_INSERTTEXT, caret, (intptr_t)ind.p);
+		sm(h, SCI_GOTOPOS, caret + (intptr_t)ind.n, 0);
+	}
+	free(ind.p);
 }

@@ -219,7 +219,7 @@ namespace TC
                     {
                         ListViewItem item = this.messagesListView.SelectedItems[0];
                         int selection = (int) item.Tag;
-                        ScinTabInfo tabInfo = this.TCM_.TabInfoL_[this.TCM_.CurrentTabIndex_];
+                        TabInfo tabInfo = this.TCM_.TabInfoL_[this.TCM_.CurrentTabIndex_];
                         this.selectInTab(tabInfo.TabPage_, selection, this.searchTerm.Length);
 
                         break;

@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using System.Text;
+using Xunit;
+
+namespace TelnoNia.Tests
+{
+    /// <summary>
+    /// The editor tabs from the program's start, against the editor stand-in (stubs/user32.c).
+    /// </summary>
+    public class EditorTests : ProgramTest
+    {
+        [Fact]
+        public void OpenedCrlfFileReadsBackExactlyAndAnEditDirtiesTheTabUntilSaved()
+        {
+            string path = Path.Combine(Dir_, "main.c");
+            string source = "int main()\r\n{\r\n\treturn 0;\r\n}\r\n";
+            File.WriteAllBytes(path, Encoding.ASCII.GetBytes(source));
+            Form1 main = Start();
+            // Opened as the program opens a source file into a new tab.
+            main.TCM_.AddNewTab(true, path, false, true, false);
+            int idx = main.TCM_.GetSelectedTabIndex();
+            Assert.Equal(path, main.TCM_.GetFileNameAt(idx));
+            Assert.Equal(source, Encoding.ASCII.GetString(main.GetText(idx)));
+            Assert.False(main.TCM_.IsDirtyAt(idx));
+
+            // Comment the third line (caret put there as go-to-line does).
+            main.FormSendMessage(main.TCM_.GetSelectedScinHandle(), 2024, (IntPtr)2, IntPtr.Zero);
+            main.CommentSelection();
+            string commented = "int main()\r\n{\r\n\t//return 0;\r\n}\r\n";
+            Assert.Equal(commented, Encoding.ASCII.GetString(main.GetText(idx)));
+            Assert.True(main.TCM_.IsDirtyAt(idx));
+            Assert.EndsWith("*", main.TCM_.TabInfoL_[idx].TabPage_.Text);
+
+            main.SaveCurrentlySelectedTab();
+            Assert.False(main.TCM_.IsDirtyAt(idx));
+            Assert.False(main.TCM_.TabInfoL_[idx].TabPage_.Text.EndsWith("*"));
+            Assert.Equal(commented, File.ReadAllText(path));
+        }
+    }
+}

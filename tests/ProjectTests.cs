@@ -1,0 +1,174 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
+using System.Text;
+using System.Windows.Forms;
+using Xunit;
+
+namespace TelnoNia.Tests
+{
+    /// <summary>
+    /// Projects, files and editor tabs, driven through the main form and its wizards.
+    /// </summary>
+    public class ProjectTests
+    {
+        /// <summary>
+        /// The main form as the program builds it. Dialogs it raises on the way (the evaluation
+        /// notice, the start-up wizard) are closed by a timer that runs inside their modal loops.
+        /// </summary>
+        static Form1 NewForm1()
+        {
+            Timer closer = new Timer();
+            closer.Interval = 100;
+            closer.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (f.Modal)
+                        f.Close();
+                }
+            };
+            closer.Start();
+            Form1 form = new Form1();
+            form.CreateControl();
+            closer.Stop();
+            return form;
+        }
+
+        static string NewFolder()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "projtest" + Guid.NewGuid().ToString("N").Substring(0, 8));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        [Fact]
+        public void NewProjectFromTheWizardIsWrittenAndOpensWithItsFiles()
+        {
+            string dir = NewFolder();
+            Form1 form = NewForm1();
+            StartupWizard wizard = new StartupWizard(form, 1);
+            wizard.Show();
+            Page2Panel page2 = wizard.Controls.OfType<Page2Panel>().Single();
+            page2.ProjectPathTextBox_.Text = dir;
+            page2.ProjectNameTextBox_.Text = "demo";
+            wizard.StartupWizardFinishButton.PerformClick();
+
+            string proj = dir + "\\demo\\demo.proj";
+            Assert.Equal(proj, form.ProjectSettings_.ProjectNameFullPath_);
+            Assert.True(File.Exists(Path.Combine(dir, "demo", "demo.c")));
+            Assert.Equal(2, form.ProjectSettings_.Files_.Count);
+
+            form.ProjWin_.CloseCurrentProject();
+            Assert.True(File.Exists(Path.Combine(dir, "demo", "demo.proj")));
+            Assert.Empty(form.ProjectSettings_.Files_);
+
+            Assert.Equal(0, form.OpenFile_Project(proj));
+            Assert.Equal(new List<string> { dir + "\\demo\\demo.h", dir + "\\demo\\demo.c" }, form.ProjectSettings_.Files_);
+            TreeNode project = form.ProjWin_.ProjTreeView_.Nodes[0];
+            Assert.Equal("demo.proj", project.Text);
+            Assert.Equal("demo.c", project.Nodes[0].Nodes[0].Text);
+            Assert.Equal("demo.h", project.Nodes[1].Nodes[0].Text);
+        }
+
+        [Fact]
+        public void OpeningAFileThatIsNotAProjectOpensNothing()
+        {
+            string dir = NewFolder();
+            string notProj = Path.Combine(dir, "broken.proj");
+            File.WriteAllText(notProj, "not a project");
+            Form1 form = NewForm1();
+
+            Assert.Equal(-1, form.OpenFile_Project(notProj));
+            Assert.False(form.ProjWin_.IsProjOpen_);
+        }
+
+        [Fact]
+        public void SaveWritesTheTabTextByteForByte()
+        {
+            string dir = NewFolder();
+            string file = Path.Combine(dir, "main.c");
+            File.WriteAllBytes(file, Encoding.ASCII.GetBytes("int a;\r\nint b;\r\n"));
+            Form1 form = NewForm1();
+            form.PopulateTabFromFile(file);
+            int tab = form.TCM_.FileListSearch(file);
+            form.TCM_.SetSelectedTabIndex(tab);
+
+            // Comment the first line through the program's command, then save.
+            form.CommentSelection();
+            Assert.True(form.TCM_.IsDirtyAt(tab));
+            form.SaveCurrentlySelectedTab();
+
+            Assert.Equal(Encoding.ASCII.GetBytes("//int a;\r\nint b;\r\n"), File.ReadAllBytes(file));
+        }
+
+        [Fact]
+        public void BreakpointFollowsItsLineWhenALineIsInsertedAbove()
+        {
+            string dir = NewFolder();
+            string file = Path.Combine(dir, "main.c");
+            File.WriteAllBytes(file, Encoding.ASCII.GetBytes("int a;\r\nint b;\r\n"));
+            Form1 form = NewForm1();
+            form.PopulateTabFromFile(file);
+            int tab = form.TCM_.FileListSearch(file);
+            form.TCM_.SetSelectedTabIndex(tab);
+            form.SetBreakpoint(form.TCM_.GetTabInfoAt(tab), 1);
+
+            // A new line typed at the top of the file (the caret is at position 0).
+            form.AddScintillaText("\r\n");
+
+            BreakpointInfo bp = form.ProjectSettings_.Breakpoints_.Single();
+            Assert.Equal(file, bp.FileName_);
+            Assert.Equal(2, bp.LineNumber_);
+        }
+
+        [Fact]
+        public void ImportWizardCollectsTheFoldersSourcesAndHeaders()
+        {
+            string dir = NewFolder();
+            foreach (string name in new[] { "a.c", "b.c", "x.h", "notes.txt" })
+                File.WriteAllText(Path.Combine(dir, name), "");
+            Form1 form = NewForm1();
+            ImportWizard wizard = new ImportWizard(form);
+            ImportWizard.Page2Panel page2 = wizard.Controls.OfType<ImportWizard.Page2Panel>().Single();
+            ImportWizard.Page3Panel page3 = wizard.Controls.OfType<ImportWizard.Page3Panel>().Single();
+
+            wizard.GotoNextPage();
+            page2.ProjectNameTextBox_.Text = dir;
+            wizard.GotoNextPage();
+
+            List<string> collected = page3.lstCompiledProjFiles_;
+            Assert.Equal(3, collected.Count);
+            Assert.Equal(new[] { "a.c", "b.c" }, collected.Take(2).Select(form.GetFileName).OrderBy(n => n));
+            Assert.Equal(dir + "\\x.h", collected[2]);
+        }
+
+        [Fact]
+        public void ConfigurationRoundTripFallsBackToDefaultForAMissingKey()
+        {
+            ConfigSerialize config = new ConfigSerialize();
+            config.DefaultValues();
+            config.RecentProjects_.Add("/work/demo.proj");
+            config.CompilerSwitches_ = "-O2";
+            config.ShowStartUpWizard_ = false;
+
+            StreamingContext context = new StreamingContext(StreamingContextStates.File);
+            SerializationInfo written = new SerializationInfo(typeof(ConfigSerialize), new FormatterConverter());
+            config.GetObjectData(written, context);
+            // An older file without the compiler switches key.
+            SerializationInfo older = new SerializationInfo(typeof(ConfigSerialize), new FormatterConverter());
+            foreach (SerializationEntry entry in written)
+            {
+                if (entry.Name != "ComplierSwitches")
+                    older.AddValue(entry.Name, entry.Value, entry.ObjectType);
+            }
+            ConfigSerialize read = new ConfigSerialize(older, context);
+
+            Assert.Equal(new List<string> { "/work/demo.proj" }, read.RecentProjects_);
+            Assert.False(read.ShowStartUpWizard_);
+            Assert.Equal("-fpack-struct -gstabs+ -mthreads -mno-cygwin", read.CompilerSwitches_);
+        }
+    }
+}

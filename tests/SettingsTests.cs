@@ -1,0 +1,118 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace TelnoNia.Tests
+{
+    /// <summary>
+    /// Global settings (Preferences) and project settings (Settings) as the menu opens them.
+    /// </summary>
+    public class SettingsTests : ProgramTest
+    {
+        static T Page<T>(Settings settings)
+        {
+            return settings.ProjectSettingsL_.OfType<T>().Single();
+        }
+
+        static Settings OpenProjectSettings(Form1 main)
+        {
+            Settings settings = new Settings(main);
+            settings.Show();
+            Application.DoEvents();
+            return settings;
+        }
+
+        [Fact]
+        public void GlobalSettingsApplyAtOnceAndAreKeptForTheNextStartAndTheBuild()
+        {
+            Form1 main = Start();
+            Call(main, "Preferences_Click", null, EventArgs.Empty);
+            Preferences prefs = Field<Preferences>(main, "Preferences_");
+            Application.DoEvents();
+
+            prefs.EditorSettings_.cbTabWidth_.SelectedIndex = 8;
+            Assert.Equal(8, main.ScintillaTabSize_);
+            Assert.Equal(8, Form1.SendMessage(main.TCM_.GetSelectedScinHandle(), 2121, IntPtr.Zero, IntPtr.Zero)); // SCI_GETTABWIDTH
+            prefs.ThemeSettings_.cbScintillaTheme_.SelectedIndex = 1;
+            Assert.Equal((ScintillaThemes)1, main.ScintillaTheme_);
+            string inc = Path.Combine(Dir_, "inc");
+            Directory.CreateDirectory(inc);
+            File.WriteAllText(Path.Combine(inc, "answer.h"), "#define ANSWER 42\n");
+            prefs.DirectorySettings_.HeadersListView_.Items.Add(inc);
+            Call(prefs, "btnSaveClose__Click", null, EventArgs.Empty);
+            Assert.Contains(inc, main.ConfigSer_.HeadersDirectories_);
+
+            // The include folder reaches the build: the header is only found through -I.
+            string source = Path.Combine(Dir_, "main.c");
+            File.WriteAllText(source, "#include \"answer.h\"\nint main(void)\n{\n    return ANSWER - 42;\n}\n");
+            string proj = Path.Combine(Dir_, "demo.proj");
+            WriteProject(proj, source);
+            Assert.Equal(0, main.OpenFile_Project(proj));
+            main.ExecutionType_ = ExecutionType.NONE;
+            Call(main, "Run_Code");
+            Assert.Equal(BuildStatus.BUILD_SUCCEEDED, main.BuildStatus_);
+            Stopwatch sw = Stopwatch.StartNew();
+            while (main.IsRunning_ && sw.ElapsedMilliseconds < 20000)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            Assert.False(main.IsRunning_);
+
+            // The program writes its configuration when it closes, and the next start reads it.
+            main.Close();
+            Form1 next = Start();
+            Assert.Equal(8, next.ScintillaTabSize_);
+            Assert.Equal((ScintillaThemes)1, next.ScintillaTheme_);
+            Assert.Contains(inc, next.ConfigSer_.HeadersDirectories_);
+        }
+
+        [Fact]
+        public void LibraryAddedInProjectSettingsReachesTheProject()
+        {
+            Form1 main = Start();
+            Settings settings = OpenProjectSettings(main);
+            ExternalLibrarySettings libs = Page<ExternalLibrarySettings>(settings);
+            Field<TextBox>(libs, "TextBox_").Text = "m";
+            Call(libs, "Add_Click", null, EventArgs.Empty);
+            Assert.Contains("m", main.ProjectSettings_.Libraries_);
+
+            ListView list = Field<ListView>(libs, "ListView_");
+            list.Items[0].Selected = true;
+            Call(libs, "removebutton_Click", null, EventArgs.Empty);
+            Assert.DoesNotContain("m", main.ProjectSettings_.Libraries_);
+        }
+
+        [Fact]
+        public void BreakpointRemovedFromTheListLeavesTheProjectAndTheEditor()
+        {
+            Form1 main = Start();
+            string source = Path.Combine(Dir_, "main.c");
+            File.WriteAllText(source, "int main(void)\r\n{\r\n    return 0;\r\n}\r\n");
+            string proj = Path.Combine(Dir_, "demo.proj");
+            WriteProject(proj, source);
+            Assert.Equal(0, main.OpenFile_Project(proj));
+            main.PopulateTabFromFile(source);
+            TabInfo tab = main.TCM_.TabInfoL_.First(t => t.FileName_ == source);
+            main.SetBreakpoint(tab, 2);
+            Assert.Single(main.ProjectSettings_.Breakpoints_);
+            Assert.NotEqual(0, Form1.SendMessage(tab.ScinWin_.hwndScintilla_, 2046, (IntPtr)2, IntPtr.Zero) & (1 << 3));
+
+            Settings settings = OpenProjectSettings(main);
+            BreakpointSettings page = Page<BreakpointSettings>(settings);
+            ListView list = Field<ListView>(page, "ListView_");
+            Assert.Equal("2", list.Items[0].SubItems[1].Text);
+            list.Items[0].Selected = true;
+            Call(page, "removeselected2_Click", null, EventArgs.Empty);
+
+            Assert.Empty(list.Items);
+            Assert.Empty(main.ProjectSettings_.Breakpoints_);
+            int markers = Form1.SendMessage(tab.ScinWin_.hwndScintilla_, 2046, (IntPtr)2, IntPtr.Zero); // SCI_MARKERGET
+            Assert.Equal(0, markers & (1 << 3));
+        }
+    }
+}
