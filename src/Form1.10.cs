@@ -303,7 +303,7 @@ namespace TelnoNia {
                 /// stay as they are.
                 /// </summary>
                 [StructLayout(LayoutKind.Sequential)]
-            private struct WINDOWPOS
+            internal struct WINDOWPOS
             {
                 public IntPtr hwnd;
                 public IntPtr hwndInsertAfter;

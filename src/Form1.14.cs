@@ -50,12 +50,7 @@ namespace TelnoNia
             try
             {
                 byte[] bytes = File.ReadAllBytes(path);
-                StringBuilder sb = new StringBuilder(bytes.Length);
-                foreach (byte b in bytes)
-                {
-                    sb.Append((char)b);
-                }
-                return sb.ToString();
+                return BytesToString(bytes, bytes.Length);
             }
             catch (Exception e)
             {
@@ -63,6 +58,19 @@ namespace TelnoNia
                 LogComponent.logStack(e, "");
             }
             return "";
+        }
+
+        /// <summary>
+        /// The first count bytes, each byte taken as one char.
+        /// </summary>
+        private static string BytesToString(byte[] bytes, int count)
+        {
+            StringBuilder sb = new StringBuilder();
+            for (int i = 0; i < count; i++)
+            {
+                sb.Append((char)bytes[i]);
+            }
+            return sb.ToString();
         }
 
         /// <summary>
@@ -129,12 +137,8 @@ namespace TelnoNia
                 int tabIndex = TCM_.FileListSearch(fileName);
                 if (tabIndex != -1)
                 {
-                    StringBuilder sb = new StringBuilder();
-                    foreach (byte b in GetText(tabIndex))
-                    {
-                        sb.Append((char)b);
-                    }
-                    contents = sb.ToString();
+                    byte[] text = GetText(tabIndex);
+                    contents = BytesToString(text, text.Length);
                 }
                 else
                 {
@@ -307,19 +311,7 @@ namespace TelnoNia
         /// </summary>
         private void ScinClose__Click(object sender, EventArgs e)
         {
-            try
-            {
-                int i = TCM_.ScinTab_.SelectedIndex;
-                if (TCM_.ScinTab_.TabCount > i)
-                {
-                    TCM_.RemoveTab(i);
-                }
-            }
-            catch (Exception ex)
-            {
-                LogComponent.logCritical(ex, MethodBase.GetCurrentMethod().ToString());
-                LogComponent.logStack(ex, "");
-            }
+            EditorTabControlClose__Click(sender, e);
         }
 
         /// <summary>
@@ -415,12 +407,7 @@ namespace TelnoNia
             try
             {
                 byte[] selected = GetSelectedText(TCM_.GetSelectedTabIndex());
-                StringBuilder sb = new StringBuilder();
-                for (int i = 0; i < selected.Length - 1; i++)
-                {
-                    sb.Append((char)selected[i]);
-                }
-                string declaration = sb.ToString();
+                string declaration = BytesToString(selected, selected.Length - 1);
                 if (declaration.Trim() == "")
                 {
                     IntPtr hWnd = TCM_.GetSelectedScinHandle();
@@ -428,12 +415,7 @@ namespace TelnoNia
                     int line = FormSendMessage(hWnd, 2166, (IntPtr)pos, IntPtr.Zero); //SCI_LINEFROMPOSITION
                     int length = FormSendMessage(hWnd, 2350, (IntPtr)line, IntPtr.Zero); //SCI_LINELENGTH
                     byte[] lineText = GetLineText(length, line);
-                    sb = new StringBuilder();
-                    for (int i = 0; i < length; i++)
-                    {
-                        sb.Append((char)lineText[i]);
-                    }
-                    declaration = sb.ToString();
+                    declaration = BytesToString(lineText, length);
                 }
                 declaration = declaration.Trim(new char[] { '{', '}', ' ', '\t', '\r', '\n' });
                 if (declaration == "")

@@ -126,39 +126,23 @@ namespace TelnoNia
 
         public void AssignNormalContextMenu()
         {
-            try
-            {
-                ObjForm of = ObjFormManager_.GetCurrentForm();
-                if (of == null)
-                    return;
-
-                of.ContextMenuStrip = ObjView_CMS_Normal_;
-            }
-            catch (Exception e)
-            {
-                LogComponent.logCritical(e, System.Reflection.MethodBase.GetCurrentMethod().ToString());
-                LogComponent.logStack(e, "");
-            }
+            AssignContextMenu(ObjView_CMS_Normal_);
         }
 
         public void AssignVerticalStringContextMenu()
         {
-            try
-            {
-                ObjForm of = ObjFormManager_.GetCurrentForm();
-                if (of == null)
-                    return;
-
-                of.ContextMenuStrip = ObjView_CMS_VerticalString;
-            }
-            catch (Exception e)
-            {
-                LogComponent.logCritical(e, System.Reflection.MethodBase.GetCurrentMethod().ToString());
-                LogComponent.logStack(e, "");
-            }
+            AssignContextMenu(ObjView_CMS_VerticalString);
         }
 
         public void AssignStringLitContextMenu()
+        {
+            AssignContextMenu(ObjView_CMS_StringLits_);
+        }
+
+        /// <summary>
+        /// The current object view shows cms as its context menu.
+        /// </summary>
+        private void AssignContextMenu(ContextMenuStrip cms)
         {
             try
             {
@@ -166,7 +150,7 @@ namespace TelnoNia
                 if (of == null)
                     return;
 
-                of.ContextMenuStrip = ObjView_CMS_StringLits_;
+                of.ContextMenuStrip = cms;
             }
             catch (Exception e)
             {
@@ -219,53 +203,17 @@ namespace TelnoNia
 
         private void GlobalsPinView__Click(object sender, EventArgs e)
         {
-            ObjForm Temp_ObjForm = ObjFormManager_.GetCurrentForm();
-            if (Temp_ObjForm == null)
-            {
-                return;
-            }
-
-            Temp_ObjForm.PinMemoryView();
+            StackPinView__Click(sender, e);
         }
 
         private void GlobalsBringToFront__Click(object sender, EventArgs e)
         {
-            try
-            {
-                ObjForm Temp_ObjForm = ObjFormManager_.GetCurrentForm();
-                if (Temp_ObjForm == null)
-                {
-                    return;
-                }
-
-                Temp_ObjForm.MemBringToFront(Temp_ObjForm.SearchOrderedMemList(Temp_ObjForm.RButtonDownPt_,
-                    Temp_ObjForm.OrderedMemTreeL_));
-            }
-            catch (Exception ex)
-            {
-                LogComponent.logCritical(ex, ((MethodBase)System.Reflection.MethodInfo.GetCurrentMethod()).ToString());
-                LogComponent.logStack(ex, "");
-            }
+            StackBringToFront__Click(sender, e);
         }
 
         private void GlobalsSendToBack__Click(object sender, EventArgs e)
         {
-            try
-            {
-                ObjForm Temp_ObjForm = ObjFormManager_.GetCurrentForm();
-                if (Temp_ObjForm == null)
-                {
-                    return;
-                }
-
-                Temp_ObjForm.MemSendToBack(Temp_ObjForm.SearchOrderedMemList(Temp_ObjForm.RButtonDownPt_,
-                    Temp_ObjForm.OrderedMemTreeL_));
-            }
-            catch (Exception ex)
-            {
-                LogComponent.logCritical(ex, ((MethodBase)System.Reflection.MethodInfo.GetCurrentMethod()).ToString());
-                LogComponent.logStack(ex, "");
-            }
+            StackSendToBack__Click(sender, e);
         }
 
         /// <summary>
@@ -273,28 +221,7 @@ namespace TelnoNia
         /// </summary>
         private void GlobalsAddToCurrentGroup__Click(object sender, EventArgs e)
         {
-            try
-            {
-                ObjForm Temp_ObjForm = ObjFormManager_.GetCurrentForm();
-
-                if (Temp_ObjForm == null)
-                {
-                    return;
-                }
-
-                MemoryView SearchMemoryView = Temp_ObjForm.SearchOrderedMemList(
-                    Temp_ObjForm.RButtonDownPt_, Temp_ObjForm.OrderedMemTreeL_);
-
-                if (SearchMemoryView != null)
-                {
-                    Temp_ObjForm.SetMemViewToSync(SearchMemoryView);
-                }
-            }
-            catch (Exception ex)
-            {
-                LogComponent.logCritical(ex, ((MethodBase)System.Reflection.MethodInfo.GetCurrentMethod()).ToString());
-                LogComponent.logStack(ex, "");
-            }
+            StackAddToCurrentGroup__Click(sender, e);
         }
 
         private void GlobalsArrayForm__Click(object sender, EventArgs e)
@@ -307,27 +234,7 @@ namespace TelnoNia
         /// </summary>
         private void AddToWatchListGlobals__Click(object sender, EventArgs e)
         {
-            try
-            {
-                ObjForm Temp_ObjForm = ObjFormManager_.GetCurrentForm();
-                if (Temp_ObjForm == null)
-                {
-                    return;
-                }
-
-                foreach (ObjForm o in ObjFormManager_.ObjFormLst_)
-                {
-                    if (o.ObjectViewType_ == ObjectViewType.WATCHLIST)
-                    {
-                        o.AddToWatchlist(ORContextOver_);
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                LogComponent.logCritical(ex, ((MethodBase)System.Reflection.MethodInfo.GetCurrentMethod()).ToString());
-                LogComponent.logStack(ex, "");
-            }
+            AddToWatchListStack__Click(sender, e);
         }
 
         /// <summary>

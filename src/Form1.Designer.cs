@@ -615,6 +615,7 @@ namespace TelnoNia
 			// 
 			// toolStripTextBox1
 			// 
+			this.toolStripTextBox1.AutoSize = false;
 			this.toolStripTextBox1.Name = "toolStripTextBox1";
 			this.toolStripTextBox1.Size = new System.Drawing.Size(120, 25);
 			this.toolStripTextBox1.ToolTipText = "Add to watch list";
@@ -626,6 +627,7 @@ namespace TelnoNia
 			// 
 			// CommandLineText
 			// 
+			this.CommandLineText.AutoSize = false;
 			this.CommandLineText.Name = "CommandLineText";
 			this.CommandLineText.Size = new System.Drawing.Size(160, 25);
 			this.CommandLineText.ToolTipText = "Command line arguments for the program";

@@ -324,22 +324,9 @@ namespace TelnoNia
         /// </summary>
         public void SetBounds(bool isHorizontal)
         {
-            float width = 0;
-            float height = 0;
-
-            foreach (ObjectRow or in CurrentView_)
-            {
-                if (isHorizontal)
-                {
-                    width += or.Size_.Width;
-                    height = Math.Max(height, or.Size_.Height);
-                }
-                else
-                {
-                    width = Math.Max(width, or.Size_.Width);
-                    height += or.Size_.Height;
-                }
-            }
+            SizeF extent = RowsExtent(CurrentView_, isHorizontal);
+            float width = extent.Width;
+            float height = extent.Height;
 
             if (CurrentView_.Count > 0)
             {
@@ -356,6 +343,31 @@ namespace TelnoNia
             }
 
             Bounds_ = new RectangleF(Position_, new SizeF(width, height));
+        }
+
+        /// <summary>
+        /// The size of rows side by side (horizontal) or stacked: widths add up and the tallest
+        /// row gives the height, or the widest row gives the width and heights add up.
+        /// </summary>
+        public static SizeF RowsExtent(IEnumerable<ObjectRow> rows, bool isHorizontal)
+        {
+            float width = 0;
+            float height = 0;
+
+            foreach (ObjectRow or in rows)
+            {
+                if (isHorizontal)
+                {
+                    width += or.Size_.Width;
+                    height = Math.Max(height, or.Size_.Height);
+                }
+                else
+                {
+                    width = Math.Max(width, or.Size_.Width);
+                    height += or.Size_.Height;
+                }
+            }
+            return new SizeF(width, height);
         }
 
         /// <summary>

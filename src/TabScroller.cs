@@ -106,18 +106,6 @@ namespace TelnoNia
         const int SWP_SHOWWINDOW = 0x0040;
         const int SWP_HIDEWINDOW = 0x0080;
 
-        [StructLayout(LayoutKind.Sequential)]
-        struct WINDOWPOS
-        {
-            public IntPtr hwnd;
-            public IntPtr hwndInsertAfter;
-            public int x;
-            public int y;
-            public int cx;
-            public int cy;
-            public int flags;
-        }
-
         protected override void WndProc(ref Message m)
         {
             if (m.Msg == WM_NCDESTROY)
@@ -130,7 +118,7 @@ namespace TelnoNia
             }
             if (m.Msg == WM_WINDOWPOSCHANGING && m.LParam != IntPtr.Zero)
             {
-                WINDOWPOS wp = (WINDOWPOS)Marshal.PtrToStructure(m.LParam, typeof(WINDOWPOS));
+                Form1.WINDOWPOS wp = (Form1.WINDOWPOS)Marshal.PtrToStructure(m.LParam, typeof(Form1.WINDOWPOS));
                 wp.flags = (wp.flags & ~SWP_SHOWWINDOW) | SWP_HIDEWINDOW;
                 Marshal.StructureToPtr(wp, m.LParam, false);
             }

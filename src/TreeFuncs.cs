@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace TelnoNia
@@ -821,28 +822,10 @@ namespace TelnoNia
         /// </summary>
         public Size GetTreeSizePixels(Tree t, ref int maxHeight)
         {
-            float width = 0;
-            float height = 0;
             bool horizontal = (t != null && t.IsHorizontal_);
-
-            foreach (Tree n in PreOrder(t))
-            {
-                ObjectRow or = n.Data_;
-                if (!or.ShowMe_)
-                {
-                    continue;
-                }
-                if (horizontal)
-                {
-                    width += or.Size_.Width;
-                    height = Math.Max(height, or.Size_.Height);
-                }
-                else
-                {
-                    width = Math.Max(width, or.Size_.Width);
-                    height += or.Size_.Height;
-                }
-            }
+            SizeF extent = MemoryView.RowsExtent(PreOrder(t).Select(n => n.Data_).Where(or => or.ShowMe_), horizontal);
+            float width = extent.Width;
+            float height = extent.Height;
 
             maxHeight = Math.Max(maxHeight, (int)Math.Ceiling(height));
             return new Size((int)Math.Ceiling(width), (int)Math.Ceiling(height));

@@ -20,20 +20,25 @@ namespace TelnoNia.Tests
         /// </summary>
         static Form1 NewForm1()
         {
-            Timer closer = new Timer();
-            closer.Interval = 100;
-            closer.Tick += delegate
-            {
-                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                {
-                    if (f.Modal)
-                        f.Close();
-                }
-            };
-            closer.Start();
+            Timer closer = ProgramTest.CloseDialogs();
             Form1 form = new Form1();
             form.CreateControl();
             closer.Stop();
+            return form;
+        }
+
+        /// <summary>
+        /// The main form with a two-line main.c in a new folder open in the selected tab.
+        /// </summary>
+        static Form1 NewForm1WithFile(out string file, out int tab)
+        {
+            string dir = NewFolder();
+            file = Path.Combine(dir, "main.c");
+            File.WriteAllBytes(file, Encoding.ASCII.GetBytes("int a;\r\nint b;\r\n"));
+            Form1 form = NewForm1();
+            form.PopulateTabFromFile(file);
+            tab = form.TCM_.FileListSearch(file);
+            form.TCM_.SetSelectedTabIndex(tab);
             return form;
         }
 
@@ -88,13 +93,9 @@ namespace TelnoNia.Tests
         [Fact]
         public void SaveWritesTheTabTextByteForByte()
         {
-            string dir = NewFolder();
-            string file = Path.Combine(dir, "main.c");
-            File.WriteAllBytes(file, Encoding.ASCII.GetBytes("int a;\r\nint b;\r\n"));
-            Form1 form = NewForm1();
-            form.PopulateTabFromFile(file);
-            int tab = form.TCM_.FileListSearch(file);
-            form.TCM_.SetSelectedTabIndex(tab);
+            string file;
+            int tab;
+            Form1 form = NewForm1WithFile(out file, out tab);
 
             // Comment the first line through the program's command, then save.
             form.CommentSelection();
@@ -107,13 +108,9 @@ namespace TelnoNia.Tests
         [Fact]
         public void BreakpointFollowsItsLineWhenALineIsInsertedAbove()
         {
-            string dir = NewFolder();
-            string file = Path.Combine(dir, "main.c");
-            File.WriteAllBytes(file, Encoding.ASCII.GetBytes("int a;\r\nint b;\r\n"));
-            Form1 form = NewForm1();
-            form.PopulateTabFromFile(file);
-            int tab = form.TCM_.FileListSearch(file);
-            form.TCM_.SetSelectedTabIndex(tab);
+            string file;
+            int tab;
+            Form1 form = NewForm1WithFile(out file, out tab);
             form.SetBreakpoint(form.TCM_.GetTabInfoAt(tab), 1);
 
             // A new line typed at the top of the file (the caret is at position 0).
