@@ -553,60 +553,16 @@ namespace TelnoNia
         void Exit_Click(object sender, EventArgs e) { Close(); }
 
         /// <summary>
-        /// Find, Replace and Go To Line open the search form on its tabs 0, 1 and 2, as Ctrl+F,
-        /// Ctrl+H and Ctrl+G do (ProcessCmdKey).
+        /// Find, Replace and Go To Line do what Ctrl+F, Ctrl+H and Ctrl+G do (ProcessCmdKey): open
+        /// the search form on its tabs 0, 1 and 2.
         /// </summary>
-        void Find_Click(object sender, EventArgs e)
+        void Find_Click(object sender, EventArgs e) { PressKeys(Keys.Control | Keys.F); }
+        void Replace_Click(object sender, EventArgs e) { PressKeys(Keys.Control | Keys.H); }
+        void GoToLine_Click(object sender, EventArgs e) { PressKeys(Keys.Control | Keys.G); }
+        void PressKeys(Keys keys)
         {
-            try
-            {
-                frmSearch_.SetWord2Search(GetCurrentWord());
-                frmSearch_.tabFind_.SelectedIndex = 0;
-                frmSearch_.SetSelectedTabPageDisplay();
-                frmSearch_.Show();
-                frmSearch_.BringToFront();
-                frmSearch_.Owner = this;
-            }
-            catch (Exception ex)
-            {
-                LogComponent.logCritical(ex, MethodBase.GetCurrentMethod().ToString());
-                LogComponent.logStack(ex, "");
-            }
-        }
-        void Replace_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                frmSearch_.SetWord2Search(GetCurrentWord());
-                frmSearch_.tabFind_.SelectedIndex = 1;
-                frmSearch_.SetSelectedTabPageDisplay();
-                frmSearch_.Size = frmSearch_.szeReplaceTab_;
-                frmSearch_.Show();
-                frmSearch_.BringToFront();
-                frmSearch_.Owner = this;
-            }
-            catch (Exception ex)
-            {
-                LogComponent.logCritical(ex, MethodBase.GetCurrentMethod().ToString());
-                LogComponent.logStack(ex, "");
-            }
-        }
-        void GoToLine_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                frmSearch_.tabFind_.SelectedIndex = 2;
-                frmSearch_.Size = frmSearch_.szeGotoTab_;
-                frmSearch_.InitializeGoto();
-                frmSearch_.Show();
-                frmSearch_.BringToFront();
-                frmSearch_.Owner = this;
-            }
-            catch (Exception ex)
-            {
-                LogComponent.logCritical(ex, MethodBase.GetCurrentMethod().ToString());
-                LogComponent.logStack(ex, "");
-            }
+            Message msg = new Message();
+            ProcessCmdKey(ref msg, keys);
         }
         void Comment_Click(object sender, EventArgs e) { CommentSelection(); }
         void Uncomment_Click(object sender, EventArgs e) { UncommentSelection(); }

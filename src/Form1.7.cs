@@ -459,9 +459,9 @@ namespace TelnoNia {
 
 				frmObjectView3.Tag = "Watchlist";
 
-				frmObjectView4.Tag = "ObjectBrowser";
+				frmObjectView4.Tag = "Object Browser";
 
-				frmObjectView5.Tag = "CDecl";
+				frmObjectView5.Tag = "C Declarations";
 
 				frmObjectView4.Parent_ = this;
 
