@@ -144,12 +144,14 @@ namespace TelnoNia.Tests
             }
         }
 
-        public void Notify(uint code, int ch)
+        public void Notify(uint code, int ch, int x = 0, int y = 0)
         {
             SCNotification scn = new SCNotification();
             scn.nmhdr.hwndFrom = Editor;
             scn.nmhdr.code = code;
             scn.ch = ch;
+            scn.x = x;
+            scn.y = y;
             scn.position = Send(Editor, 2008, 0, 0);
             IntPtr p = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(SCNotification)));
             try
@@ -210,6 +212,19 @@ namespace TelnoNia.Tests
                 Assert.Equal(CallTipType.FUNCTION, p.Page.CallTipForm_.Type_);
                 Assert.Equal("int add(int a, int b)", p.Text(p.Page.CallTipForm_.hwndScintilla_));
                 Assert.Equal(2, p.Page.GetLineFunction(p.Editor, Keys.Z).CurrentParam_);
+            }
+        }
+
+        [Fact]
+        public void MouseDwellOnAWordShowsItsTip()
+        {
+            using (SearchIntelliProgram p = new SearchIntelliProgram(false))
+            {
+                int pos = SearchIntelliProgram.PosOf(SearchIntelliProgram.MainC, "counter");
+                p.Notify(2016, 0, p.Send(p.Editor, 2164, 0, pos), p.Send(p.Editor, 2165, 0, pos)); //SCN_DWELLSTART at SCI_POINTX/YFROMPOSITION
+                Assert.Equal(CallTipType.MOUSEDWELL, p.Page.CallTipForm_.Type_);
+                Assert.Equal(new List<string> { "counter" }, p.Page.CallTipForm_._itemList);
+                Assert.True(p.Page.CallTipForm_.Visible);
             }
         }
 

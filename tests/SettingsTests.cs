@@ -114,5 +114,15 @@ namespace TelnoNia.Tests
             int markers = Form1.SendMessage(tab.ScinWin_.hwndScintilla_, 2046, (IntPtr)2, IntPtr.Zero); // SCI_MARKERGET
             Assert.Equal(0, markers & (1 << 3));
         }
+
+        [Fact]
+        public void AboutShowsTheVersionAndBuildDate()
+        {
+            AboutForm about = new AboutForm();
+            Assert.Equal("Version: 1.0.0.0", Field<Label>(about, "versionLabel").Text);
+            string built = Field<Label>(about, "buildDateLabel").Text;
+            Assert.StartsWith("Build Date: ", built);
+            Assert.Contains(DateTime.Now.Year.ToString(), built);
+        }
     }
 }
