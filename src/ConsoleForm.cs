@@ -5,9 +5,9 @@ using System.Windows.Forms;
 namespace TelnoNia
 {
     /// <summary>
-    /// A text pane of the user-messages tabs: the Build pane (Form1.frmConsole) and the program's
-    /// Output pane (Form1.frmExpression). The text is in rtbOutput; the Default* members keep the
-    /// look that highlighted text is set back to. The info strip above the text shows the pane's
+    /// A text pane of the user-messages tabs: the Build pane (Form1.frmConsole), which also takes
+    /// the program's output, and the Output pane (Form1.frmExpression). The text is in
+    /// rtbOutput; the Default* members keep the look that highlighted text is set back to. The info strip above the text shows the pane's
     /// Text (e.g. "Build: Failed").
     /// </summary>
     public class ConsoleForm : Form

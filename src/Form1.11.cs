@@ -36,9 +36,9 @@ namespace TelnoNia
         public IggyStack IggyStackForm_;
         Preferences Preferences_;
         public ObjFormTabManager ObjFormTabs_;
-        /// <summary>The Build pane of the user-messages tabs.</summary>
+        /// <summary>The Build pane of the user-messages tabs; the program's output goes here too (OutCallback).</summary>
         public ConsoleForm frmConsole;
-        /// <summary>The Output pane of the user-messages tabs: the program's output.</summary>
+        /// <summary>The Output pane of the user-messages tabs.</summary>
         public ConsoleForm frmExpression;
 
         //icons, loaded by InitializeImageIcons in the order of TenaciousCImageList_.
@@ -331,7 +331,7 @@ namespace TelnoNia
         }
 
         /// <summary>
-        /// The Output pane (the program's output) lives in the Output tab.
+        /// The Output pane lives in the Output tab.
         /// </summary>
         private void InitializeExpression()
         {

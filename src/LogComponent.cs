@@ -8,9 +8,7 @@ namespace TelnoNia
     /// </summary>
     public enum logIt
     {
-        logCritical,
-        logError,
-        logTrace
+        logCritical
     }
 
     /// <summary>
@@ -62,7 +60,7 @@ namespace TelnoNia
 
         public static void logStack(Exception ex, logIt kind)
         {
-            write(kind == logIt.logCritical ? LogLevel.critical : kind == logIt.logError ? LogLevel.error : LogLevel.trace, ex.StackTrace);
+            write(LogLevel.critical, ex.StackTrace);
         }//logStack
 
         /// <summary>

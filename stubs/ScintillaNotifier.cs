@@ -7,7 +7,7 @@
 //    CreateWindowEx/SetParent), and any message sent or posted to a window that is not its own
 //    (Mono's windows: a RichTextBox's WM_VSCROLL, WM_NCACTIVATE, ...), through Mono's own
 //    message path (XplatUI.SendMessage/PostMessage, which calls the window's WndProc);
-//  - reads the state of Shift/Ctrl/Alt for GetKeyState, and Mono's focus for GetFocus/SetFocus.
+//  - reads the state of Shift for the editing keys, and Mono's focus for GetFocus/SetFocus.
 // Off Mono (real Windows with the real user32 and Scintilla) it registers nothing.
 using System;
 using System.Reflection;
@@ -40,8 +40,6 @@ namespace TelnoNia
         private const int HOST_SETFOCUS = 4;
 
         private const int VK_SHIFT = 0x10;
-        private const int VK_CONTROL = 0x11;
-        private const int VK_MENU = 0x12;
 
         // Held for the life of the program: the library keeps the function pointer.
         private static HostCallback Host_;
@@ -89,10 +87,7 @@ namespace TelnoNia
                     case HOST_POST:
                         return (bool)Post_.Invoke(null, new object[] { hWnd, Enum.ToObject(MsgType_, (int)msg), wParam, lParam }) ? (IntPtr)1 : IntPtr.Zero;
                     case HOST_KEYSTATE:
-                        Keys mods = Control.ModifierKeys;
-                        bool down = ((int)msg == VK_SHIFT && (mods & Keys.Shift) != 0)
-                            || ((int)msg == VK_CONTROL && (mods & Keys.Control) != 0)
-                            || ((int)msg == VK_MENU && (mods & Keys.Alt) != 0);
+                        bool down = (int)msg == VK_SHIFT && (Control.ModifierKeys & Keys.Shift) != 0;
                         return (IntPtr)(down ? 0x8000 : 0);
                     case HOST_GETFOCUS:
                         return (IntPtr)GetFocus_.Invoke(null, null);

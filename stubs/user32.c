@@ -22,8 +22,6 @@
 #include <string.h>
 #include <ctype.h>
 #include <pthread.h>
-#include <unistd.h>
-#include <sys/syscall.h>
 
 typedef void *HWND;
 typedef uintptr_t WPARAM;
@@ -67,13 +65,11 @@ typedef intptr_t LRESULT;
 #define SCI_MARKERADD 2043
 #define SCI_MARKERDELETE 2044
 #define SCI_MARKERDELETEALL 2045
-#define SCI_MARKERGET 2046
 #define SCI_MARKERNEXT 2047
 #define SCI_STYLESETSIZE 2055
 #define SCI_BEGINUNDOACTION 2078
 #define SCI_ENDUNDOACTION 2079
 #define SCI_GETTABWIDTH 2121
-#define SCI_SETINDENT 2122
 #define SCI_GETINDENT 2123
 #define SCI_SETUSETABS 2124
 #define SCI_GETUSETABS 2125
@@ -86,8 +82,6 @@ typedef intptr_t LRESULT;
 #define SCI_GETFIRSTVISIBLELINE 2152
 #define SCI_GETLINE 2153
 #define SCI_GETLINECOUNT 2154
-#define SCI_GETMODIFY 2159
-#define SCI_SETSEL 2160
 #define SCI_GETSELTEXT 2161
 #define SCI_POINTXFROMPOSITION 2164
 #define SCI_POINTYFROMPOSITION 2165
@@ -207,7 +201,7 @@ typedef struct Doc {
 
 	intptr_t tstart, tend; int sflags;
 	int readonly;
-	int tabwidth, usetabs, indent, tabindents;
+	int tabwidth, usetabs, tabindents;
 	int fontsize;
 	int margins[SC_MAX_MARGIN + 1];
 	intptr_t first_line; intptr_t xoffset;
@@ -603,7 +597,7 @@ static intptr_t set_line_indentation(Doc *d, intptr_t line, intptr_t indent) {
 static void key_tab(Doc *d) {
 	Sel *m = mainsel(d);
 	intptr_t ls = line_from_pos(d, sel_start(d)), le = line_from_pos(d, sel_end(d));
-	int step = d->indent > 0 ? d->indent : (d->tabwidth > 0 ? d->tabwidth : 8);
+	int step = d->tabwidth > 0 ? d->tabwidth : 8; /* the indent is never set apart from the tab width */
 	if (ls != le) {
 		/* several lines selected: indent each of them, and select them whole */
 		intptr_t l, anchorline = line_from_pos(d, m->anchor), caretline = line_from_pos(d, m->caret);
@@ -822,7 +816,6 @@ static LRESULT sci_message(Doc *d, unsigned int msg, WPARAM wp, LPARAM lp) {
 		d->open = 0;
 		queue_note(d, SCN_SAVEPOINTREACHED, 0);
 		return 0;
-	case SCI_GETMODIFY: return !at_save(d);
 
 	/* positions and lines */
 	case SCI_GETCURRENTPOS: return m->caret;
@@ -873,14 +866,13 @@ static LRESULT sci_message(Doc *d, unsigned int msg, WPARAM wp, LPARAM lp) {
 	}
 	case SCI_TEXTHEIGHT: return text_height(d);
 	case SCI_BRACEMATCH: return brace_match(d, w);
-	case SCI_GETFOLDPARENT: return -1;
+	case SCI_GETFOLDPARENT: return -1; /* no fold levels are kept (nothing is drawn to fold): no line has a fold parent */
 
 	/* selection */
 	case SCI_GETSELECTIONSTART: return sel_start(d);
 	case SCI_GETSELECTIONEND: return sel_end(d);
 	case SCI_SETSELECTIONSTART: set_sel(d, m->caret > w ? m->caret : w, w); return 0;
 	case SCI_SETSELECTIONEND: set_sel(d, w, m->anchor < w ? m->anchor : w); return 0;
-	case SCI_SETSEL: set_sel(d, lp < 0 ? d->len : clamp(d, lp), clamp(d, w)); return 0;
 	case SCI_SELECTALL: d->nsel = 1; d->mainsel = 0; set_sel(d, d->len, 0); return 0;
 	case SCI_SETEMPTYSELECTION: set_empty_sel(d, w); return 0;
 	case SCI_ADDSELECTION:
@@ -946,11 +938,6 @@ static LRESULT sci_message(Doc *d, unsigned int msg, WPARAM wp, LPARAM lp) {
 		d->nmarkers = n;
 		return 0;
 	}
-	case SCI_MARKERGET: {
-		int k; unsigned int mask = 0;
-		for (k = 0; k < d->nmarkers; k++) if (d->markers[k].line == w) mask |= 1u << d->markers[k].number;
-		return (int)mask;
-	}
 	case SCI_MARKERNEXT: {
 		int k; intptr_t best = -1;
 		for (k = 0; k < d->nmarkers; k++) {
@@ -966,8 +953,7 @@ static LRESULT sci_message(Doc *d, unsigned int msg, WPARAM wp, LPARAM lp) {
 	case SCI_GETTABWIDTH: return d->tabwidth;
 	case SCI_SETUSETABS: d->usetabs = w != 0; return 0;
 	case SCI_GETUSETABS: return d->usetabs;
-	case SCI_SETINDENT: d->indent = (int)w; return 0;
-	case SCI_GETINDENT: return d->indent;
+	case SCI_GETINDENT: return 0; /* never set: indentation follows the tab width */
 	case SCI_SETTABINDENTS: d->tabindents = w != 0; return 0;
 	case SCI_STYLESETSIZE: if (w == STYLE_DEFAULT && lp > 0) d->fontsize = (int)lp; return 0;
 	case SCI_SETMARGINWIDTHN: if (w >= 0 && w <= SC_MAX_MARGIN) d->margins[w] = (int)lp; return 0;
@@ -1056,18 +1042,11 @@ LRESULT SendMessage(HWND hWnd, unsigned int msg, WPARAM wParam, LPARAM lParam) {
 	unlock();
 	return g_host ? g_host(HOST_SEND, hWnd, msg, (intptr_t)wParam, lParam) : 0;
 }
-LRESULT SendMessageA(HWND h, unsigned int m, WPARAM w, LPARAM l) { return SendMessage(h, m, w, l); }
-LRESULT SendMessageW(HWND h, unsigned int m, WPARAM w, LPARAM l) { return SendMessage(h, m, w, l); }
 
-/* A window made here has no queue: a posted message is handled at once. wParam and lParam are
- * ints, as the program declares them. */
+/* The program posts only to its own (Mono's) windows. wParam and lParam are ints, as the
+ * program declares them. */
 int PostMessage(HWND hWnd, unsigned int msg, int wParam, int lParam) {
-	Doc *d;
 	if (!hWnd) return 0;
-	lock();
-	d = doc_of(hWnd);
-	unlock();
-	if (d) { SendMessage(hWnd, msg, (WPARAM)(intptr_t)wParam, lParam); return 1; }
 	return g_host ? (int)g_host(HOST_POST, hWnd, msg, wParam, lParam) : 0;
 }
 
@@ -1103,9 +1082,6 @@ HWND CreateWindowEx(int exStyle, const char *className, const char *windowName, 
 	g_docs[g_ndocs++] = d;
 	unlock();
 	return (HWND)d;
-}
-HWND CreateWindowExA(int e, const char *c, const char *n, unsigned int s, int x, int y, int w, int h, HWND p, HWND m, HWND i, void *l) {
-	return CreateWindowEx(e, c, n, s, x, y, w, h, p, m, i, l);
 }
 
 HWND SetParent(HWND child, HWND parent) {
@@ -1160,10 +1136,9 @@ int SetWindowPos(HWND h, HWND after, int x, int y, int cx, int cy, unsigned int 
 	lock();
 	d = doc_of(h);
 	if (d) {
-		if (!(flags & 0x0002)) { d->x = x; d->y = y; }        /* SWP_NOMOVE */
-		if (!(flags & 0x0001)) { d->w = cx; d->h = cy; }      /* SWP_NOSIZE */
+		/* the program moves and sizes its editors with SWP_SHOWWINDOW only */
+		d->x = x; d->y = y; d->w = cx; d->h = cy;
 		if (flags & 0x0040) d->visible = 1;                   /* SWP_SHOWWINDOW */
-		if (flags & 0x0080) d->visible = 0;                   /* SWP_HIDEWINDOW */
 		ok = 1;
 	}
 	unlock();
@@ -1190,9 +1165,6 @@ int LockWindowUpdate(HWND h) {
 	g_locked = h;
 	return 1;
 }
-short GetKeyState(int vk) {
-	return g_host ? (short)g_host(HOST_KEYSTATE, NULL, (unsigned int)vk, 0, 0) : 0;
-}
 int RealGetWindowClass(HWND h, char *buf, int size) {
 	const char *name = "";
 	int n;
@@ -1211,9 +1183,3 @@ LRESULT CallWindowProc(void *prev, HWND h, unsigned int msg, WPARAM w, LPARAM l)
 	if (prev) return ((WNDPROC)prev)(h, msg, w, l);
 	return SendMessage(h, msg, w, l);
 }
-uintptr_t GetWindowThreadProcessId(HWND h, unsigned int *pid) {
-	if (pid) *pid = (unsigned int)getpid();
-	(void)h;
-	return (uintptr_t)syscall(SYS_gettid);
-}
-intptr_t AttachThreadInput(uintptr_t a, uintptr_t b, int attach) { (void)a; (void)b; (void)attach; return 1; }

@@ -1,9 +1,6 @@
 using System;
-using System.Diagnostics;
 using System.Drawing;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -26,32 +23,9 @@ namespace TelnoNia.Tests
             "    return 0;\n" +
             "}\n";
 
-        /// <summary>A project with one source main.c, opened in the form; returns main.c's path.</summary>
-        string OpenProject(Form1 form, string source)
-        {
-            string main = Path.Combine(Dir_, "main.c");
-            File.WriteAllText(main, source);
-            string proj = Path.Combine(Dir_, "demo.proj");
-            WriteProject(proj, main);
-            Assert.Equal(0, form.OpenFile_Project(proj));
-            return main;
-        }
-
         static int ExecutingLine(Form1 form)
         {
             return Field<int>(form, "executingLine");
-        }
-
-        /// <summary>Runs the form's message loop until cond holds (the engine calls back through Invoke).</summary>
-        static bool Pump(Func<bool> cond, int ms = 20000)
-        {
-            Stopwatch sw = Stopwatch.StartNew();
-            while (!cond() && sw.ElapsedMilliseconds < ms)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-            return cond();
         }
 
         [Fact]
@@ -99,7 +73,7 @@ namespace TelnoNia.Tests
             Call(form, "Run_Code");
             Assert.True(Pump(() => ExecutingLine(form) == 4));
             Assert.Equal(main, form.TCM_.TabInfoL_[form.TCM_.GetSelectedTabIndex()].FileName_);
-            Assert.NotEqual(0, Form1.SendMessage(form.TCM_.GetSelectedScinHandle(), 2046, (IntPtr)4, IntPtr.Zero) & (1 << 4)); // SCI_MARKERGET: the current-line marker
+            Assert.Equal(4, Form1.SendMessage(form.TCM_.GetSelectedScinHandle(), 2047, (IntPtr)4, (IntPtr)(1 << 4))); // SCI_MARKERNEXT: the current-line marker
 
             Call(form, "Step_Code");
             Assert.True(Pump(() => ExecutingLine(form) == 5));
@@ -146,7 +120,7 @@ namespace TelnoNia.Tests
             Assert.True(form.ParseErrorText(main + ":3: error: expected ';' before 'return'"));
 
             Assert.Equal(main, form.TCM_.TabInfoL_[form.TCM_.GetSelectedTabIndex()].FileName_);
-            Assert.NotEqual(0, Form1.SendMessage(form.TCM_.GetSelectedScinHandle(), 2046, (IntPtr)2, IntPtr.Zero) & (1 << 4)); // SCI_MARKERGET
+            Assert.Equal(2, Form1.SendMessage(form.TCM_.GetSelectedScinHandle(), 2047, (IntPtr)2, (IntPtr)(1 << 4))); // SCI_MARKERNEXT
         }
 
         [Fact]

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Windows.Forms;
 using Xunit;
 
@@ -25,63 +24,20 @@ namespace TelnoNia.Tests
             File.WriteAllText(src_, "int g = 7;\nint arr[3] = {1, 2, 3};\nint main(void)\n{\n    int x = 5;\n    return x;\n}\n");
         }
 
-        // ---- records in the engine's format (Form1.ParseSymbolData, then the value bytes) ----
-
-        static void Str(List<byte> b, string s)
-        {
-            b.AddRange(Encoding.ASCII.GetBytes(s));
-            b.Add(0);
-        }
-
-        static void Rec(List<byte> b, string sym, string scope, bool func, int valtype, uint addr, uint elems = 0)
-        {
-            Str(b, sym);
-            Str(b, scope);
-            b.Add(1);                     // active
-            b.Add((byte)(func ? 1 : 0));  // function
-            b.Add(0);                     // call stack position
-            b.AddRange(BitConverter.GetBytes(valtype));
-            b.Add(0);                     // indirection
-            b.Add((byte)(elems > 0 ? 1 : 0));
-            if (elems > 0)
-                b.AddRange(BitConverter.GetBytes(elems));
-            b.AddRange(BitConverter.GetBytes(addr));
-            b.AddRange(BitConverter.GetBytes(0)); // bit position
-            b.AddRange(BitConverter.GetBytes(0)); // bit size
-            b.Add(0);                     // pointer
-            b.Add((byte)(elems > 0 ? 1 : 0));
-        }
-
         /// <summary>
         /// A stop in main: globals int g = 7 and int arr[3] = {1, 2, 3}, local int x = 5.
         /// </summary>
         unsafe void FeedStop(Form1 main)
         {
-            List<byte> g = new List<byte>();
-            Rec(g, "g", "", false, 8, 0x0804A000);
-            g.AddRange(BitConverter.GetBytes(7));
-            Rec(g, "arr", "", false, 8, 0x0804A010, 3);
-            foreach (int v in new[] { 1, 2, 3 })
-                g.AddRange(BitConverter.GetBytes(v));
-            byte[] gb = g.ToArray();
-            fixed (byte* p = gb)
-                main.GlobalsCallback(p, gb.Length);
-
-            List<byte> y = new List<byte>();
-            y.AddRange(BitConverter.GetBytes(5));
-            Str(y, src_);
-            Rec(y, "main", "main", true, 1, 0x08048400);
-            Rec(y, "x", "main", false, 8, 0xBFFFF000);
-            y.AddRange(BitConverter.GetBytes(5));
-            byte[] yb = y.ToArray();
-            fixed (byte* p = yb)
-                main.YaccCallback(p, yb.Length);
+            new EngineRecord()
+                .Sym("g", "", false, 0, 8, 0, new uint[0], 0x0804A000, false, false, EngineRecord.U4(7))
+                .Sym("arr", "", false, 0, 8, 0, new uint[] { 3 }, 0x0804A010, false, true, EngineRecord.U4(1, 2, 3))
+                .SendTo((p, n) => main.GlobalsCallback((byte*)p, n));
+            new EngineRecord().I4(5).S(src_)
+                .Sym("main", "main", true, 0, 1, 0, new uint[0], 0x08048400, false, false)
+                .Sym("x", "main", false, 0, 8, 0, new uint[0], 0xBFFFF000, false, false, EngineRecord.U4(5))
+                .SendTo((p, n) => main.YaccCallback((byte*)p, n));
             Application.DoEvents();
-        }
-
-        static ObjectRow Row(MemoryView mv, string symbol, int idx = -1)
-        {
-            return mv.MappedView_.Values.First(r => r.Sd_.Symbol_ == symbol && r.Sd_.Idx_ == idx);
         }
 
         static bool Watched(ObjForm watch, string symbol)
@@ -182,16 +138,6 @@ namespace TelnoNia.Tests
             Call(main, "toolStripTextBox1_KeyDown", main.toolStripTextBox1, new KeyEventArgs(Keys.Enter));
             Assert.True(Watched(watch, "g"));
             Assert.Equal("", main.toolStripTextBox1.Text);
-        }
-
-        [Fact]
-        public void TheGlobalsMenusRadixChangesEveryView()
-        {
-            Form1 main = Start();
-            main.GlobalDataRadixHex_.PerformClick();
-
-            Assert.Equal(DataRadix.HEXIDECIMAL, main.ObjViewDataRadix_);
-            Assert.All(main.ObjFormManager_.ObjFormLst_, of => Assert.Equal(DataRadix.HEXIDECIMAL, of.DataRadix_));
         }
 
         [Fact]

@@ -30,71 +30,43 @@ namespace TelnoNia.Tests
 
         #region Records in the engine's format
 
-        class Rec
-        {
-            public List<byte> B = new List<byte>();
-            public Rec I4(uint v) { B.AddRange(BitConverter.GetBytes(v)); return this; }
-            public Rec I1(int v) { B.Add((byte)v); return this; }
-            public Rec S(string s) { B.AddRange(System.Text.Encoding.ASCII.GetBytes(s)); B.Add(0); return this; }
-
-            // one symbol: the fields ParseSymbolData reads, then its value bytes
-            public Rec Sym(string sym, string scope, bool fn, int pos, int valtype, int indir, uint[] dims,
-                uint addr, bool isPtr, bool isArr, params byte[] value)
-            {
-                S(sym).S(scope).I1(1).I1(fn ? 1 : 0).I1(pos).I4((uint)valtype).I1(indir).I1(dims.Length);
-                foreach (uint d in dims) I4(d);
-                I4(addr).I4(0).I4(0).I1(isPtr ? 1 : 0).I1(isArr ? 1 : 0);
-                B.AddRange(value);
-                return this;
-            }
-        }
-
-        static byte[] U4(params uint[] v) { return v.SelectMany(BitConverter.GetBytes).ToArray(); }
-
-        static unsafe void Send(Rec r, Action<IntPtr, int> cb)
-        {
-            byte[] a = r.B.ToArray();
-            fixed (byte* p = a)
-                cb((IntPtr)p, a.Length);
-        }
-
         /// <summary>
         /// A stop in main (called from nothing) inside helper: the struct layout, a global int and
         /// char pointer, the read-only range, the locals, then the heap.
         /// </summary>
         unsafe void FeedStop(int iValue, uint pTarget = HeapNode)
         {
-            Rec structs = new Rec().S("struct node").I1(0).I4(NodeType).I4(8).I4(2)
+            EngineRecord structs = new EngineRecord().S("struct node").I1(0).I4(NodeType).I4(8).I4(2)
                 .S("val").I4(8).I4(0).I4(32).I1(0).I1(0).I1(0).I1(0)
                 .S("next").I4(NodeType).I4(32).I4(32).I1(1).I1(0).I1(1).I1(0);
-            Send(structs, (p, n) => main_.StructInfoCallback((byte*)p, n));
+            structs.SendTo((p, n) => main_.StructInfoCallback((byte*)p, n));
 
-            Rec globals = new Rec()
-                .Sym("g_count", "", false, -1, 8, 0, new uint[0], 0x0804A000, false, false, U4(7))
-                .Sym("g_msg", "", false, -1, 2, 1, new uint[0], 0x0804A004, true, false, U4(Literal));
-            Send(globals, (p, n) => main_.GlobalsCallback((byte*)p, n));
+            EngineRecord globals = new EngineRecord()
+                .Sym("g_count", "", false, -1, 8, 0, new uint[0], 0x0804A000, false, false, EngineRecord.U4(7))
+                .Sym("g_msg", "", false, -1, 2, 1, new uint[0], 0x0804A004, true, false, EngineRecord.U4(Literal));
+            globals.SendTo((p, n) => main_.GlobalsCallback((byte*)p, n));
 
             main_.StringLiteralCallback(0x08048000, 0x08049000);
 
             string source = Path.Combine(Dir_, "list.c");
             if (!File.Exists(source))
                 File.WriteAllText(source, string.Join("\n", Enumerable.Repeat("int x;", 12)) + "\n");
-            Rec stop = new Rec().I4(6).S(source)
+            EngineRecord stop = new EngineRecord().I4(6).S(source)
                 .Sym("main", "main", true, 0, 1, 0, new uint[0], 0, false, false)
-                .Sym("i", "main", false, 0, 8, 0, new uint[0], 0xBFFF0000, false, false, U4((uint)iValue))
+                .Sym("i", "main", false, 0, 8, 0, new uint[0], 0xBFFF0000, false, false, EngineRecord.U4((uint)iValue))
                 .Sym("name", "main", false, 0, 2, 0, new uint[] { 6 }, 0xBFFF0004, false, true,
                     (byte)'h', (byte)'e', (byte)'l', (byte)'l', (byte)'o', 0)
-                .Sym("a", "main", false, 0, NodeType, 0, new uint[0], 0xBFFF0010, false, false, U4(1, 0xBFFF0018))
-                .Sym("b", "main", false, 0, NodeType, 0, new uint[0], 0xBFFF0018, false, false, U4(2, 0))
-                .Sym("p", "main", false, 0, NodeType, 1, new uint[0], 0xBFFF0020, true, false, U4(pTarget))
+                .Sym("a", "main", false, 0, NodeType, 0, new uint[0], 0xBFFF0010, false, false, EngineRecord.U4(1, 0xBFFF0018))
+                .Sym("b", "main", false, 0, NodeType, 0, new uint[0], 0xBFFF0018, false, false, EngineRecord.U4(2, 0))
+                .Sym("p", "main", false, 0, NodeType, 1, new uint[0], 0xBFFF0020, true, false, EngineRecord.U4(pTarget))
                 .Sym("arr", "main", false, 0, 8, 0, new uint[] { 20 }, 0xBFFF0100, false, true,
-                    U4(Enumerable.Range(0, 20).Select(x => (uint)(x * 10)).ToArray()))
+                    EngineRecord.U4(Enumerable.Range(0, 20).Select(x => (uint)(x * 10)).ToArray()))
                 .Sym("helper", "helper", true, 1, 1, 0, new uint[0], 0, false, false)
-                .Sym("k", "helper", false, 1, 8, 0, new uint[0], 0xBFFE0000, false, false, U4(3));
-            Send(stop, (p, n) => main_.YaccCallback((byte*)p, n));
+                .Sym("k", "helper", false, 1, 8, 0, new uint[0], 0xBFFE0000, false, false, EngineRecord.U4(3));
+            stop.SendTo((p, n) => main_.YaccCallback((byte*)p, n));
 
-            Rec heap = new Rec().I4(2).I4(HeapNode).I4(8).I4(0).I4(HeapLeak).I4(16).I4(0);
-            Send(heap, (p, n) => main_.DynamicMemoryCallback((byte*)p, n));
+            EngineRecord heap = new EngineRecord().I4(2).I4(HeapNode).I4(8).I4(0).I4(HeapLeak).I4(16).I4(0);
+            heap.SendTo((p, n) => main_.DynamicMemoryCallback((byte*)p, n));
             Application.DoEvents();
         }
 
@@ -109,11 +81,6 @@ namespace TelnoNia.Tests
         #endregion
 
         ObjForm Everything { get { return main_.frmObjectView2; } }
-
-        static ObjectRow Row(MemoryView mv, string symbol, int idx = -1)
-        {
-            return mv.MappedView_.Values.First(o => o.Sd_.Symbol_ == symbol && o.Sd_.Idx_ == idx && !o.ObjRowIs_.IsTitleBar_);
-        }
 
         static MemoryView Frame(ObjForm of, string function)
         {
@@ -256,17 +223,18 @@ namespace TelnoNia.Tests
         }
 
         [Fact]
-        public void RadixChangeAltersTheDrawnValue()
+        public void TheGlobalsMenusRadixChangesEveryViewAndTheDrawnValue()
         {
             FeedStop(42);
             ObjForm of = Everything;
             ObjectRow i = Row(Frame(of, "main"), "i");
 
             Bitmap dec = DrawRow(i);
-            Call(main_, "ObjectViewDataRadixHex_Click", null, EventArgs.Empty);
+            main_.GlobalDataRadixHex_.PerformClick();
             Bitmap hex = DrawRow(i);
 
-            Assert.Equal(DataRadix.HEXIDECIMAL, of.DataRadix_);
+            Assert.Equal(DataRadix.HEXIDECIMAL, main_.ObjViewDataRadix_);
+            Assert.All(main_.ObjFormManager_.ObjFormLst_, o => Assert.Equal(DataRadix.HEXIDECIMAL, o.DataRadix_));
             Assert.False(SamePixels(dec, hex));
         }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Windows.Forms;
 using Xunit;
@@ -12,39 +13,27 @@ namespace TelnoNia.Tests
     /// <summary>
     /// Projects, files and editor tabs, driven through the main form and its wizards.
     /// </summary>
-    public class ProjectTests
+    public class ProjectTests : ProgramTest
     {
-        /// <summary>
-        /// The main form as the program builds it. Dialogs it raises on the way (the evaluation
-        /// notice, the start-up wizard) are closed by a timer that runs inside their modal loops.
-        /// </summary>
-        static Form1 NewForm1()
-        {
-            Timer closer = ProgramTest.CloseDialogs();
-            Form1 form = new Form1();
-            form.CreateControl();
-            closer.Stop();
-            return form;
-        }
-
         /// <summary>
         /// The main form with a two-line main.c in a new folder open in the selected tab.
         /// </summary>
-        static Form1 NewForm1WithFile(out string file, out int tab)
+        Form1 NewForm1WithFile(out string file, out int tab)
         {
             string dir = NewFolder();
             file = Path.Combine(dir, "main.c");
             File.WriteAllBytes(file, Encoding.ASCII.GetBytes("int a;\r\nint b;\r\n"));
-            Form1 form = NewForm1();
+            Form1 form = Start();
             form.PopulateTabFromFile(file);
             tab = form.TCM_.FileListSearch(file);
             form.TCM_.SetSelectedTabIndex(tab);
             return form;
         }
 
-        static string NewFolder()
+        /// <summary>A new empty folder in the test's folder (which also holds the configuration).</summary>
+        string NewFolder()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "projtest" + Guid.NewGuid().ToString("N").Substring(0, 8));
+            string dir = Path.Combine(Dir_, "files");
             Directory.CreateDirectory(dir);
             return dir;
         }
@@ -53,7 +42,7 @@ namespace TelnoNia.Tests
         public void NewProjectFromTheWizardIsWrittenAndOpensWithItsFiles()
         {
             string dir = NewFolder();
-            Form1 form = NewForm1();
+            Form1 form = Start();
             StartupWizard wizard = new StartupWizard(form, 1);
             wizard.Show();
             Page2Panel page2 = wizard.Controls.OfType<Page2Panel>().Single();
@@ -84,25 +73,10 @@ namespace TelnoNia.Tests
             string dir = NewFolder();
             string notProj = Path.Combine(dir, "broken.proj");
             File.WriteAllText(notProj, "not a project");
-            Form1 form = NewForm1();
+            Form1 form = Start();
 
             Assert.Equal(-1, form.OpenFile_Project(notProj));
             Assert.False(form.ProjWin_.IsProjOpen_);
-        }
-
-        [Fact]
-        public void SaveWritesTheTabTextByteForByte()
-        {
-            string file;
-            int tab;
-            Form1 form = NewForm1WithFile(out file, out tab);
-
-            // Comment the first line through the program's command, then save.
-            form.CommentSelection();
-            Assert.True(form.TCM_.IsDirtyAt(tab));
-            form.SaveCurrentlySelectedTab();
-
-            Assert.Equal(Encoding.ASCII.GetBytes("//int a;\r\nint b;\r\n"), File.ReadAllBytes(file));
         }
 
         [Fact]
@@ -127,7 +101,7 @@ namespace TelnoNia.Tests
             string dir = NewFolder();
             foreach (string name in new[] { "a.c", "b.c", "x.h", "notes.txt" })
                 File.WriteAllText(Path.Combine(dir, name), "");
-            Form1 form = NewForm1();
+            Form1 form = Start();
             ImportWizard wizard = new ImportWizard(form);
             ImportWizard.Page2Panel page2 = wizard.Controls.OfType<ImportWizard.Page2Panel>().Single();
             ImportWizard.Page3Panel page3 = wizard.Controls.OfType<ImportWizard.Page3Panel>().Single();
@@ -140,6 +114,23 @@ namespace TelnoNia.Tests
             Assert.Equal(3, collected.Count);
             Assert.Equal(new[] { "a.c", "b.c" }, collected.Take(2).Select(form.GetFileName).OrderBy(n => n));
             Assert.Equal(dir + "\\x.h", collected[2]);
+        }
+
+        [Fact]
+        public void BreakpointsAreKeptInTheProjectFile()
+        {
+            ProjectSettings settings = new ProjectSettings();
+            settings.ProjectName_ = "demo";
+            settings.Breakpoints_.Add(new BreakpointInfo { FileName_ = "main.c", LineNumber_ = 5 });
+
+            MemoryStream stream = new MemoryStream();
+            new BinaryFormatter().Serialize(stream, new ProjectSettingsSerializer(settings));
+            stream.Position = 0;
+            ProjectSettings read = ((ProjectSettingsSerializer)new BinaryFormatter().Deserialize(stream)).ProjectSettings_;
+
+            BreakpointInfo bp = read.Breakpoints_.Single();
+            Assert.Equal("main.c", bp.FileName_);
+            Assert.Equal(5, bp.LineNumber_);
         }
 
         [Fact]

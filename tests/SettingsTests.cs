@@ -1,8 +1,6 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -47,21 +45,11 @@ namespace TelnoNia.Tests
             Assert.Contains(inc, main.ConfigSer_.HeadersDirectories_);
 
             // The include folder reaches the build: the header is only found through -I.
-            string source = Path.Combine(Dir_, "main.c");
-            File.WriteAllText(source, "#include \"answer.h\"\nint main(void)\n{\n    return ANSWER - 42;\n}\n");
-            string proj = Path.Combine(Dir_, "demo.proj");
-            WriteProject(proj, source);
-            Assert.Equal(0, main.OpenFile_Project(proj));
+            OpenProject(main, "#include \"answer.h\"\nint main(void)\n{\n    return ANSWER - 42;\n}\n");
             main.ExecutionType_ = ExecutionType.NONE;
             Call(main, "Run_Code");
             Assert.Equal(BuildStatus.BUILD_SUCCEEDED, main.BuildStatus_);
-            Stopwatch sw = Stopwatch.StartNew();
-            while (main.IsRunning_ && sw.ElapsedMilliseconds < 20000)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-            Assert.False(main.IsRunning_);
+            Assert.True(Pump(() => !main.IsRunning_));
 
             // The program writes its configuration when it closes, and the next start reads it.
             main.Close();
@@ -91,16 +79,12 @@ namespace TelnoNia.Tests
         public void BreakpointRemovedFromTheListLeavesTheProjectAndTheEditor()
         {
             Form1 main = Start();
-            string source = Path.Combine(Dir_, "main.c");
-            File.WriteAllText(source, "int main(void)\r\n{\r\n    return 0;\r\n}\r\n");
-            string proj = Path.Combine(Dir_, "demo.proj");
-            WriteProject(proj, source);
-            Assert.Equal(0, main.OpenFile_Project(proj));
+            string source = OpenProject(main, "int main(void)\r\n{\r\n    return 0;\r\n}\r\n");
             main.PopulateTabFromFile(source);
             TabInfo tab = main.TCM_.TabInfoL_.First(t => t.FileName_ == source);
             main.SetBreakpoint(tab, 2);
             Assert.Single(main.ProjectSettings_.Breakpoints_);
-            Assert.NotEqual(0, Form1.SendMessage(tab.ScinWin_.hwndScintilla_, 2046, (IntPtr)2, IntPtr.Zero) & (1 << 3));
+            Assert.Equal(2, Form1.SendMessage(tab.ScinWin_.hwndScintilla_, 2047, (IntPtr)2, (IntPtr)(1 << 3))); // SCI_MARKERNEXT: the breakpoint marker
 
             Settings settings = OpenProjectSettings(main);
             BreakpointSettings page = Page<BreakpointSettings>(settings);
@@ -111,18 +95,7 @@ namespace TelnoNia.Tests
 
             Assert.Empty(list.Items);
             Assert.Empty(main.ProjectSettings_.Breakpoints_);
-            int markers = Form1.SendMessage(tab.ScinWin_.hwndScintilla_, 2046, (IntPtr)2, IntPtr.Zero); // SCI_MARKERGET
-            Assert.Equal(0, markers & (1 << 3));
-        }
-
-        [Fact]
-        public void AboutShowsTheVersionAndBuildDate()
-        {
-            AboutForm about = new AboutForm();
-            Assert.Equal("Version: 1.0.0.0", Field<Label>(about, "versionLabel").Text);
-            string built = Field<Label>(about, "buildDateLabel").Text;
-            Assert.StartsWith("Build Date: ", built);
-            Assert.Contains(DateTime.Now.Year.ToString(), built);
+            Assert.NotEqual(2, Form1.SendMessage(tab.ScinWin_.hwndScintilla_, 2047, (IntPtr)2, (IntPtr)(1 << 3))); // SCI_MARKERNEXT
         }
     }
 }

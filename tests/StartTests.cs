@@ -7,7 +7,8 @@ using Xunit;
 namespace TelnoNia.Tests
 {
     /// <summary>
-    /// The program's start: Form1 built as Program.Main builds it and shown (which runs Form1_Load).
+    /// The program's start: Form1 built as Program.Main builds it and shown (which runs Form1_Load),
+    /// the edition the licence gives, and the About box.
     /// </summary>
     public class StartTests : ProgramTest
     {
@@ -48,6 +49,16 @@ namespace TelnoNia.Tests
             {
                 File.Delete(licFile);
             }
+        }
+
+        [Fact]
+        public void AboutShowsTheVersionAndBuildDate()
+        {
+            AboutForm about = new AboutForm();
+            Assert.Equal("Version: 1.0.0.0", Field<Label>(about, "versionLabel").Text);
+            string built = Field<Label>(about, "buildDateLabel").Text;
+            Assert.StartsWith("Build Date: ", built);
+            Assert.Contains(DateTime.Now.Year.ToString(), built);
         }
     }
 }
