@@ -9,15 +9,16 @@
  *  - debug(): returns at once and runs the built program under gdb's machine interface
  *    (gdb --interpreter=mi2) on its own thread, with the program's terminal on a pseudo-terminal
  *    whose output goes to the out callback. Stops become the yacc callback (line and path, no
- *    symbol records) followed by an empty dynamic-memory callback; fatal signals become the crash
+ *    symbol records) followed by the dynamic-memory callback with the heap blocks that the
+ *    program's malloc/calloc/realloc/free left live (heap.c); fatal signals become the crash
  *    callback; the end of the program (or stop_debug) becomes the finish callback.
  *  - step/into/outta/continue_debug/break_debug map to gdb's next/step/finish/continue/interrupt;
  *    set_breakpoint adds (op 0) or removes (op 1) a breakpoint at any time.
  *  - read_memory reads the debugged process; get_stack_dir tells how the stack grows.
  *  - AutomaticIndentation indents a new editor line through the editor window's messages
  *    (SendMessage of libuser32.so, the user32 stand-in next to this library).
- * The engine's variable data (globals, locals, struct layouts, heap blocks, string-literal
- * range, stack meter) is not produced.
+ * The engine's other variable data (globals, locals, struct layouts, string-literal range,
+ * stack meter) is not produced.
  *
  * Needs the Debian packages gcc and gdb.
  */
@@ -148,6 +149,7 @@ int compile(const char *sources, const char *libs, const char *outName, const ch
 	char line[4096];
 	int errors = 0, status, i;
 	FILE *p;
+	Dl_info self;
 
 	(void)detach; /* the engine's own console window: there is none here */
 	tmp = slashes(outName);
@@ -199,6 +201,14 @@ int compile(const char *sources, const char *libs, const char *outName, const ch
 		if (tok[0] == '-' || strchr(tok, '.') || strchr(tok, '/')) sb_addq(&cmd, tok);
 		else { sb_add(&cmd, "-l"); sb_addq(&cmd, tok); }
 	}
+	free(tmp);
+	/* The user's malloc/calloc/realloc/free go through libheap.so next to this library (heap.c). */
+	dladdr((void *)compile, &self);
+	tmp = strdup(self.dli_fname);
+	sb_add(&cmd, " -Wl,--wrap=malloc,--wrap=calloc,--wrap=realloc,--wrap=free -lheap -L");
+	sb_addq(&cmd, dirname(tmp));
+	sb_add(&cmd, " -Wl,-rpath,");
+	sb_addq(&cmd, tmp);
 	free(tmp);
 	sb_add(&cmd, " 2>&1");
 
@@ -413,6 +423,23 @@ static void put4(unsigned char *b, int v)
 	b[0] = v & 0xFF; b[1] = (v >> 8) & 0xFF; b[2] = (v >> 16) & 0xFF; b[3] = (v >> 24) & 0xFF;
 }
 
+/* The live heap blocks as libheap.so lists them in the program (ijp_heap: the record itself). */
+static void report_heap(void)
+{
+	char *res = mi_query("-data-evaluate-expression &ijp_heap");
+	char *x = res ? strstr(res, "0x") : NULL;
+	unsigned int n = 0, *b;
+	struct iovec l = { &n, 4 }, r = { x ? (void *)(uintptr_t)strtoull(x, NULL, 16) : NULL, 4 };
+	if (x) process_vm_readv(S.inferior, &l, 1, &r, 1, 0);
+	b = calloc(1 + 3 * n, 4);
+	l.iov_base = b;
+	l.iov_len = r.iov_len = 4 + 12 * n;
+	if (n) process_vm_readv(S.inferior, &l, 1, &r, 1, 0);
+	if (S.dynMem) S.dynMem((unsigned char *)b, (int)l.iov_len);
+	free(b);
+	free(res);
+}
+
 static void report_stop(const char *file, int line)
 {
 	size_t fl;
@@ -420,13 +447,11 @@ static void report_stop(const char *file, int line)
 	file = ui_path(file);
 	fl = strlen(file);
 	b = malloc(4 + fl + 1);
-	unsigned char zero[4] = {0, 0, 0, 0};
 	put4(b, line);
 	memcpy(b + 4, file, fl + 1);
 	if (S.yacc) S.yacc(b, (int)(4 + fl + 1));
 	free(b);
-	/* No heap blocks; a count of 0 still makes the views redraw. */
-	if (S.dynMem) S.dynMem(zero, 4);
+	report_heap();
 }
 
 static void report_crash(const char *file, int line, const char *msg)

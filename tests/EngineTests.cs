@@ -84,6 +84,34 @@ namespace TelnoNia.Tests
         }
 
         [Fact]
+        public void StopsShowTheProgramsLiveHeapBlocksWithTheirContents()
+        {
+            Form1 form = Start();
+            string main = OpenProject(form, "#include <stdlib.h>\n#include <string.h>\nint main(void)\n{\n" +
+                "    char *a = malloc(8);\n    char *b = malloc(16);\n    strcpy(a, \"heap\");\n    free(b);\n    return a == 0;\n}\n");
+            form.PopulateTabFromFile(main);
+            form.SetBreakpoint(form.TCM_.TabInfoL_.First(t => t.FileName_ == main), 7);
+            form.ExecutionType_ = ExecutionType.NONE;
+            ObjForm of = form.frmObjectView2;
+            Func<DynamicMemoryView[]> blocks = () => of.DynMemTreeL_.Cast<DynamicMemoryView>().ToArray();
+
+            Call(form, "Run_Code");
+            Assert.True(Pump(() => ExecutingLine(form) == 7 && blocks().Length == 2));
+            Assert.Equal(new uint[] { 8, 16 }, blocks().Select(d => d.Dmi_.Size_));
+            Assert.Equal("heap\0", System.Text.Encoding.ASCII.GetString(blocks()[0].CurrentMemoryCopy_, 0, 5));
+            Assert.All(blocks(), d => Assert.Contains(d, of.OrderedMemTreeL_));
+
+            // b freed: its block is gone at the next stop
+            uint a = blocks()[0].Dmi_.Ptr_;
+            Call(form, "Step_Code");
+            Assert.True(Pump(() => ExecutingLine(form) == 8 && blocks().Length == 1));
+            Assert.Equal(a, blocks()[0].Dmi_.Ptr_);
+
+            Call(form, "Stop_Code", false);
+            Assert.True(Pump(() => !form.IsRunning_));
+        }
+
+        [Fact]
         public void StopEndsARunningProgram()
         {
             Form1 form = Start();
