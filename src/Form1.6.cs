@@ -825,8 +825,8 @@ namespace TelnoNia
         {
             SymbolData sd = ConstructDummySymbolData(valtype, indirLevel);
             // Returns bytes, while Ti_ works in bits: 32 bits gives 4. Past one level of
-            // indirection the size is this process's own pointer size.
-            uint num = indirLevel > 1 ? (uint)sizeof(void*) : Ti_.GetElementStorage(sd) / 8;
+            // indirection the size is the engine's pointer size, 4 bytes.
+            uint num = indirLevel > 1 ? 4 : Ti_.GetElementStorage(sd) / 8;
 
             return num;
         }

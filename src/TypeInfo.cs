@@ -137,9 +137,8 @@ namespace TelnoNia
         {
             if (sd.IndirLevel_ != 0)
             {
-                // A pointer takes the size of the host's pointer in bits: 64 in a 32-bit process,
-                // 128 in a 64-bit one. It does not depend on the debugged program.
-                return (uint)(8 * sizeof(void*));
+                // A pointer takes the engine's 4 bytes, 32 bits, whatever the host's pointer size.
+                return 32;
             }
 
             //We get the struct info from the valtype.  The idx 
@@ -160,7 +159,7 @@ namespace TelnoNia
             {
                 if (sd.IndirLevel_ != 0)        //Pointer
                 {
-                    storage = (uint)sizeof(void*);
+                    storage = 4;        //the engine's pointers are 4 bytes
                 } 
                 else if (sd.Bitsize_ > 0 && sd.IsArr_ == false)
                 {

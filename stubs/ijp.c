@@ -8,16 +8,22 @@
  *    -mno-cygwin ...) are dropped.
  *  - debug(): returns at once and runs the built program under gdb's machine interface
  *    (gdb --interpreter=mi2) on its own thread, with the program's terminal on a pseudo-terminal
- *    whose output goes to the out callback. Stops become the yacc callback (line and path, no
- *    symbol records) followed by an empty dynamic-memory callback; fatal signals become the crash
- *    callback; the end of the program (or stop_debug) becomes the finish callback.
+ *    whose output goes to the out callback. At each stop the engine's variable records are
+ *    computed through gdb (ptype, ptype/o, the debugged process's memory) and go to the program
+ *    in the engine's order: struct info (the structs and unions the variables use), globals (of
+ *    the user's sources), the string-literal range (.rodata), the stack meter (the stack's top,
+ *    its size limit, $sp), yacc (line, path, the locals of every user frame, main as frame 0),
+ *    then an empty dynamic-memory callback (no heap blocks). The engine's target had 4-byte
+ *    pointers: pointers and stack addresses go as their low 32 bits (the program is built without
+ *    PIE, so its image, data and brk heap lie below 4 GB). Values are written as BitReader reads
+ *    them; a long, 8 bytes here, is sent as its low 4. Fatal signals become the crash callback;
+ *    the end of the program (or stop_debug) becomes the finish callback.
  *  - step/into/outta/continue_debug/break_debug map to gdb's next/step/finish/continue/interrupt;
  *    set_breakpoint adds (op 0) or removes (op 1) a breakpoint at any time.
- *  - read_memory reads the debugged process; get_stack_dir tells how the stack grows.
+ *  - read_memory reads the debugged process, putting the stack's high bits back on an address in
+ *    the stack; get_stack_dir tells how the stack grows.
  *  - AutomaticIndentation indents a new editor line through the editor window's messages
  *    (SendMessage of libuser32.so, the user32 stand-in next to this library).
- * The engine's variable data (globals, locals, struct layouts, heap blocks, string-literal
- * range, stack meter) is not produced.
  *
  * Needs the Debian packages gcc and gdb.
  */
@@ -27,6 +33,7 @@
 #include <string.h>
 #include <stdarg.h>
 #include <stdint.h>
+#include <ctype.h>
 #include <unistd.h>
 #include <fcntl.h>
 #include <errno.h>
@@ -43,6 +50,7 @@
 #include <sys/socket.h>
 #include <sys/un.h>
 #include <sys/time.h>
+#include <sys/resource.h>
 
 extern char **environ;
 
@@ -360,6 +368,8 @@ static int user_source(const char *fullname)
 
 static void handle_line(char *line);
 
+static sbuf g_cons; /* what gdb's console printed for the last mi_query */
+
 /* Sends a command and waits (on the session thread) for its result record. */
 static char *mi_query(const char *cmd)
 {
@@ -368,6 +378,8 @@ static char *mi_query(const char *cmd)
 	char tok[32];
 	sbuf c = {0};
 	int t;
+	g_cons.n = 0;
+	sb_add(&g_cons, "");
 	pthread_mutex_lock(&g_lock);
 	t = ++S.token;
 	sb_addf(&c, "%d%s", t, cmd);
@@ -377,7 +389,16 @@ static char *mi_query(const char *cmd)
 	snprintf(tok, sizeof tok, "%d^", t);
 	while (getline(&line, &cap, S.from_gdb) > 0) {
 		if (strncmp(line, tok, strlen(tok)) == 0) return line;
-		handle_line(line);
+		if (line[0] == '~') {
+			/* a console stream record: ~"text" with C escapes */
+			char *p, ch;
+			for (p = line + 2; *p && *p != '"'; p++) {
+				ch = *p;
+				if (ch == '\\' && p[1]) { ch = *++p; if (ch == 'n') ch = '\n'; else if (ch == 't') ch = '\t'; }
+				sb_addn(&g_cons, &ch, 1);
+			}
+		}
+		else handle_line(line);
 	}
 	free(line);
 	return NULL;
@@ -413,18 +434,358 @@ static void put4(unsigned char *b, int v)
 	b[0] = v & 0xFF; b[1] = (v >> 8) & 0xFF; b[2] = (v >> 16) & 0xFF; b[3] = (v >> 24) & 0xFF;
 }
 
+/* --- the engine's variable records, computed through gdb at each stop */
+
+static void read_at(unsigned long addr, void *dst, size_t size);
+
+/* Bytes written bit by bit, least significant bit first, as BitReader reads them (n counts bits). */
+typedef struct { unsigned char *p; size_t n, cap; } bbuf;
+
+/* n bits of src from bit 'at' on; no src: n zero bits. */
+static void put_bits(bbuf *b, const void *src, size_t at, size_t n)
+{
+	const unsigned char *s = src;
+	size_t need = (b->n + n) / 8 + 1;
+	if (need > b->cap) {
+		b->p = realloc(b->p, need * 2);
+		memset(b->p + b->cap, 0, need * 2 - b->cap);
+		b->cap = need * 2;
+	}
+	for (; s && n > 0; n--, at++, b->n++)
+		if (s[at / 8] >> (at % 8) & 1) b->p[b->n / 8] |= 1 << (b->n % 8);
+	b->n += n;
+}
+static void put_u(bbuf *b, unsigned long v, int bytes) { put_bits(b, &v, 0, 8 * bytes); }
+static void put_s(bbuf *b, const char *s) { put_bits(b, s, 0, 8 * (strlen(s) + 1)); }
+
+/* A C type as the engine describes it: TypeInfo flags (vt), or a struct (st, an index into
+   g_st; its valtype is 0x1001 + st), pointer level, array dimensions, and its size here. */
+typedef struct { int vt, st, indir, ndims; unsigned dims[8]; long size; } ctype;
+typedef struct { char *name; ctype t; int bitpos, bitsize; } field;
+typedef struct { char *key, *name; int uni, nf; long size; field *f; } sinfo;
+static sinfo *g_st;
+static int g_nst;
+static char **g_globals; /* the user's globals, as 'file'::name, found before the run */
+static int g_nglobals;
+static unsigned long g_ro[2], g_stack[2]; /* .rodata; the [stack] mapping */
+
+/* What gdb's console prints for a command. */
+static char *console(const char *fmt, ...)
+{
+	sbuf c = {0}, m = {0};
+	va_list ap;
+	va_start(ap, fmt);
+	if (vasprintf(&c.p, fmt, ap) < 0) c.p = NULL;
+	va_end(ap);
+	sb_add(&m, "-interpreter-exec console ");
+	sb_addc(&m, nz(c.p));
+	free(mi_query(m.p));
+	free(m.p);
+	free(c.p);
+	return strdup(nz(g_cons.p));
+}
+
+static int struct_of(const char *e, const char *text, int uni);
+
+/* The type of expression e, from ptype ("unsigned int [4]", "struct node {...} *", "char *[2]"). */
+static void describe(const char *e, ctype *t)
+{
+	static const char *const words[] = { "void", "char", "_Bool", "short", "int", "long", "float", "double", "unsigned", "enum" };
+	static const int flags[] = { 1, 2, 2, 4, 8, 0x10, 0x20, 0x40, 0x100, 0x400 };
+	char *s = console("ptype %s", e), *ty = strstr(s, "type = "), *w, *sv, *tail, *close;
+	int i, agg = 0;
+	memset(t, 0, sizeof *t);
+	t->st = -1;
+	ty = ty ? ty + 7 : s;
+	tail = (close = strrchr(ty, '}')) ? close : ty;
+	if (strchr(tail, '(')) { t->vt = 1; t->indir = 1; free(s); return; } /* function pointers and the like */
+	for (w = tail; *w; w++) {
+		if (*w == '*') t->indir++;
+		if (*w == '[' && t->ndims < 8) t->dims[t->ndims++] = strtoul(w + 1, NULL, 10);
+	}
+	w = strndup(ty, strcspn(ty, "{*[\n"));
+	for (sv = strtok(w, " "); sv; sv = strtok(NULL, " ")) {
+		if (!strcmp(sv, "struct") || !strcmp(sv, "union")) agg = sv[0];
+		for (i = 0; i < 10; i++)
+			if (!strcmp(sv, words[i])) t->vt = i == 5 && (t->vt & 0x10) ? (t->vt & ~0x10) | 0x200 : t->vt | flags[i];
+	}
+	free(w);
+	if (agg) {
+		/* the struct itself: e's elements, then what it points at */
+		sbuf se = {0};
+		sb_add(&se, e);
+		for (i = 0; i < t->ndims + t->indir; i++) {
+			sbuf o = {0};
+			sb_addf(&o, i < t->ndims ? "(%s)[0]" : "*(%s)", se.p);
+			free(se.p);
+			se = o;
+		}
+		if (close) close[1] = 0;
+		t->st = struct_of(se.p, ty, agg == 'u');
+		free(se.p);
+	}
+	free(s);
+}
+
+/* The index in g_st of the struct or union that expression e has (text: its ptype), with its
+   fields and their offsets from ptype/o. */
+static int struct_of(const char *e, const char *text, int uni)
+{
+	char *s, *line, *sv, *d, *n, *x, fe[4096];
+	int i, depth = 0, d0, bit = 0;
+	long off = 0, sz = 0;
+	field f;
+	for (i = 0; i < g_nst; i++) if (!strcmp(g_st[i].key, text)) return i;
+	s = console("whatis %s", e);
+	s[strcspn(s, "\n")] = 0;
+	g_st = realloc(g_st, sizeof(sinfo) * (g_nst + 1));
+	g_st[g_nst] = (sinfo){ strdup(text), strdup(strncmp(s, "type = ", 7) ? s : s + 7), uni, 0, 0, NULL };
+	free(s);
+	i = g_nst++;
+	s = console("ptype/o %s", e);
+	/* a field per line, "offset[: bit] | size" in a comment before its declaration; a nested
+	   struct opens with '{' and closes with "} name;" */
+	for (line = strtok_r(s, "\n", &sv); line; line = strtok_r(NULL, "\n", &sv)) {
+		d0 = depth;
+		d = line;
+		if (!strncmp(line, "/*", 2) && (d = strstr(line, "*/")) && d0 == 1) {
+			x = strchr(line, '|');
+			off = x && x < d ? strtol(line + 2, &n, 10) : 0;
+			bit = x && x < d && *n == ':' ? atoi(n + 1) : 0;
+			sz = strtol(x && x < d ? x + 1 : line + 2, NULL, 10);
+		}
+		if ((x = strstr(line, "total size (bytes):")) && d0 == 1) g_st[i].size = atol(x + 19);
+		for (n = d ? d : line; *n; n++) depth += (*n == '{') - (*n == '}');
+		if (!d) d = line;
+		if (d0 < 1 || depth != 1 || !(x = strrchr(d, ';'))) continue;
+		/* the field's name: before "[...]", " : bits", or inside "(*name)(...)" */
+		memset(&f, 0, sizeof f);
+		*x = 0;
+		if ((n = strstr(d, " : "))) { f.bitsize = atoi(n + 3); *n = 0; x = n; }
+		if ((n = strstr(d, "(*"))) x = n + 2 + strspn(n + 2, "*") + strcspn(n + 2 + strspn(n + 2, "*"), ")[");
+		else if ((n = strchr(d, '['))) x = n;
+		for (n = x; n > d && (isalnum((unsigned char)n[-1]) || n[-1] == '_'); n--) ;
+		if (n == x) continue;
+		f.name = strndup(n, x - n);
+		snprintf(fe, sizeof fe, "(%s).%s", e, f.name);
+		describe(fe, &f.t);
+		f.t.size = sz;
+		f.bitpos = off * 8 + bit;
+		g_st[i].f = realloc(g_st[i].f, sizeof(field) * (g_st[i].nf + 1));
+		g_st[i].f[g_st[i].nf++] = f;
+	}
+	free(s);
+	return i;
+}
+
+static int valtype(const ctype *t) { return t->st >= 0 ? 0x1001 + t->st : t->vt; }
+
+/* The bits TypeInfo gives one element (GetElementStorage); a long double is read as 12 bytes. */
+static size_t elem_bits(const ctype *t, int bitsize)
+{
+	if (t->indir) return 32;
+	if (t->st >= 0) return g_st[t->st].size * 8;
+	if (bitsize && !t->ndims) return bitsize;
+	if (t->vt & 0x20) return 32;
+	if (t->vt & 0x40) return 64;
+	if (t->vt & 2) return 8;
+	if (t->vt & 4) return 16;
+	if (t->vt & 0x200) return 64;
+	return t->vt == 1 ? 0 : 32;
+}
+
+static size_t put_value(bbuf *b, const ctype *t, const unsigned char *mem, size_t at, int bitsize);
+
+static long nelems(const ctype *t)
+{
+	long n = 1;
+	int i;
+	for (i = 0; i < t->ndims; i++) n *= t->dims[i];
+	return n;
+}
+
+/* One element at bit 'at' of mem (the layout here), written as BitReader.ReadMemValue and
+   AddStructFields read it: pointers as their low 4 bytes, struct fields from their bit positions.
+   Returns the bits the program counts for it. */
+static size_t put_elem(bbuf *b, const ctype *t, const unsigned char *mem, size_t at, int bitsize)
+{
+	size_t off = 0, max = 0, c;
+	sinfo *s;
+	int i;
+	if (t->st < 0 || t->indir) {
+		put_bits(b, mem, at, elem_bits(t, bitsize) + (!t->indir && (t->vt & 0x50) == 0x50 ? 32 : 0));
+		return elem_bits(t, bitsize);
+	}
+	s = &g_st[t->st];
+	for (i = 0; i < s->nf; i++) {
+		field *f = &s->f[i];
+		if (s->uni) {
+			/* every member is read from the start; the reader then moves past the largest */
+			bbuf tmp = {0};
+			c = put_value(&tmp, &f->t, mem, at, f->bitsize);
+			free(tmp.p);
+			if (c > max) max = c;
+			if (f->t.st < 0 && (c = elem_bits(&f->t, f->bitsize) * nelems(&f->t)) > max) max = c;
+		}
+		else {
+			if (off < (size_t)f->bitpos) { put_bits(b, NULL, 0, f->bitpos - off); off = f->bitpos; }
+			off += put_value(b, &f->t, mem, at + f->bitpos, f->bitsize);
+		}
+	}
+	if (s->uni) { put_bits(b, mem, at, max); off = max; }
+	b->n = (b->n + 7) / 8 * 8;
+	return off;
+}
+
+/* A value as AddSymbolData reads it: an array shows its first 10 elements
+   (Form1.DefaultArrayElems) and skips the rest. */
+static size_t put_value(bbuf *b, const ctype *t, const unsigned char *mem, size_t at, int bitsize)
+{
+	long i, n = nelems(t), shown = n > 10 ? 10 : n;
+	size_t c = 0;
+	for (i = 0; i < shown; i++) c += put_elem(b, t, mem, at + i * (t->size / n) * 8, bitsize);
+	put_bits(b, NULL, 0, (n - shown) * elem_bits(t, bitsize));
+	return c + (n - shown) * elem_bits(t, bitsize);
+}
+
+/* One symbol record (Form1.ParseSymbolData) and its value, read from the debugged program. */
+static void put_sym(bbuf *b, const char *name, const char *expr, const char *fn, int isfn, int frame)
+{
+	ctype t = { 1, -1, 0, 0, {0}, 0 };
+	unsigned long addr = 0, size = 0;
+	unsigned char *mem = NULL;
+	int i;
+	if (!isfn) {
+		char *s = console("printf \"%%lu %%lu\\n\", &(%s), sizeof(%s)", expr, expr);
+		int ok = sscanf(s, "%lu %lu", &addr, &size) == 2 && (mem = calloc(1, size + 1));
+		free(s);
+		if (!ok) return;
+		describe(expr, &t);
+		t.size = size;
+		read_at(addr, mem, size);
+	}
+	put_s(b, name); put_s(b, fn); put_u(b, 1, 1); put_u(b, isfn, 1); put_u(b, frame & 0xFF, 1);
+	put_u(b, valtype(&t), 4); put_u(b, t.indir, 1); put_u(b, t.ndims, 1);
+	for (i = 0; i < t.ndims; i++) put_u(b, t.dims[i], 4);
+	put_u(b, addr & 0xFFFFFFFF, 4); put_u(b, 0, 8); put_u(b, t.indir > 0, 1); put_u(b, t.ndims > 0, 1);
+	if (mem) put_value(b, &t, mem, 0, 0);
+	free(mem);
+}
+
+/* Before the run, while only the program's own symbols are loaded: the globals of the user's
+   sources and the range of the read-only data (string literals). */
+static void load_symbols(void)
+{
+	char *res = mi_query("-symbol-info-variables"), *p, *next, *q, file[4096], nm[256];
+	while (g_nglobals > 0) free(g_globals[--g_nglobals]);
+	for (p = res ? strstr(res, "{filename=") : NULL; p; p = next) {
+		next = strstr(p + 1, "{filename=");
+		mi_get(p + 1, next, "fullname", file, sizeof file);
+		if (!user_source(file)) continue;
+		mi_get(p + 1, next, "filename", file, sizeof file);
+		for (q = strstr(p, "{line="); q && (!next || q < next); q = strstr(q + 1, "{line=")) {
+			mi_get(q + 1, next, "name", nm, sizeof nm);
+			g_globals = realloc(g_globals, sizeof(char *) * (g_nglobals + 1));
+			if (asprintf(&g_globals[g_nglobals], "'%s'::%s", file, nm) > 0) g_nglobals++;
+		}
+	}
+	free(res);
+	res = console("info files");
+	g_ro[0] = g_ro[1] = 0;
+	if ((p = strstr(res, " is .rodata\n"))) {
+		while (p > res && p[-1] != '\n') p--;
+		sscanf(p, " %lx - %lx", &g_ro[0], &g_ro[1]);
+	}
+	free(res);
+}
+
+/* At a stop, in the order the program expects them: the struct layouts, the user's globals, the
+   read-only data range and the stack meter go to their callbacks, and the locals of every user
+   frame (main is frame 0, each callee one more) are added to the yacc record y. Addresses and
+   pointers are sent as their low 32 bits. */
+static void report_vars(bbuf *y)
+{
+	bbuf g = {0}, si = {0};
+	char *res, *p, *next, lv[16], nm[256], file[4096], *fns[128];
+	int lvls[128], i, j, k, n = 0;
+	unsigned char m[12];
+	unsigned long sp;
+	struct rlimit rl;
+	FILE *f;
+
+	for (; g_nst > 0; g_nst--) {
+		sinfo *s = &g_st[g_nst - 1];
+		for (j = 0; j < s->nf; j++) free(s->f[j].name);
+		free(s->f); free(s->key); free(s->name);
+	}
+	for (i = 0; i < g_nglobals; i++) put_sym(&g, strrchr(g_globals[i], ':') + 1, g_globals[i], "", 0, -1);
+	res = mi_query("-stack-list-frames");
+	for (p = res ? strstr(res, "frame={") : NULL; p && n < 128; p = next) {
+		next = strstr(p + 7, "frame={");
+		mi_get(p + 7, next, "fullname", file, sizeof file);
+		if (!user_source(file)) continue;
+		mi_get(p + 7, next, "level", lv, sizeof lv);
+		mi_get(p + 7, next, "func", nm, sizeof nm);
+		lvls[n] = atoi(lv);
+		fns[n++] = strdup(nm);
+	}
+	free(res);
+	for (i = n - 1; i >= 0; i--) {
+		snprintf(file, sizeof file, "-stack-select-frame %d", lvls[i]);
+		free(mi_query(file));
+		put_sym(y, fns[i], NULL, fns[i], 1, n - 1 - i);
+		res = mi_query("-stack-list-variables --no-values");
+		for (p = res; p && (p = strstr(p, "{name=")); p++) {
+			mi_get(p + 1, NULL, "name", nm, sizeof nm);
+			put_sym(y, nm, nm, fns[i], 0, n - 1 - i);
+		}
+		free(res);
+		free(fns[i]);
+	}
+	free(mi_query("-stack-select-frame 0"));
+
+	res = mi_query("-data-evaluate-expression $sp");
+	mi_get(res ? res : "", NULL, "value", nm, sizeof nm);
+	sp = strtoul(nm, NULL, 0);
+	free(res);
+	snprintf(file, sizeof file, "/proc/%d/maps", (int)S.inferior);
+	if ((f = fopen(file, "r"))) {
+		while (fgets(file, sizeof file, f)) if (strstr(file, "[stack]")) sscanf(file, "%lx-%lx", &g_stack[0], &g_stack[1]);
+		fclose(f);
+	}
+
+	for (i = 0; i < g_nst; i++) {
+		put_s(&si, g_st[i].name); put_u(&si, g_st[i].uni, 1); put_u(&si, 0x1001 + i, 4);
+		put_u(&si, g_st[i].size, 4); put_u(&si, g_st[i].nf, 4);
+		for (j = 0; j < g_st[i].nf; j++) {
+			field *fl = &g_st[i].f[j];
+			put_s(&si, fl->name); put_u(&si, valtype(&fl->t), 4); put_u(&si, fl->bitpos, 4); put_u(&si, fl->bitsize, 4);
+			put_u(&si, fl->t.indir > 0, 1); put_u(&si, fl->t.ndims > 0, 1); put_u(&si, fl->t.indir, 1); put_u(&si, fl->t.ndims, 1);
+			for (k = 0; k < fl->t.ndims; k++) put_u(&si, fl->t.dims[k], 4);
+		}
+	}
+	if (S.structInfo) S.structInfo(si.p, (int)(si.n / 8));
+	if (S.globals) S.globals(g.p, (int)(g.n / 8));
+	if (S.strLit) S.strLit((unsigned int)g_ro[0], (unsigned int)g_ro[1]);
+	/* the stack meter: the stack's top, as far down as it may grow, and $sp */
+	if (getrlimit(RLIMIT_STACK, &rl) || rl.rlim_cur == RLIM_INFINITY) rl.rlim_cur = 8 << 20;
+	put4(m, (int)(g_stack[1] - 1));
+	put4(m + 4, (int)(g_stack[1] - rl.rlim_cur));
+	put4(m + 8, (int)sp);
+	if (S.stackmeter) S.stackmeter(m, 12);
+	free(si.p);
+	free(g.p);
+}
+
 static void report_stop(const char *file, int line)
 {
-	size_t fl;
-	unsigned char *b;
-	file = ui_path(file);
-	fl = strlen(file);
-	b = malloc(4 + fl + 1);
+	bbuf y = {0};
 	unsigned char zero[4] = {0, 0, 0, 0};
-	put4(b, line);
-	memcpy(b + 4, file, fl + 1);
-	if (S.yacc) S.yacc(b, (int)(4 + fl + 1));
-	free(b);
+	put_u(&y, line, 4);
+	put_s(&y, ui_path(file));
+	report_vars(&y);
+	if (S.yacc) S.yacc(y.p, (int)(y.n / 8));
+	free(y.p);
 	/* No heap blocks; a count of 0 still makes the views redraw. */
 	if (S.dynMem) S.dynMem(zero, 4);
 }
@@ -657,6 +1018,7 @@ static void *session(void *arg)
 	   returns; the engine holds them for the run and closes them at its end. */
 	S.io_fd = connect_pipe("TENACIOUS_C_IO_PIPE", 3000);
 	S.prompt_fd = connect_pipe("TENACIOUS_C_PROMPT_PIPE", S.io_fd >= 0 ? 2000 : 0);
+	load_symbols();
 
 	pthread_mutex_lock(&g_lock);
 	send_cmd_locked("-gdb-set confirm off");
@@ -764,13 +1126,20 @@ void stop_debug(void)
 
 /* ------------------------------------------------------------------ memory, stack */
 
-void read_memory(unsigned int addr, unsigned char *dst, unsigned int size)
+static void read_at(unsigned long addr, void *dst, size_t size)
 {
 	struct iovec l = { dst, size }, r = { (void *)(uintptr_t)addr, size };
 	pid_t pid = S.inferior ? S.inferior : g_last_inferior;
-	if (!dst || size == 0) return;
 	if (pid > 0 && process_vm_readv(pid, &l, 1, &r, 1, 0) == (ssize_t)size) return;
 	memset(dst, 0, size);
+}
+
+/* The program has the low 32 bits of addresses: one in the stack gets the stack's high bits back. */
+void read_memory(unsigned int addr, unsigned char *dst, unsigned int size)
+{
+	unsigned long a = g_stack[0] + (unsigned int)(addr - (unsigned int)g_stack[0]);
+	if (!dst || size == 0) return;
+	read_at(a < g_stack[1] ? a : addr, dst, size);
 }
 
 static int __attribute__((noinline)) stack_probe(volatile char *outer)

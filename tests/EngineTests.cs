@@ -84,6 +84,52 @@ namespace TelnoNia.Tests
         }
 
         [Fact]
+        public void AStopShowsTheProgramsGlobalsFramesStructAndPointerTargets()
+        {
+            Form1 form = Start();
+            string main = OpenProject(form,
+                "struct point { int x; int y; };\n" +
+                "int count = 7;\n" +
+                "char *msg = \"hi\";\n" +
+                "int twice(int a)\n" +
+                "{\n" +
+                "    int r = a * 2;\n" +      // line 5 (from 0)
+                "    return r;\n" +
+                "}\n" +
+                "int main(void)\n" +
+                "{\n" +
+                "    int n = 5;\n" +
+                "    int arr[4] = {1, 2, 3, 4};\n" +
+                "    int *p = &n;\n" +
+                "    struct point pt = {3, 4};\n" +
+                "    n = twice(n);\n" +
+                "    return n + *p + pt.y + arr[0];\n" +
+                "}\n");
+            form.PopulateTabFromFile(main);
+            form.SetBreakpoint(form.TCM_.TabInfoL_.First(t => t.FileName_ == main), 5);
+            form.ExecutionType_ = ExecutionType.NONE;
+
+            Call(form, "Run_Code");
+            Assert.True(Pump(() => ExecutingLine(form) == 5));
+            Call(form, "Step_Code");
+            Assert.True(Pump(() => ExecutingLine(form) == 6));
+
+            ObjForm of = form.frmObjectView2;
+            Assert.Equal("7", Row(of.GlobalsMemTreeL_[0], "count").Sd_.Value_);
+            Assert.Equal(new[] { "twice", "main" }, of.StackMemTreeL_.Select(mv => mv.Tree_.Data_.Sd_.Symbol_));
+            MemoryView callee = of.StackMemTreeL_[0], caller = of.StackMemTreeL_[1];
+            Assert.Equal("10", Row(callee, "r").Sd_.Value_);
+            Assert.True(Row(callee, "r").ObjRowIs_.IsChanged_);
+            Assert.Equal(new[] { "1", "2", "3", "4" }, Enumerable.Range(0, 4).Select(i => Row(caller, "arr", i).Sd_.Value_));
+            Assert.Equal("4", Row(caller, "y").Sd_.Value_);
+            Assert.Equal("n", of.PointerPairsList_.Single(pp => pp.Source_ == Row(caller, "p")).Target_.Sd_.Symbol_);
+            Assert.True(((DynamicMemoryView)of.PointerPairsList_.Single(pp => pp.Source_ == Row(of.GlobalsMemTreeL_[0], "msg")).Target_.ParentMemoryView_).Dmi_.IsStringLiteral_);
+
+            Call(form, "Stop_Code", false);
+            Assert.True(Pump(() => !form.IsRunning_));
+        }
+
+        [Fact]
         public void StopEndsARunningProgram()
         {
             Form1 form = Start();
