@@ -259,8 +259,8 @@ namespace TelnoNia
         }
 
         /// <summary>
-        /// The selected text of tab tabIndex followed by a zero byte, or an empty array when
-        /// nothing is selected.
+        /// The selected text of tab tabIndex followed by a zero byte (only the zero when nothing
+        /// is selected).
         /// </summary>
         public unsafe byte[] GetSelectedText(int tabIndex)
         {
@@ -270,8 +270,6 @@ namespace TelnoNia
                 // 2143 is SCI_GETSELECTIONSTART, 2145 SCI_GETSELECTIONEND.
                 int start = SendMessage(hScin, 2143, IntPtr.Zero, IntPtr.Zero);
                 int end = SendMessage(hScin, 2145, IntPtr.Zero, IntPtr.Zero);
-                if (end <= start)
-                    return new byte[0];
                 byte[] selText = new byte[end - start + 1];
                 fixed (byte* p = selText)
                 {

@@ -312,6 +312,8 @@ namespace TelnoNia
                 string fileName = saveProj.ShowDialog();
                 if (fileName == string.Empty) return;
 
+                ProjectSettings_.CommandLineParams_ = CommandLineText.Text;
+                WriteProjectFile();
                 byte[] b = this.ReadBytesFromFile(ProjectSettings_.ProjectNameFullPath_);
                 this.WriteBytesToFile(fileName, b);
                 ProjWin_.CloseCurrentProject();

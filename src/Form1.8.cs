@@ -604,10 +604,9 @@ namespace TelnoNia
                     int lineLen = 0;
                     if (lineCurrent != 0)
                     {
-                        // Each line's start is taken as the previous line's end plus two, which
-                        // assumes two-character CR LF line endings. Line 0 always starts at 0. For
-                        // example, if line 0 ends at position 10, line 1 starts at 12.
-                        posStartLine = 2 + FormSendMessage(hwndSelectedTab, SciMsg.SCI_GETLINEENDPOSITION, (IntPtr)(lineCurrent - 1), IntPtr.Zero);
+                        // Each line's start is taken from the editor, so LF and CR LF line ends
+                        // both work. Line 0 always starts at 0.
+                        posStartLine = FormSendMessage(hwndSelectedTab, SciMsg.SCI_POSITIONFROMLINE, (IntPtr)lineCurrent, IntPtr.Zero);
                     }
 
                     // Get absolute end position of this line
@@ -747,7 +746,7 @@ namespace TelnoNia
                     int lineLen = 0;
                     if (lineCurrent != 0)
                     {
-                        posStartLine = 2 + FormSendMessage(hwndSelectedTab, SciMsg.SCI_GETLINEENDPOSITION, (IntPtr)(lineCurrent - 1), IntPtr.Zero);
+                        posStartLine = FormSendMessage(hwndSelectedTab, SciMsg.SCI_POSITIONFROMLINE, (IntPtr)lineCurrent, IntPtr.Zero);
                     }
 
                     // Get absolute end position of this line
@@ -904,7 +903,7 @@ namespace TelnoNia
                     int lineLen = 0;
                     if (lineCurrent != 0)
                     {
-                        posStartLine = 2 + FormSendMessage(hwndSelectedTab, SciMsg.SCI_GETLINEENDPOSITION, (IntPtr)(lineCurrent - 1), IntPtr.Zero);
+                        posStartLine = FormSendMessage(hwndSelectedTab, SciMsg.SCI_POSITIONFROMLINE, (IntPtr)lineCurrent, IntPtr.Zero);
                     }
 
                     // Get absolute end position of this line

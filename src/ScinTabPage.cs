@@ -22,6 +22,8 @@ namespace TelnoNia
         private static extern unsafe byte* create_decl_tooltip(byte* text, int x, int y, IntPtr hwndParent, IntPtr* hWndParent);
         [DllImport("user32.dll")]
         public static extern IntPtr SetFocus(IntPtr hwnd);
+        [DllImport("user32.dll")]
+        private static extern IntPtr SetParent(IntPtr hWndChild, IntPtr hWndNewParent);
         [DllImport("cdecl.dll")]
         private static extern unsafe void delete_decl_tooltip(byte* pTi, IntPtr hWndTip);
 
@@ -1194,6 +1196,15 @@ namespace TelnoNia
                 LogComponent.logCritical(ex, MethodBase.GetCurrentMethod().ToString());
                 LogComponent.logStack(ex, "");
             }
+        }
+
+        // Mono makes the page a new window when a parent's window is remade (ExpandUserTab's
+        // border change); the editor's notifications follow it there.
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            if (HwndScin_ != IntPtr.Zero)
+                SetParent(HwndScin_, Handle);
         }
 
         protected override unsafe void WndProc(ref Message m)

@@ -1172,11 +1172,10 @@ namespace TelnoNia
                         (IntPtr)cReplace);
                 }
 
-                // The next search starts one past the start of the replaced text. Example:
-                // replacing "a" with "aa" at 10 continues from 11, so the loop can find the
-                // inserted "a" at 11 again. Growing replacements that contain the pattern keep the
-                // loop going.
-                position++;
+                // The next search starts after the replaced text. Example: replacing "a" with
+                // "aa" at 10 continues from 12, so a replacement that contains the pattern is not
+                // found again.
+                position += tempReplace.Length;
                 Parent_.FormSendMessage(Parent_.TCM_.GetScinHandleAt(index), Scintilla.SCI_SETTARGETSTART, (IntPtr)position, IntPtr.Zero);
                 Parent_.FormSendMessage(Parent_.TCM_.GetScinHandleAt(index), Scintilla.SCI_SELECTALL, IntPtr.Zero, IntPtr.Zero);
                 // The document length is re-read after every replacement, because replacing
@@ -1401,8 +1400,8 @@ namespace TelnoNia
                 {
                     Ltext += Convert.ToChar(val);
                 }
-                // The last element of the returned array is dropped before comparing. An empty
-                // array makes Remove(-1) throw, which is caught and logged.
+                // The last element of the returned array (the terminating zero) is dropped before
+                // comparing.
                 Ltext = Ltext.Remove(Ltext.Length - 1);
                 if (Ltext != ParseSpecials(cmbFind2_.Text))
                 {

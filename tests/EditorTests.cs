@@ -37,5 +37,33 @@ namespace TelnoNia.Tests
             Assert.False(main.TCM_.TabInfoL_[idx].TabPage_.Text.EndsWith("*"));
             Assert.Equal(commented, File.ReadAllText(path));
         }
+
+        [Fact]
+        public void AnEditAfterTheBottomPaneExpandsStillDirtiesTheTab()
+        {
+            Form1 main = Start();
+            string path = OpenProject(main, "int a;\n");
+            main.TCM_.AddNewTab(true, path, false, true, false);
+            int idx = main.TCM_.GetSelectedTabIndex();
+            // as Find All, Find References and a build do; Mono then remakes the tab pages' windows
+            main.ExpandUserTab(true);
+            main.CommentSelection();
+            Assert.True(main.TCM_.IsDirtyAt(idx));
+            Assert.EndsWith("*", main.TCM_.TabInfoL_[idx].TabPage_.Text);
+        }
+
+        [Fact]
+        public void CommentAndUncommentSelectionOverLinesWithLfEnds()
+        {
+            Form1 main = Start();
+            string path = OpenProject(main, "int a;\nint b;\n");
+            main.TCM_.AddNewTab(true, path, false, true, false);
+            int idx = main.TCM_.GetSelectedTabIndex();
+            main.FormSendMessage(main.TCM_.GetSelectedScinHandle(), 2144, (IntPtr)10, IntPtr.Zero); //SCI_SETSELECTIONEND
+            main.CommentSelection();
+            Assert.Equal("//int a;\n//int b;\n", Encoding.ASCII.GetString(main.GetText(idx)));
+            main.UncommentSelection();
+            Assert.Equal("int a;\nint b;\n", Encoding.ASCII.GetString(main.GetText(idx)));
+        }
     }
 }

@@ -155,6 +155,19 @@ namespace TelnoNia.Tests
         }
 
         [Fact]
+        public void ReplaceAllWithTextThatHoldsThePatternEnds()
+        {
+            using (SearchIntelliProgram p = new SearchIntelliProgram(false))
+            {
+                p.Key(Keys.Control | Keys.H);
+                Ctl<ComboBox>(p, "cmbFind2_").Text = "int";
+                Ctl<ComboBox>(p, "cmbReplace2_").Text = "uint";
+                Ctl<Button>(p, "btnReplaceAll2_").PerformClick();
+                Assert.Equal(MainC.Replace("int", "uint"), p.Text(p.Editor));
+            }
+        }
+
+        [Fact]
         public void GoToLineMovesTheCaretToThatLine()
         {
             using (SearchIntelliProgram p = new SearchIntelliProgram(false))

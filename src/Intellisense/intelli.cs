@@ -185,9 +185,8 @@ namespace TelnoNia.Intellisense
             StringBuilder sFileList = new StringBuilder();
             foreach (String fName in fileList)
             {
-                // Names are joined with single spaces and not quoted, so a name containing a space
-                // reaches ctags as two arguments.
-                sFileList.Append(" " + fName);
+                // Each name is quoted, so ctags gets it whole, with its spaces and '\'.
+                sFileList.Append(" \"" + fName + "\"");
             }
 
             {
@@ -299,7 +298,7 @@ namespace TelnoNia.Intellisense
             StringBuilder sFileList = new StringBuilder();
             foreach (String fName in fileList)
             {
-                sFileList.Append(" " + fName);
+                sFileList.Append(" \"" + fName + "\"");
             }
 
             {
