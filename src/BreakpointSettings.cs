@@ -52,12 +52,12 @@ namespace TelnoNia
                 ListView_.Columns[0].Width = 500;
                 ListView_.Columns[1].Width = -2;
 
-                // Each row keeps the file name in column 0 and the line as text in column 1. The
-                // remove handler reads them back by those positions.
+                // Each row keeps the file name in column 0 and the 1-based line as text in column 1.
+                // The remove handler reads them back by those positions.
                 foreach (BreakpointInfo currentBreakpoint in Parent_.Parent_.ProjectSettings_.Breakpoints_)
                 {
                     ListViewItem item1 = new ListViewItem(currentBreakpoint.FileName_);
-                    item1.SubItems.Add(currentBreakpoint.LineNumber_.ToString());
+                    item1.SubItems.Add((currentBreakpoint.LineNumber_ + 1).ToString());
 
                     ListView_.Items.Add(item1);
                 }
@@ -97,7 +97,7 @@ namespace TelnoNia
                     TabInfo tabInfo = Parent_.Parent_.TCM_.GetTabInfoForFile(item.SubItems[0].Text);
                     // A line cell that is not an integer throws here. The catch below then ends
                     // the loop, and the selected rows not yet visited stay in the list.
-                    int line_number = Convert.ToInt32(item.SubItems[1].Text);
+                    int line_number = Convert.ToInt32(item.SubItems[1].Text) - 1;
 
                     // The parent is called with the row's file and line before the row is removed,
                     // so that the breakpoint is handled there as well as in this list.

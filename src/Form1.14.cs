@@ -41,15 +41,17 @@ namespace TelnoNia
         #region EDITOR TEXT
 
         /// <summary>
-        /// The contents of a file on disk, each byte taken as one char, so positions in the string
-        /// are the editor's positions and a write back byte by byte keeps the file as it was. A
-        /// file that cannot be read gives "".
+        /// The contents of a file, as its editor holds it if it is open in a tab (what a save
+        /// writes), otherwise as it is on disk, each byte taken as one char, so positions in the
+        /// string are the editor's positions and a write back byte by byte keeps the file as it
+        /// was. A file that cannot be read gives "".
         /// </summary>
         public string GetFileContents(string path)
         {
             try
             {
-                byte[] bytes = File.ReadAllBytes(path);
+                int tabIndex = TCM_.FileListSearch(path);
+                byte[] bytes = tabIndex != -1 ? GetText(tabIndex) : File.ReadAllBytes(path);
                 return BytesToString(bytes, bytes.Length);
             }
             catch (Exception e)

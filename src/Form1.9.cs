@@ -25,7 +25,7 @@ namespace TelnoNia
                 for (int i = 0; i < TCM_.TabInfoL_.Count; i++)
                 {
                     FormSendMessage(TCM_.GetScinHandleAt(i), (uint)WindowsMessages.SCI_MARKERDELETEALL, (IntPtr)4, (IntPtr)4);
-                    FormSendMessage(TCM_.GetScinHandleAt(i), (uint)WindowsMessages.SCI_MARKERDELETEALL, (IntPtr)1, (IntPtr)5);
+                    FormSendMessage(TCM_.GetScinHandleAt(i), (uint)WindowsMessages.SCI_MARKERDELETEALL, (IntPtr)5, (IntPtr)5);
                 }
             };// while our problem below is because its extremely early in the form creation I think this is the fastest and safest way to walk through the entire loop
             try
@@ -114,7 +114,7 @@ namespace TelnoNia
             // Editing and navigation keys are replayed as WM_KEYDOWN/WM_KEYUP pairs to the
             // selected tab's Scintilla window whichever control has focus. A focused
             // CommandLineText keeps the key only where a case checks it: Up, Down, Enter and the
-            // Shift arrows have no such check.
+            // Shift arrows have no such check. Enter stays in the focused watch-list box.
             switch (keyData)
             {
                 case Keys.Down:
@@ -150,6 +150,7 @@ namespace TelnoNia
                     FormSendMessage(TCM_.GetSelectedScinHandle(), (uint)WindowsMessages.SCI_ENDUNDOACTION, IntPtr.Zero, IntPtr.Zero);
                     return true;
                 case Keys.Enter:
+                    if (toolStripTextBox1.Focused) { return false; }
                     FormSendMessage(TCM_.GetSelectedScinHandle(), (uint)WindowsMessages.WM_KEYDOWN, (IntPtr)VK_RETURN, IntPtr.Zero);
                     FormSendMessage(TCM_.GetSelectedScinHandle(), (uint)WindowsMessages.WM_KEYUP, (IntPtr)VK_RETURN, IntPtr.Zero);
                     FormSendMessage(TCM_.GetSelectedScinHandle(), (uint)WindowsMessages.SCI_BEGINUNDOACTION, IntPtr.Zero, IntPtr.Zero);

@@ -618,6 +618,7 @@ namespace TelnoNia
 			this.toolStripTextBox1.AutoSize = false;
 			this.toolStripTextBox1.Name = "toolStripTextBox1";
 			this.toolStripTextBox1.Size = new System.Drawing.Size(120, 25);
+			this.toolStripTextBox1.TextBox.MinimumSize = new System.Drawing.Size(120, 0);
 			this.toolStripTextBox1.ToolTipText = "Add to watch list";
 			// 
 			// CommandLineLabel
@@ -630,6 +631,7 @@ namespace TelnoNia
 			this.CommandLineText.AutoSize = false;
 			this.CommandLineText.Name = "CommandLineText";
 			this.CommandLineText.Size = new System.Drawing.Size(160, 25);
+			this.CommandLineText.TextBox.MinimumSize = new System.Drawing.Size(160, 0);
 			this.CommandLineText.ToolTipText = "Command line arguments for the program";
 			// 
 			// contextMenuStrip1

@@ -514,7 +514,7 @@ namespace TelnoNia
                         HiddenDebugNoStop_ = false;
 
                     if (tp.ShlwapiControlPanel.MessageBox(this.Handle, ("Runtime Exception\n" + msg), "Do you want to quit?", (uint)tp.ShlwapiControlPanel.MessageBoxButtonFlag.MB_YESNO, tp.ShlwapiControlPanel.LongConstant.STANDARD) == (int)tp.ShlwapiControlPanel.MessageBoxResponses.IDYES)
-                        Stop_Code();
+                        Stop_Code(false);
                 }));
             }
             catch(Exception e)

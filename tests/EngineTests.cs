@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -98,6 +99,50 @@ namespace TelnoNia.Tests
             Call(form, "Stop_Code", false);
             Assert.True(Pump(() => !form.IsRunning_));
             Assert.True(form.runToolStripButton.Enabled);
+        }
+
+        [Fact]
+        public void YesToTheCrashQuestionEndsTheRun()
+        {
+            Form1 form = Start();
+            OpenProject(form, "int main(void)\n{\n    *(volatile int *)0 = 1;\n    return 0;\n}\n");
+            form.ExecutionType_ = ExecutionType.NONE;
+            int asked = 0;
+            using (Timer yes = new Timer { Interval = 100 })
+            {
+                // the crash report's box is answered with its own Yes button
+                yes.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Text == "Do you want to quit?").ToList())
+                    {
+                        asked++;
+                        f.Controls.OfType<Button>().First(b => b.Text == "Yes").PerformClick();
+                    }
+                };
+                yes.Start();
+                Call(form, "Run_Code");
+                Assert.True(Pump(() => asked > 0 && !form.IsRunning_));
+                Pump(() => asked > 1 || form.IsRunning_, 3000);
+            }
+            Assert.Equal(1, asked);
+            Assert.False(form.IsRunning_);
+        }
+
+        [Fact]
+        public void UnsavedLinesOverTheEvaluationLimitAreRefused()
+        {
+            Form1 form = Start();
+            string main = OpenProject(form, new string('\n', 44) + "int main(void)\n{\n    return 0;\n}\n");
+            form.PopulateTabFromFile(main);
+            form.AddScintillaText(new string('\n', 40));
+            List<string> dialogs = new List<string>();
+
+            using (CloseDialogs(dialogs))
+                Call(form, "Run_Code");
+
+            Assert.Equal(new[] { "BuyNow" }, dialogs);
+            Assert.Equal(BuildStatus.BUILD_IDLE, form.BuildStatus_);
+            Assert.False(form.IsRunning_);
         }
 
         [Fact]

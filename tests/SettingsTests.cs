@@ -89,7 +89,7 @@ namespace TelnoNia.Tests
             Settings settings = OpenProjectSettings(main);
             BreakpointSettings page = Page<BreakpointSettings>(settings);
             ListView list = Field<ListView>(page, "ListView_");
-            Assert.Equal("2", list.Items[0].SubItems[1].Text);
+            Assert.Equal("3", list.Items[0].SubItems[1].Text); // shown 1-based
             list.Items[0].Selected = true;
             Call(page, "removeselected2_Click", null, EventArgs.Empty);
 
