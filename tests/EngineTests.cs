@@ -88,7 +88,7 @@ namespace TelnoNia.Tests
         {
             Form1 form = Start();
             string main = OpenProject(form, "#include <stdlib.h>\n#include <string.h>\nint main(void)\n{\n" +
-                "    char *a = malloc(8);\n    char *b = malloc(16);\n    strcpy(a, \"heap\");\n    free(b);\n    return a == 0;\n}\n");
+                "    char *a = malloc(8);\n    char *b = malloc(16);\n    strcpy(a, \"heap\");\n    free(b);\n    a = 0;\n    return a != 0;\n}\n");
             form.PopulateTabFromFile(main);
             form.SetBreakpoint(form.TCM_.TabInfoL_.First(t => t.FileName_ == main), 7);
             form.ExecutionType_ = ExecutionType.NONE;
@@ -101,11 +101,17 @@ namespace TelnoNia.Tests
             Assert.Equal("heap\0", System.Text.Encoding.ASCII.GetString(blocks()[0].CurrentMemoryCopy_, 0, 5));
             Assert.All(blocks(), d => Assert.Contains(d, of.OrderedMemTreeL_));
 
-            // b freed: its block is gone at the next stop
+            // b freed: its block is gone at the next stop; a's block, with a's arrow to it, is no leak
             uint a = blocks()[0].Dmi_.Ptr_;
             Call(form, "Step_Code");
             Assert.True(Pump(() => ExecutingLine(form) == 8 && blocks().Length == 1));
             Assert.Equal(a, blocks()[0].Dmi_.Ptr_);
+            Assert.Same(blocks()[0], of.PointerPairsList_.Single(pp => pp.Source_ == Row(of.StackMemTreeL_[0], "a")).Target_.ParentMemoryView_);
+            Assert.False(blocks()[0].IsMemoryLeak_);
+
+            // a dropped: nothing points at the live block any more, it is a leak
+            Call(form, "Step_Code");
+            Assert.True(Pump(() => ExecutingLine(form) == 9 && blocks()[0].IsMemoryLeak_));
 
             Call(form, "Stop_Code", false);
             Assert.True(Pump(() => !form.IsRunning_));
