@@ -3,11 +3,12 @@
  *
  * Replaces the program's native C interpreter and debugger engine, ijp.dll, which is not part of
  * the sources. It does not interpret C itself: it hands the real work on to Debian's tools.
- *  - compile(): runs gcc (debug information, no PIE, no column numbers) and passes its messages
- *    to the callbacks; switches that this gcc refuses (the MinGW engine's -gstabs+, -mthreads,
- *    -mno-cygwin ...) are dropped.
+ *  - compile(): runs gcc in the C locale (debug information, no PIE, no column numbers) and passes
+ *    its messages to the callbacks; switches that this gcc refuses (the MinGW engine's -gstabs+,
+ *    -mthreads, -mno-cygwin ...) are dropped.
  *  - debug(): returns at once and runs the built program under gdb's machine interface
- *    (gdb --interpreter=mi2) on its own thread, with the program's terminal on a pseudo-terminal
+ *    (gdb --interpreter=mi2) on its own thread, with the program's terminal in an xterm window of
+ *    its own (Detach Console on; the window closes at the end of the run) or on a pseudo-terminal
  *    whose output goes to the out callback. Stops become the yacc callback (line and path, no
  *    symbol records) followed by an empty dynamic-memory callback; fatal signals become the crash
  *    callback; the end of the program (or stop_debug) becomes the finish callback.
@@ -19,7 +20,7 @@
  * The engine's variable data (globals, locals, struct layouts, heap blocks, string-literal
  * range, stack meter) is not produced.
  *
- * Needs the Debian packages gcc and gdb.
+ * Needs the Debian packages gcc, gdb and xterm.
  */
 #define _GNU_SOURCE
 #include <stdio.h>
@@ -140,6 +141,8 @@ static int gcc_accepts(const char *sw)
 	return ok;
 }
 
+static int g_detach;
+
 int compile(const char *sources, const char *libs, const char *outName, const char *incs,
             const char *libDirs, unsigned char detach, const char *switches, callback out, callback err)
 {
@@ -149,12 +152,12 @@ int compile(const char *sources, const char *libs, const char *outName, const ch
 	int errors = 0, status, i;
 	FILE *p;
 
-	(void)detach; /* the engine's own console window: there is none here */
+	g_detach = detach; /* the Detach Console setting, for the next debug session */
 	tmp = slashes(outName);
 	dir = strdup(dirname(tmp));
 	free(tmp);
 
-	sb_add(&cmd, "gcc -g -O0 -no-pie -fno-show-column -fno-diagnostics-show-caret -fdiagnostics-color=never");
+	sb_add(&cmd, "LC_ALL=C gcc -g -O0 -no-pie -fno-show-column -fno-diagnostics-show-caret -fdiagnostics-color=never");
 	tmp = strdup(nz(switches));
 	for (tok = strtok_r(tmp, " \t", &save); tok; tok = strtok_r(NULL, " \t", &save)) {
 		if (gcc_accepts(tok)) { sb_add(&cmd, " "); sb_addq(&cmd, tok); }
@@ -450,6 +453,11 @@ static int fatal_signal(const char *name)
 	    || !strcmp(name, "SIGILL") || !strcmp(name, "SIGABRT") || !strcmp(name, "SIGSYS");
 }
 
+/* Break stopped in a library call: the level and line of the innermost user frame; the step to
+   do when the program is back in that frame in the middle of that line. */
+static int g_lib_level, g_lib_line;
+static const char *g_then;
+
 static void handle_stop(const char *rec)
 {
 	char reason[64], sig[64], meaning[128], file[4096], ln[16];
@@ -486,11 +494,17 @@ static void handle_stop(const char *rec)
 		return;
 	}
 	if (!user_source(file)) {
-		/* Stopped outside the user's sources (an interrupt inside a library call, a step into
-		   a library function with line information): run on until the innermost user frame
-		   gets control back, or to the end when there is none (past the end of main). */
+		/* Stopped outside the user's sources. Break inside a library call (input, sleep) stops
+		   in the innermost user frame; after a step into a library function with line
+		   information the program runs on until that frame gets control back, or to the end
+		   when there is none (past the end of main). */
 		level = find_user_frame(file, sizeof file, &line);
-		if (level > 0) {
+		if (level > 0 && !strcmp(reason, "signal-received")) {
+			g_lib_level = level;
+			g_lib_line = line;
+			report_stop(file, line);
+		}
+		else if (level > 0) {
 			char c[64];
 			snprintf(c, sizeof c, "-stack-select-frame %d", level - 1);
 			send_cmd(c);
@@ -498,6 +512,13 @@ static void handle_stop(const char *rec)
 		}
 		else send_cmd("-exec-continue");
 		return;
+	}
+	/* Back in the user's frame after a Break in a library call: a step still in the line of the
+	   call steps on from there. */
+	if (g_then) {
+		const char *t = g_then;
+		g_then = NULL;
+		if (!strcmp(reason, "function-finished") && line == g_lib_line) { send_cmd(t); return; }
 	}
 	report_stop(file, line);
 }
@@ -585,11 +606,44 @@ static int connect_pipe(const char *name, int ms)
 	}
 }
 
+/* Detach Console: the program's own terminal window, an xterm on the program's pseudo-terminal
+   (xterm -S). It first writes its window id there, which is read here with echo off. */
+static pid_t g_xterm;
+static int g_console = -1;
+
+static int console_window(void)
+{
+	struct termios tio, quiet;
+	posix_spawn_file_actions_t fa;
+	struct pollfd pf;
+	char sw[300], id[64];
+	int r = 0;
+	char *argv[] = { "xterm", "-T", S.exe, sw, NULL };
+	snprintf(sw, sizeof sw, "-S%s/3", ptsname(S.pty));
+	g_console = open(ptsname(S.pty), O_RDWR | O_NOCTTY | O_CLOEXEC);
+	tcgetattr(g_console, &tio);
+	quiet = tio;
+	quiet.c_lflag &= ~ECHO;
+	tcsetattr(g_console, TCSANOW, &quiet);
+	posix_spawn_file_actions_init(&fa);
+	posix_spawn_file_actions_adddup2(&fa, S.pty, 3);
+	if (posix_spawnp(&g_xterm, "xterm", &fa, NULL, argv, environ) != 0) g_xterm = 0;
+	posix_spawn_file_actions_destroy(&fa);
+	pf.fd = g_console;
+	pf.events = POLLIN;
+	while (g_xterm > 0 && (r = poll(&pf, 1, 5000)) < 0 && errno == EINTR) {}
+	if (g_xterm > 0 && r > 0 && read(g_console, id, sizeof id) < 0) { /* no window id */ }
+	tcsetattr(g_console, TCSANOW, &tio);
+	if (!g_xterm) close(g_console);
+	return g_xterm > 0;
+}
+
 static void end_session(void)
 {
 	int i, st;
 	S.pty_done = 1;
-	pthread_join(S.pty_thr, NULL);
+	if (g_xterm > 0) { kill(g_xterm, SIGTERM); waitpid(g_xterm, &st, 0); close(g_console); g_xterm = 0; }
+	else pthread_join(S.pty_thr, NULL);
 	if (S.io_fd >= 0) close(S.io_fd);
 	if (S.prompt_fd >= 0) close(S.prompt_fd);
 	S.io_fd = S.prompt_fd = -1;
@@ -624,11 +678,13 @@ static void *session(void *arg)
 	(void)arg;
 
 	g_ended = 0;
+	g_lib_level = 0;
+	g_then = NULL;
 	S.pty = posix_openpt(O_RDWR | O_NOCTTY | O_CLOEXEC);
 	grantpt(S.pty);
 	unlockpt(S.pty);
-	/* Plain "\n" line ends and no echo of the program's input. */
-	if (tcgetattr(S.pty, &tio) == 0) {
+	/* Plain "\n" line ends and no echo of the program's input, unless in its own window. */
+	if (!(g_detach && console_window()) && tcgetattr(S.pty, &tio) == 0) {
 		tio.c_oflag &= ~(OPOST | ONLCR);
 		tio.c_lflag &= ~(ECHO | ECHONL);
 		tcsetattr(S.pty, TCSANOW, &tio);
@@ -651,7 +707,7 @@ static void *session(void *arg)
 	close(outp[1]);
 	S.to_gdb = in[1];
 	S.from_gdb = fdopen(outp[0], "r");
-	pthread_create(&S.pty_thr, NULL, pty_reader, NULL);
+	if (!g_xterm) pthread_create(&S.pty_thr, NULL, pty_reader, NULL);
 
 	/* The program's IO and prompt pipes (pipe.cs) are opened by the window after debug()
 	   returns; the engine holds them for the run and closes them at its end. */
@@ -741,6 +797,17 @@ static void exec_cmd(const char *cmd, int when_running)
 	pthread_mutex_lock(&g_lock);
 	if (S.active && S.gdb_ready && S.inferior > 0 && !S.stop_requested && S.running == when_running) {
 		if (when_running) S.user_break = 1;
+		else if (g_lib_level > 0 && strcmp(cmd, "-exec-continue")) {
+			/* Stopped by Break in a library call: step out of it into the user's frame first
+			   (Step out finishes that frame itself). */
+			char c[64];
+			int outta = !strcmp(cmd, "-exec-finish");
+			snprintf(c, sizeof c, "-stack-select-frame %d", g_lib_level - !outta);
+			send_cmd_locked(c);
+			g_then = outta ? NULL : cmd;
+			cmd = "-exec-finish";
+		}
+		if (!when_running) g_lib_level = 0;
 		send_cmd_locked(cmd);
 	}
 	pthread_mutex_unlock(&g_lock);

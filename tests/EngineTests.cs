@@ -1,5 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -48,6 +50,7 @@ namespace TelnoNia.Tests
         {
             Form1 form = Start();
             OpenProject(form, TwoLines);
+            form.DetachConsole_ = false;
 
             form.ExecutionType_ = ExecutionType.NONE;
             Call(form, "Run_Code");
@@ -68,6 +71,7 @@ namespace TelnoNia.Tests
             form.PopulateTabFromFile(main);
             TabInfo tab = form.TCM_.TabInfoL_.First(t => t.FileName_ == main);
             form.SetBreakpoint(tab, 4);
+            form.DetachConsole_ = false;
             form.ExecutionType_ = ExecutionType.NONE;
 
             Call(form, "Run_Code");
@@ -81,6 +85,23 @@ namespace TelnoNia.Tests
 
             Call(form, "Stop_Code", false);
             Assert.True(Pump(() => !form.IsRunning_));
+        }
+
+        [Fact]
+        public void WhatIsTypedInTheProgramsConsoleWindowIsItsInput()
+        {
+            Form1 form = Start();
+            string sum = Path.Combine(Dir_, "sum.txt");
+            OpenProject(form, "#include <stdio.h>\nint main(void)\n{\n    int a, b;\n    printf(\"Two numbers: \");\n" +
+                "    scanf(\"%d %d\", &a, &b);\n    fprintf(fopen(\"" + sum + "\", \"w\"), \"%d\", a + b);\n    return 0;\n}\n");
+            form.ExecutionType_ = ExecutionType.NONE;
+
+            Call(form, "Run_Code");
+            Assert.True(form.DetachConsole_);
+            Process.Start("xdotool", "search --sync --onlyvisible --class XTerm windowfocus --sync type \"3 4\n\"").WaitForExit();
+
+            Assert.True(Pump(() => !form.IsRunning_));
+            Assert.Equal("7", File.ReadAllText(sum));
         }
 
         [Fact]
