@@ -1105,6 +1105,8 @@ static void *session(void *arg)
 	send_cmd_locked("-gdb-set confirm off");
 	send_cmd_locked("-gdb-set mi-async on");
 	send_cmd_locked("-gdb-set pagination off");
+	/* Blocks up to 32 MB come from the brk heap, below 4 GB, like the small ones (heap.c). */
+	send_cmd_locked("-gdb-set environment MALLOC_MMAP_THRESHOLD_=33554432");
 	sb_add(&c, "-inferior-tty-set ");
 	sb_add(&c, ptsname(S.pty));
 	send_cmd_locked(c.p);
