@@ -135,17 +135,7 @@ namespace TelnoNia
                 {
                     return lstPairs;
                 }
-                string contents;
-                int tabIndex = TCM_.FileListSearch(fileName);
-                if (tabIndex != -1)
-                {
-                    byte[] text = GetText(tabIndex);
-                    contents = BytesToString(text, text.Length);
-                }
-                else
-                {
-                    contents = GetFileContents(fileName);
-                }
+                string contents = GetFileContents(fileName);
 
                 int line = 1;
                 int lineStart = 0;

@@ -795,14 +795,12 @@ static void report_heap(void)
 {
 	char *res = mi_query("-data-evaluate-expression &ijp_heap");
 	char *x = res ? strstr(res, "0x") : NULL;
+	unsigned long at = x ? strtoul(x, NULL, 16) : 0;
 	unsigned int n = 0, *b;
-	struct iovec l = { &n, 4 }, r = { x ? (void *)(uintptr_t)strtoull(x, NULL, 16) : NULL, 4 };
-	if (x) process_vm_readv(S.inferior, &l, 1, &r, 1, 0);
-	b = calloc(1 + 3 * n, 4);
-	l.iov_base = b;
-	l.iov_len = r.iov_len = 4 + 12 * n;
-	if (n) process_vm_readv(S.inferior, &l, 1, &r, 1, 0);
-	if (S.dynMem) S.dynMem((unsigned char *)b, (int)l.iov_len);
+	if (at) read_at(at, &n, 4);
+	b = malloc(4 + 12 * n);
+	read_at(at, b, 4 + 12 * n);
+	if (S.dynMem) S.dynMem((unsigned char *)b, (int)(4 + 12 * n));
 	free(b);
 	free(res);
 }
