@@ -329,15 +329,15 @@ namespace TelnoNia
                         return;
                     }
 
-                    // Both ends are capped at NumArrayElements_: with 10 elements, 50 becomes 10.
-                    if (FromTextBoxInt > NumArrayElements_)
+                    // Both ends are capped at the last index: with 10 elements, 50 becomes 9.
+                    if (FromTextBoxInt > NumArrayElements_ - 1)
                     {
-                        FromTextBoxInt = NumArrayElements_;
+                        FromTextBoxInt = NumArrayElements_ - 1;
                     }
 
-                    if (ToTextBoxInt > NumArrayElements_)
+                    if (ToTextBoxInt > NumArrayElements_ - 1)
                     {
-                        ToTextBoxInt = NumArrayElements_;
+                        ToTextBoxInt = NumArrayElements_ - 1;
                     }
 
                     // A reversed range is swapped, in the text boxes too, so 7 through 3 opens 3

@@ -179,6 +179,11 @@ namespace TelnoNia.Tests
             Assert.Equal(2, head.Data_.StopIndex_);
             List<int> shown = globals.CurrentView_.Where(r => r.Sd_.Symbol_ == "arr" && r.Sd_.Idx_ >= 0).Select(r => r.Sd_.Idx_).ToList();
             Assert.Equal(new List<int> { 1, 2 }, shown);
+
+            // An end past the array stops at its last element.
+            every.ArrayForm_.ToTextBox.Text = "50";
+            every.ArrayForm_.ShowRangeClick();
+            Assert.Equal(2, head.Data_.StopIndex_);
         }
 
         [Fact]
