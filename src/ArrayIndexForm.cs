@@ -198,12 +198,12 @@ namespace TelnoNia
              Point PtCoorRef = new Point();
              PtCoorRef = this.Location;
 
-             Rectangle testRectScrn = new Rectangle(PtLocObjViewRelative, this.Size);
-             WindowBreach wb = IsBreached(testRectScrn.Size, PtLocObjViewRelative); 
+             Rectangle testRectScrn = new Rectangle(new Point(PtLocObjViewRelative.X - Size.Width, PtLocObjViewRelative.Y), this.Size);
+             WindowBreach wb = (Parent_ == null) ? WindowBreach.NONE : IsBreached(testRectScrn.Size, testRectScrn.Location); 
              
              if (wb != WindowBreach.NONE)
              {
-               Rectangle Parent = new Rectangle(Parent_.Location, Parent_.Size);
+               Rectangle Parent = new Rectangle(new Point(0, 0), Parent_.Size);
                
                Point LocInParamScreenCnvrt = AdjustBreachedWindowPos(wb, Parent, testRectScrn);
                // The adjusted point is in the parent's client coordinates and is turned into
@@ -360,6 +360,10 @@ namespace TelnoNia
 
          switch(WB)
          {
+           case(WindowBreach.UpperLeft_Y):
+             LocResult.X = ChildRect.X;
+             LocResult.Y = ParentArrayRect.Bottom - ChildRect.Height - 10;
+             break;
            case(WindowBreach.UpperLeft_X):
              LocResult.X = ParentArrayRect.Left + extraOffset;
              LocResult.Y = ChildRect.Y;
@@ -370,6 +374,10 @@ namespace TelnoNia
              LocResult.X = ParentArrayRect.Left + extraOffset;
              LocResult.Y = ParentArrayRect.Top + 50;
             
+             break;
+           case(WindowBreach.UpperRight_Y):
+             LocResult.X = ChildRect.X;
+             LocResult.Y = ParentArrayRect.Bottom - ChildRect.Height - 10;
              break;
            case(WindowBreach.UpperRight_X):
              LocResult.X = ParentArrayRect.Right - ChildRect.Width - 10;
@@ -390,6 +398,10 @@ namespace TelnoNia
            case(WindowBreach.BottomLeft_X | WindowBreach.BottomLeft_Y):
              LocResult.X = ParentArrayRect.Right - ChildRect.Width - 10;
              LocResult.Y = ParentArrayRect.Bottom - ChildRect.Height - 10;
+             break;
+           case(WindowBreach.BottomRight_X):
+             LocResult.X = ParentArrayRect.Right - ChildRect.Width - threshold;
+             LocResult.Y = ChildRect.Y;
              break;
            case(WindowBreach.BottomRight_Y):
              LocResult.X = ChildRect.X;
