@@ -57,7 +57,7 @@ namespace TelnoNia
   {
    
    int indexValue = this.FindIndex((int)FieldType.VALUE);
-   int indexAddress = this.FindIndex((int)FieldType.VALUE);
+   int indexAddress = this.FindIndex((int)FieldType.ADDR);
    
    float w;
    PointF topScrollPt;
