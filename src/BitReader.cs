@@ -294,14 +294,14 @@ namespace TelnoNia
         {
             try
             {
-                // Reads all 12 bytes to advance the stream, but only the first 8 are decoded as a
-                // double.
+                // Reads all 12 bytes to advance the stream; the first 10 hold the extended value,
+                // which is converted to a double.
                 for (int i = 0; i < 12; i++)
                 {
                     b[i] = (byte)Read(sizeof(byte) * 8);
                 }
 
-                double retVal = BitConverter.ToDouble(b, 0);
+                double retVal = ExtendedToDouble(b);
 
                 return retVal;
             }
@@ -312,6 +312,20 @@ namespace TelnoNia
             }
 
             return -1.0;
+        }
+
+        private static double ExtendedToDouble(byte[] b)
+        {
+            ulong mantissa = BitConverter.ToUInt64(b, 0);
+            int se = BitConverter.ToUInt16(b, 8);
+            int exp = se & 0x7FFF;
+            double sign = ((se & 0x8000) != 0) ? -1.0 : 1.0;
+            if (exp == 0x7FFF)
+            {
+                return ((mantissa << 1) == 0) ? sign * double.PositiveInfinity : double.NaN;
+            }
+            double m = (double)mantissa / 9223372036854775808.0;
+            return sign * m * Math.Pow(2.0, (exp == 0 ? 1 : exp) - 16383);
         }
 
         public double ReadDouble(ref byte[] b)
@@ -362,13 +376,12 @@ namespace TelnoNia
             try
             {
                 // Reads bytes up to a 0 terminator. At the end of the stream Read returns -1,
-                // which casts to 0xFF rather than 0, so the terminator must lie inside the loaded
-                // size.
-                byte c = (byte)Read(sizeof(byte) * 8);
-                while (c != 0)
+                // which also ends the string.
+                int c = Read(sizeof(byte) * 8);
+                while (c > 0)
                 {
-                    buildStr += System.Text.Encoding.ASCII.GetString(new byte[1] {c} );
-                    c = (byte)Read(sizeof(byte) * 8);
+                    buildStr += System.Text.Encoding.ASCII.GetString(new byte[1] {(byte)c} );
+                    c = Read(sizeof(byte) * 8);
                 }
             }
             catch (Exception err)
