@@ -45,7 +45,7 @@ namespace CdeclUtil
             string fileName = "cdecl.exe";
             StringBuilder sb = new StringBuilder();
 
-            sb.AppendLine("explain int x;");
+            sb.AppendLine(xType.ToString() + " " + command);
             // Control-D follows the command, and both are passed as arguments, not through
             // standard input.
             sb.AppendLine("\u0004");
@@ -88,9 +88,9 @@ namespace CdeclUtil
             if (input.Length >= 2)
             {
                 string[] input2 = input[1].Split(')');
-                // Splitting on commas and spaces gives alternating type and name tokens, e.g. "int
-                // a, char b" becomes int,a,char,b.
-                string[] input3 = input2[0].Split(new string[] { ",", " " }, StringSplitOptions.RemoveEmptyEntries);
+                // Splitting each comma-separated parameter at its last space gives alternating type
+                // and name tokens, e.g. "unsigned int a, char b" becomes unsigned int,a,char,b.
+                string[] input3 = splitParameters(input2[0]);
 
                 for (int i = 0; i < input3.Length; i++)
                 {
@@ -116,6 +116,19 @@ namespace CdeclUtil
             // With no '(' in the input, input[0] is the whole string and the result ends in " ()".
             strippedFunctionDef = input[0] + " (" + strippedFunctionDef + ")";
             return strippedFunctionDef;
+        }
+
+        private static string[] splitParameters(string parameterList)
+        {
+            System.Collections.Generic.List<string> tokens = new System.Collections.Generic.List<string>();
+            foreach (string parameter in parameterList.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] words = parameter.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0) continue;
+                tokens.Add(words.Length == 1 ? words[0] : string.Join(" ", words, 0, words.Length - 1));
+                tokens.Add(words.Length == 1 ? "" : words[words.Length - 1]);
+            }
+            return tokens.ToArray();
         }
 
 		
