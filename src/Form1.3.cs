@@ -171,8 +171,11 @@ namespace TelnoNia
                 BW.Close();
                 FS.Close();
             }
-            catch
+            catch (Exception e)
             {
+                LogComponent.logCritical(e, MethodBase.GetCurrentMethod().ToString());
+                LogComponent.logStack(e, "");
+                throw;
             }
         }
 
@@ -181,7 +184,7 @@ namespace TelnoNia
             byte[] data = null;
             try
             {
-                FileStream FS = new FileStream(fileName, FileMode.Open);
+                FileStream FS = new FileStream(fileName, FileMode.Open, FileAccess.Read);
                 BinaryReader BR = new BinaryReader(FS);
 
                 long numBytes = new FileInfo(fileName).Length;
@@ -193,6 +196,8 @@ namespace TelnoNia
             }
             catch (Exception e)
             {
+                LogComponent.logCritical(e, MethodBase.GetCurrentMethod().ToString());
+                LogComponent.logStack(e, "");
             }
             return data;
         }
@@ -261,7 +266,7 @@ namespace TelnoNia
 
                     foreach (string fileName2 in ProjectSettings_.Files_)
                     {
-                        if (fileName2.LastIndexOf(".h") != -1)
+                        if (fileName2.EndsWith(".h"))
                         {
                             if (HeaderCount > numOfH - 1)
                             {
@@ -315,6 +320,7 @@ namespace TelnoNia
                 ProjectSettings_.CommandLineParams_ = CommandLineText.Text;
                 WriteProjectFile();
                 byte[] b = this.ReadBytesFromFile(ProjectSettings_.ProjectNameFullPath_);
+                if (b == null) return;
                 this.WriteBytesToFile(fileName, b);
                 ProjWin_.CloseCurrentProject();
                 this.OpenFile_Project(fileName);
