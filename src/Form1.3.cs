@@ -762,6 +762,8 @@ namespace TelnoNia
             }
             catch (Exception e)
             {
+                LogComponent.logCritical(e, MethodBase.GetCurrentMethod().ToString());
+                LogComponent.logStack(e, "");
                 ConfigSer_.DefaultValues();
             }
         }

@@ -731,13 +731,16 @@ namespace TelnoNia
                 }
                 else
                 {
-                    // Defaults apply only when neither file exists. If reading a file throws, the
-                    // empty catch swallows it and no defaults are applied.
+                    // Defaults apply when neither file exists. If reading a file throws, the
+                    // error is logged and defaults are applied in the catch.
                     ConfigSer_.DefaultValues();
                 }
             }
-            catch (Exception)
+            catch (Exception caught)
             {
+                LogComponent.logCritical(caught, System.Reflection.MethodBase.GetCurrentMethod().ToString());
+                LogComponent.logStack(caught, "");
+                ConfigSer_.DefaultValues();
             }
         }
     }
