@@ -677,7 +677,7 @@ namespace TelnoNia
                         currIdx = elementList[eIdx];
                         //if we skip over any indexes we need to advance the bit reader appropriately
                         if (currIdx != -1 && prevIdx != -1)
-                            JumpToArrayElement(br, sd, prevIdx, currIdx);
+                            bitOffset += JumpToArrayElement(br, sd, prevIdx, currIdx);
 
                         sd.Value_ = br.ReadMemValue(ref sd, ref isStruct);
                         if (sd.Value_ == "struct")
@@ -1138,6 +1138,7 @@ namespace TelnoNia
             {
                 LogComponent.logCritical(exc, MethodBase.GetCurrentMethod().ToString());
                 LogComponent.logStack(exc, "");
+                UnlockWindow();
             }
         }
 
