@@ -165,6 +165,7 @@ namespace TelnoNia {
 				//done executing.
 				executingLine = -1;
 				IsRunning_ = false;
+				UnlockWindow();
 				return;
 			}
 			byte* ptr = buf;
