@@ -360,7 +360,7 @@ namespace TelnoNia
         /// <summary>
         /// Builds a path relative to ParentPath from the child components past the matched count,
         /// joined with '\' and prefixed by one "...\" for each parent component past that count.
-        /// correctPaths counts every position where the components are equal. Example: parent [C:,
+        /// correctPaths counts the leading positions where the components are equal. Example: parent [C:,
         /// proj, build] and child [C:, proj, src, a.c] give 2 matches and "...\src\a.c". With no
         /// match at all, the file is returned unchanged.
         /// </summary>
@@ -376,8 +376,9 @@ namespace TelnoNia
                 //make count of common paths That can be traversed The difference is the Rel path
                 for (int i = 0; i < minsize; i++)
                 {
-                    if (ChildPath[i] == ParentPath[i])
-                        correctPaths++;
+                    if (ChildPath[i] != ParentPath[i])
+                        break;
+                    correctPaths++;
                 }
                 if (correctPaths == 0)
                     return file;
@@ -554,7 +555,7 @@ namespace TelnoNia
                     FileInfo[] files = current.GetFiles();
 
                     int index = 0;
-                    foreach (string s in ParentFiles)
+                    foreach (string s in ParentFiles.ToArray())
                     {
                         int fileIter = 0;
                         int delIndex = -1;
@@ -572,7 +573,7 @@ namespace TelnoNia
                         }
                         if (delIndex != -1)
                         {
-                            tmpParentFiles.RemoveAt(index);
+                            tmpParentFiles.Remove(s);
                             if (tmpParentFiles.Count < 1)
                                 return tmpResult;
                         }
