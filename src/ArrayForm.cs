@@ -514,7 +514,7 @@ namespace TelnoNia
                         }
                     case WindowsMessages.WM_MOUSEMOVE:
                         {
-                            Point MousePositionFormRelative = new Point(LOWORD(m.LParam.ToInt32()), HIWORD(m.LParam.ToInt32()));
+                            Point MousePositionFormRelative = new Point(LOWORD((int)m.LParam.ToInt64()), HIWORD((int)m.LParam.ToInt64()));
                             if (IsLButtonDown_ && !IsLocationChanged_)
                             {
                                 // The form has no border, so it is dragged by hand. It moves by
@@ -540,7 +540,7 @@ namespace TelnoNia
                                 // new location, so this message only re-bases the press point
                                 // instead of moving again.
                                 IsLocationChanged_ = false;
-                                PtLButtonDown_ = new Point(LOWORD(m.LParam.ToInt32()), HIWORD(m.LParam.ToInt32()));
+                                PtLButtonDown_ = new Point(LOWORD((int)m.LParam.ToInt64()), HIWORD((int)m.LParam.ToInt64()));
                             }
 
                             IsOverCloseButton(MousePositionFormRelative);

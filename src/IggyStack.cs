@@ -193,7 +193,7 @@ namespace TelnoNia {
 
 		private void IggyStack_FormClosing(object sender, FormClosingEventArgs e) {
 			// Shown or hidden from main form?
-			if(e.CloseReason == CloseReason.FormOwnerClosing) {
+			if(e.CloseReason == CloseReason.FormOwnerClosing || e.CloseReason == CloseReason.WindowsShutDown || e.CloseReason == CloseReason.ApplicationExitCall) {
 				return;
 			}
 
@@ -633,7 +633,7 @@ namespace TelnoNia {
 						this.IsLButtonDownTitle_ = false;
 						break;
 					case WindowsMessages.WM_MOUSEMOVE:
-						Point ptMouse = new Point(LOWORD(m.LParam.ToInt32()), HIWORD(m.LParam.ToInt32()));
+						Point ptMouse = new Point(LOWORD((int)m.LParam.ToInt64()), HIWORD((int)m.LParam.ToInt64()));
 
 						// record current point for rectangle operation
 						PtMouseMove_ = ptMouse;
@@ -654,7 +654,7 @@ namespace TelnoNia {
 						}
 						else if(IsLocationChanged_) {
 							IsLocationChanged_ = false;
-							PtLButtonDown_ = new Point(LOWORD(m.LParam.ToInt32()), HIWORD(m.LParam.ToInt32()));
+							PtLButtonDown_ = new Point(LOWORD((int)m.LParam.ToInt64()), HIWORD((int)m.LParam.ToInt64()));
 						}
 
 						IsOverCloseButton(ptMouse);

@@ -656,7 +656,7 @@ namespace TelnoNia
                         break;
 
                     case WindowsMessages.WM_LBUTTONUP:
-                        ProcessLeftButtonUp(new System.Drawing.Point(LOWORD(m.LParam.ToInt32()), HIWORD(m.LParam.ToInt32())), MouseMovement_);
+                        ProcessLeftButtonUp(new System.Drawing.Point(LOWORD((int)m.LParam.ToInt64()), HIWORD((int)m.LParam.ToInt64())), MouseMovement_);
                         break;
 
                     case WindowsMessages.WM_RBUTTONDOWN:
@@ -668,7 +668,7 @@ namespace TelnoNia
                     case WindowsMessages.WM_MOUSEMOVE:
 
                         // avoid processing mouse move messages already in queue 
-                        if (!ProcessMouseMovement(new System.Drawing.Point(LOWORD(m.LParam.ToInt32()), HIWORD(m.LParam.ToInt32())), MouseMovement_, m.WParam.ToInt32()))
+                        if (!ProcessMouseMovement(new System.Drawing.Point(LOWORD((int)m.LParam.ToInt64()), HIWORD((int)m.LParam.ToInt64())), MouseMovement_, m.WParam.ToInt32()))
                             m.Msg = 0;
 
                         break;
