@@ -1519,6 +1519,8 @@ namespace TelnoNia
                     // SetFileLists appends to the lists.
                     Page2Panel_.ClearFileLists();
                     Page2Panel_.SetFileLists();
+                    // The lists were just rebuilt, so page 3 must refill its boxes from them.
+                    Page3Panel_.PreserveFileList(false);
                 }
                     GotoNextPage();
             }
@@ -2053,6 +2055,7 @@ namespace TelnoNia
             {
                 LogComponent.logCritical(err, MethodBase.GetCurrentMethod().ToString());
                 LogComponent.logStack(err);
+                throw;
             }
         }
 
