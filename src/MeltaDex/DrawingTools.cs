@@ -474,9 +474,11 @@ namespace MeltaDex
             PointF ptCenterSym = new PointF(ptOrigin.X + (int)offsetsym, ptOrigin.Y + (int)offsetsym);
 
 
-            // No RoundedRect call comes first here, so the path drawn is whatever RR_ last built,
-            // from an earlier call on this DrawingTools or from RR_'s own initial state.
+            // RoundedRect runs before each DrawRoundedRects call so the path drawn is the one
+            // just built for the given rectangle.
+            RR_.RoundedRect(new RectangleF(ptButOrigin, szeButtonClose), 2, 2, 2, 2);
             DrawRoundedRects(ref g1, new RectangleF(ptButOrigin, szeButtonClose), 1f, 2, RR_.boolAryRRRR_, outer, 0, RoundRectType.NONE, SmoothingMode.HighQuality, LinearGradientMode.Vertical);
+            RR_.RoundedRect(new RectangleF(ptOrigin, szeInner), 2, 2, 2, 2);
             DrawRoundedRects(ref g1, new RectangleF(ptOrigin, szeInner), 1f, 2, RR_.boolAryRRRR_, inner, 0, RoundRectType.FILLGRAD, SmoothingMode.HighQuality, LinearGradientMode.Vertical);
 
             GraphicsPath gp = ShapeTool_.ExpandButtonPath(ptCenterSym, SymXDepth, SymXOff);
@@ -505,7 +507,9 @@ namespace MeltaDex
             PointF ptCenterSym = new PointF(ptOrigin.X + (int)offsetsym, ptOrigin.Y + (int)offsetsym);
 
 
+            RR_.RoundedRect(new RectangleF(ptButOrigin, szeButtonClose), 2, 2, 2, 2);
             DrawRoundedRects(ref g1, new RectangleF(ptButOrigin, szeButtonClose), 1f, 2, RR_.boolAryRRRR_, outer, 0, RoundRectType.NONE, SmoothingMode.HighQuality, LinearGradientMode.Vertical);
+            RR_.RoundedRect(new RectangleF(ptOrigin, szeInner), 2, 2, 2, 2);
             DrawRoundedRects(ref g1, new RectangleF(ptOrigin, szeInner), 1f, 2, RR_.boolAryRRRR_, inner, 0, RoundRectType.FILLGRAD, SmoothingMode.HighQuality, LinearGradientMode.Vertical);
 
             GraphicsPath gp = ShapeTool_.CollapseButtonPath(ptCenterSym, SymXDepth, SymXOff);
