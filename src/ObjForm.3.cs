@@ -892,13 +892,13 @@ namespace TelnoNia
                             return newWidths;
                         }
                         // Pushing the right column under the minimum flips the state to
-                        // BREACHED_RIGHT. The widths come back swapped, so this return is not a
-                        // clamp like the other minimum cases.
+                        // BREACHED_RIGHT. The right column is clamped to the minimum, like the
+                        // other minimum cases.
                         if (newRightWidth < minWidth)
                         {
                             mm.RemoveState(MouseState.BREACHED_LEFT);
                             mm.AddState(MouseState.BREACHED_RIGHT);
-                            newWidths = new float[] { rightWidth, leftWidth };
+                            newWidths = new float[] { width - minWidth, minWidth };
                             return newWidths;
                         }
                         mm.RemoveState(MouseState.BREACHED_LEFT);
