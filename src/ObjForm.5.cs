@@ -17,10 +17,10 @@ namespace TelnoNia
         public List<NodeToChange> LLChangeList_ = new List<NodeToChange>();
 
         /// <summary>
-        /// Pairs rows from the old and new snapshots by symbol, address and element index, and
-        /// stops at the first match. The cost is O(n*m), so each old row is compared against the
-        /// whole new list until it finds its partner. Rows with no partner in orQ2 keep whatever
-        /// IsChanged_ value they already had.
+        /// Pairs rows from the new (orQ1) and old (orQ2) snapshots by symbol, address and element
+        /// index, and stops at the first match. The cost is O(n*m), so each new row is compared
+        /// against the whole old list until it finds its partner. Rows with no partner in orQ2 keep
+        /// whatever IsChanged_ value they already had.
         /// </summary>
         public void DiffTrees(List<ObjectRow> orQ1, List<ObjectRow> orQ2, ref List<ObjectRow> changeSet)
         {
@@ -42,29 +42,29 @@ namespace TelnoNia
                                 row.ObjRowIs_.IsChanged_ = true;
 
                                 // Only pointer rows the user has clicked take part in arrow
-                                // tracking. The old value is where this row used to point, and the
-                                // new value is where it points now.
+                                // tracking. row holds the value it points to now, and row2 the
+                                // one it pointed to before.
                                 if ((row.Sd_.IndirLevel_ > 0) && row.ObjRowIs_.IsClicked_ == true)
                                 {
                                     // The value is parsed as hex. A value that is not hex throws,
                                     // and the catch below then skips every remaining row in this
                                     // diff.
-                                    uint temp = Convert.ToUInt32(row.Sd_.Value_, 16); //this is the old pointer value - key into dictionary
+                                    uint temp = Convert.ToUInt32(row.Sd_.Value_, 16); //this is the new pointer value - key into dictionary
                                     if (!ClickedAddressStack_.ContainsKey(temp))
                                     {
                                         // Creates a stack the first time an address is seen, so
                                         // that the Push below always has a target.
                                         ClickedAddressStack_.Add(temp, new Vector<ObjectRow>());
                                     }
-                                    // The row is pushed onto the stack of the address it used to
-                                    // point to, so that address's newest pointer is the one on
+                                    // The row is pushed onto the stack of the address it now
+                                    // points to, so that address's newest pointer is the one on
                                     // top.
                                     ClickedAddressStack_[temp].Push(row);
 
-                                    uint temp2 = Convert.ToUInt32(row2.Sd_.Value_, 16); //this is the new pointer value - key into dictionary
+                                    uint temp2 = Convert.ToUInt32(row2.Sd_.Value_, 16); //this is the old pointer value - key into dictionary
                                     if (ClickedAddressStack_.ContainsKey(temp2))
                                     {
-                                        // The new-side row is taken off the stack of its new
+                                        // The old-side row is taken off the stack of its old
                                         // target. If that target has never been recorded, nothing
                                         // is removed.
                                         ClickedAddressStack_[temp2].Remove(row2);
@@ -247,6 +247,10 @@ namespace TelnoNia
                         {
                             ArrayIndices.Add(i);
                         }
+                        else if (ArrayIndices.Count > 0)
+                        {
+                            break;
+                        }
                     }
                 }
                 
@@ -365,6 +369,9 @@ namespace TelnoNia
                 
                 //these same array indices can be added again
 			    IndexArrayElement(amb, arrInsertPoint.Left_);
+
+                //build the remaining missing runs after the next existing element
+                CreateArrayElements(t, ArrayIndices[ArrayIndices.Count - 1] + 1, stopIdx, ShowMe);
 			}
 		    catch(Exception e)
 		    {
