@@ -1553,7 +1553,7 @@ namespace TelnoNia
                 bool vertical = isString && dmv.Slmi_.IsVerticalString_;
                 bool horizontal = isString && !vertical;
 
-                int level = sds.Count > 0 ? sds[0].IndirLevel_ : Math.Max(0, ptrLevel - 1);
+                int level = sds.Count > 0 ? sds[0].IndirLevel_ : Math.Max(0, ptrLevel);
                 string title = horizontal ? null : GenerateDynamicTitle(dmv, valtype, GetDynamicNumElems(dmv), level);
 
                 TreeInfo ti = CreateTreeInfo(sds, title, MemoryViewType.DYNAMIC, dmv, horizontal ? ObjRowPrototypes.LN : ObjRowPrototypes.LANVTL);

@@ -220,9 +220,9 @@ namespace TelnoNia
 
                         // Symbols are generated one indirection level below the source pointer,
                         // because the block holds what the pointer points at; the tree itself is
-                        // populated with the pointer's own level.
+                        // populated with that same level.
                         List<SymbolData> sds = GenerateDynamicSymbolData(msPtr, dmv, source, ptrLevel-1, false);
-                        PopulateDynamicTree(dmv, sds, source, ptrLevel);
+                        PopulateDynamicTree(dmv, sds, source, ptrLevel-1);
                     }
 
                     // this should only be the case when it is being rewritten during mem updates
@@ -555,10 +555,10 @@ namespace TelnoNia
 
                     DynamicMemoryView currNode = (DynamicMemoryView)LinkedListGraph_[LinkedListGraph_.Count - 1];
                     // Each step follows the last node to a candidate whose address appears in that
-                    // node's tree; a list that loops back on itself is not stopped here.
+                    // node's tree; the march stops when it reaches a node already in the graph.
                     DynamicMemoryView nextNode = FindLinkedListNodeTarget(currNode, potentialLL);
 
-                    if (nextNode == null)
+                    if (nextNode == null || LinkedListGraph_.Contains(nextNode))
                         break;
 
                     nextNode.IsLinkedListNode_ = true;
