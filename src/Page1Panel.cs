@@ -236,9 +236,11 @@ namespace TelnoNia
                 PointF OptTwoPos = new PointF(this.ClientRectangle.Width / 2 + 10, 150);
 
                 g.DrawString(OptionOneSecondString, OptionOneSecondFont, Brushes.Black, OptTwoPos);
+                OptionOneSecondFont.Dispose();
 
                 //lightly separate the Create New Project option from the Recent Projects option
-                g.DrawLine(new Pen(Brushes.White, 3), new System.Drawing.Point(0, 260), new Point(this.ClientRectangle.Width, 260));
+                using (Pen whitePen = new Pen(Brushes.White, 3))
+                    g.DrawLine(whitePen, new System.Drawing.Point(0, 260), new Point(this.ClientRectangle.Width, 260));
 
                 //second rectangle with the option to select a recent project
                 g.FillRectangle(Brushes.WhiteSmoke, OptionTwoRect_);
@@ -252,6 +254,7 @@ namespace TelnoNia
                 PointF optionTwoPos = new PointF(OptionTwoRect.Location.X, OptionTwoRect.Location.Y + 60);
 
                 g.DrawString(OptionTwoString, optionTwoFont, Brushes.MidnightBlue, optionTwoPos);
+                optionTwoFont.Dispose();
 
                 string SelectRecentProjText = "Recent projects:";
 
@@ -260,13 +263,15 @@ namespace TelnoNia
                 PointF optionTwoPos2 = new PointF(this.ClientRectangle.Width, 250);
 
                 g.DrawString(SelectRecentProjText, SelectRecentProjFont, Brushes.Black, optionTwoPos2);
+                SelectRecentProjFont.Dispose();
 
                 Rectangle fillRec = this.ClientRectangle;
                 // DrawRectangle with a 1 px pen covers Width + 1 pixels. Shrinking by one keeps
                 // the right and bottom edges visible, e.g. at x 574 of 575.
                 fillRec.Width -= 1;
                 fillRec.Height -= 1;
-                g.DrawRectangle(new Pen(Brushes.Black), fillRec);
+                using (Pen blackPen = new Pen(Brushes.Black))
+                    g.DrawRectangle(blackPen, fillRec);
 
             }//end try
             catch (Exception X)
