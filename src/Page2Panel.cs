@@ -224,9 +224,9 @@ namespace TelnoNia
                 InhibitPathTextBoxUpdate_ = true;
                 String appendPath = ProjectPath_;
 
-                // Indexing the last character throws when ProjectPath_ is empty; a root such as
+                // An empty ProjectPath_ gets no backslash; a root such as
                 // "C:\" already ends in a backslash, so none is added.
-                if (appendPath[appendPath.Length - 1] != '\\')
+                if (appendPath.Length > 0 && appendPath[appendPath.Length - 1] != '\\')
                     appendPath += "\\";
 
                 appendPath += ProjectNameTextBox_.Text;
