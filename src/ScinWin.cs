@@ -285,8 +285,10 @@ namespace TelnoNia
 
 				// A terminating zero is appended because only a raw byte pointer is passed and
 				// Encoding.ASCII adds none; non-ASCII characters in the font name become '?'.
-				face = ContainingTabPage_.Parent_.Parent_.ScintillaFont_ + "\0";
-				fontsize = ContainingTabPage_.Parent_.Parent_.ScintillaFontSize_;
+				if (ContainingTabPage_.Parent_ != null && ContainingTabPage_.Parent_.Parent_ != null) {
+					face = ContainingTabPage_.Parent_.Parent_.ScintillaFont_ + "\0";
+					fontsize = ContainingTabPage_.Parent_.Parent_.ScintillaFontSize_;
+				}
 
 				ShowWindow(hwndScintilla_, SW_SHOW);
 				EnableWindow(hwndScintilla_, true);
