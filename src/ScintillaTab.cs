@@ -369,9 +369,11 @@ namespace TelnoNia
 
         public SizeF CalcStringSize(string str, Font fnt)
         {
-            Graphics g = this.CreateGraphics();
-            SizeF ptrF = g.MeasureString(str, fnt);
-            return ptrF;
+            using (Graphics g = this.CreateGraphics())
+            {
+                SizeF ptrF = g.MeasureString(str, fnt);
+                return ptrF;
+            }
         }
 
         private PointF CalcStringPoint(RectangleF rInner, SizeF strSize)
@@ -1059,10 +1061,14 @@ namespace TelnoNia
 
                             PointF startStrP = CalcStringPoint(rTabArea, CalcStringSize(curTab.Text, fntTabFont));
                             SizeF strSz = CalcStringSize(curTab.Text, fntTabFont);
-                            g.DrawString(curTab.Text,
-                                new Font(fontFamily, 9, bold == 1 ? FontStyle.Regular : FontStyle.Bold),
-                                blackBrush,
-                                startStrP);
+                            using (Font tabFont = new Font(fontFamily, 9, bold == 1 ? FontStyle.Regular : FontStyle.Bold))
+                            {
+                                g.DrawString(curTab.Text,
+                                    tabFont,
+                                    blackBrush,
+                                    startStrP);
+                            }
+                            blackBrush.Dispose();
 
                             if (i != TabCount - 1)
                             {
@@ -1280,7 +1286,7 @@ namespace TelnoNia
             public uint code;
         }
 
-        [DllImport("User32", EntryPoint = "RealGetWindowClass", CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("User32", EntryPoint = "RealGetWindowClass", CallingConvention = CallingConvention.StdCall)]
         private static extern int RealGetWindowClass(IntPtr hwnd, StringBuilder pszType, int cchType);
 
         [DllImport("user32", EntryPoint = "SetParent")]
