@@ -235,14 +235,14 @@ namespace TelnoNia
         } // end HideEverything
 
         /// <summary>
-        /// Both lists are shown here, whichever one the combo box selects.
+        /// Only the list the combo box selects is shown here.
         /// </summary>
         public override void  ShowEverything()
         {
             SettingsBackgroundPanel_.Show();
             DirectoriesGroupBox_.Show();
-            HeadersListView_.Show();
-            LibsListView_.Show();
+            HeadersListView_.Visible = CurrentListView_ == HeadersListView_;
+            LibsListView_.Visible = CurrentListView_ == LibsListView_;
             CurrentListView_.Show();
             DirectoryTextBox_.Show();
             DotDotDotButton_.Show();
