@@ -23,7 +23,8 @@ namespace TelnoNia
         {
             VALID,
             INVALID_CHAR,
-            INVALID_SPACES
+            INVALID_SPACES,
+            INVALID_EMPTY
         }
 
         /// <summary>
@@ -1907,6 +1908,9 @@ namespace TelnoNia
                         case ValidNameStatus.INVALID_CHAR:
                             Page4Panel_.OnNameContainsInvalidChars(nameStatus.BadChars_);
                             break;
+                        case ValidNameStatus.INVALID_EMPTY:
+                            MessageBox.Show("Project name cannot be empty.", "Alert", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                            break;
                     }
                     return false;
                 }
@@ -1968,6 +1972,8 @@ namespace TelnoNia
             {
                 // GetInvalidFileNameChars includes the directory separators and ':', so a name
                 // cannot hold a path. The path check allows those characters.
+                if (string.IsNullOrEmpty(name))
+                    return new ValidResults(ValidNameStatus.INVALID_EMPTY);
                 return ValidateString(name, Path.GetInvalidFileNameChars());
             }
             catch (Exception err)

@@ -558,6 +558,12 @@ namespace TelnoNia
                                 Page2Panel_.OnNameContainsInvalidChars(results.BadChars_);
                             }
                             break;
+
+                        case ValidNameStatus.INVALID_EMPTY:
+                            {
+                                MessageBox.Show(this, "Project name cannot be empty.", this.Text);
+                            }
+                            break;
                     }
 
                     return false;
@@ -643,6 +649,10 @@ namespace TelnoNia
         {
             // The file name set includes the path separators and ':', so the project name cannot
             // contain a directory part.
+            if (string.IsNullOrEmpty(name))
+            {
+                return new ValidResults(ValidNameStatus.INVALID_EMPTY);
+            }
             return ValidateString(name, Path.GetInvalidFileNameChars());
         }
 
@@ -769,7 +779,8 @@ namespace TelnoNia
         {
             VALID,
             INVALID_CHAR,
-            INVALID_SPACES
+            INVALID_SPACES,
+            INVALID_EMPTY
         };
 
         // Struct returned to caller for validation

@@ -46,7 +46,15 @@ namespace TelnoNia.Tests
             StartupWizard wizard = new StartupWizard(form, 1);
             wizard.Show();
             Page2Panel page2 = wizard.Controls.OfType<Page2Panel>().Single();
+            // A name typed after the path box is emptied, then Finish with no name: no project.
+            page2.ProjectPathTextBox_.Text = "";
+            page2.ProjectNameTextBox_.Text = "x";
             page2.ProjectPathTextBox_.Text = dir;
+            page2.ProjectNameTextBox_.Text = "";
+            using (CloseDialogs())
+                wizard.StartupWizardFinishButton.PerformClick();
+            Assert.False(form.ProjWin_.IsProjOpen_);
+
             page2.ProjectNameTextBox_.Text = "demo";
             wizard.StartupWizardFinishButton.PerformClick();
 
