@@ -253,9 +253,9 @@ namespace TelnoNia {
 						Byte[] tmp_data = br.ReadBytes((int)data_length);
 						br.Close();
 						fs.Close();
-						// Bytes are decoded as ASCII, so each byte above 127 becomes '?' before
-						// the text reaches the editor.
-						data = ASCIIEncoding.ASCII.GetString(tmp_data);
+						// Bytes are decoded as UTF-8, so accented and other non-ASCII characters
+						// reach the editor intact.
+						data = Encoding.UTF8.GetString(tmp_data);
 
 						if (TabInfoL_.Count > 0) {
 							ScinTab_.SetSelectedText(Parent_.GetFileName(ti.FileName_));
@@ -263,7 +263,7 @@ namespace TelnoNia {
 							// The string is turned back into bytes and pinned so the editor gets a
 							// fixed native pointer for SCI_SETTEXT. The bytes are only valid
 							// inside the fixed block.
-							fixed (Byte* p = ASCIIEncoding.ASCII.GetBytes(data)) {
+							fixed (Byte* p = Encoding.UTF8.GetBytes(data + "\0")) {
 								Parent_.FormSendMessage(ti.TabPage_.HwndScin_, (uint)NppMsg.SCI_SETTEXT, IntPtr.Zero, (IntPtr)p);
 							}
 							// Marking a save point and then clearing undo makes the freshly loaded

@@ -14,21 +14,21 @@ namespace TelnoNia.Tests
         public void OpenedCrlfFileReadsBackExactlyAndAnEditDirtiesTheTabUntilSaved()
         {
             string path = Path.Combine(Dir_, "main.c");
-            string source = "int main()\r\n{\r\n\treturn 0;\r\n}\r\n";
-            File.WriteAllBytes(path, Encoding.ASCII.GetBytes(source));
+            string source = "int main() // café\r\n{\r\n\treturn 0;\r\n}\r\n";
+            File.WriteAllBytes(path, Encoding.UTF8.GetBytes(source));
             Form1 main = Start();
             // Opened as the program opens a source file into a new tab.
             main.TCM_.AddNewTab(true, path, false, true, false);
             int idx = main.TCM_.GetSelectedTabIndex();
             Assert.Equal(path, main.TCM_.GetFileNameAt(idx));
-            Assert.Equal(source, Encoding.ASCII.GetString(main.GetText(idx)));
+            Assert.Equal(source, Encoding.UTF8.GetString(main.GetText(idx)));
             Assert.False(main.TCM_.IsDirtyAt(idx));
 
             // Comment the third line (caret put there as go-to-line does).
             main.FormSendMessage(main.TCM_.GetSelectedScinHandle(), 2024, (IntPtr)2, IntPtr.Zero);
             main.CommentSelection();
-            string commented = "int main()\r\n{\r\n\t//return 0;\r\n}\r\n";
-            Assert.Equal(commented, Encoding.ASCII.GetString(main.GetText(idx)));
+            string commented = "int main() // café\r\n{\r\n\t//return 0;\r\n}\r\n";
+            Assert.Equal(commented, Encoding.UTF8.GetString(main.GetText(idx)));
             Assert.True(main.TCM_.IsDirtyAt(idx));
             Assert.EndsWith("*", main.TCM_.TabInfoL_[idx].TabPage_.Text);
 
