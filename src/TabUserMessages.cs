@@ -439,7 +439,8 @@ namespace TelnoNia
                 centerFormat.Alignment = StringAlignment.Center;
                 centerFormat.LineAlignment = StringAlignment.Center;
 
-                g.FillRectangle(new SolidBrush(CInColor_.clrFormBackColor_), ClientRectangle);
+                using (SolidBrush backBrush = new SolidBrush(CInColor_.clrFormBackColor_))
+                    g.FillRectangle(backBrush, ClientRectangle);
 
                 // The first call fills the page region and the second strokes its outline; the
                 // NONE type is the border-only pass.
@@ -466,7 +467,8 @@ namespace TelnoNia
                         // A line in the selected color along the tab's bottom edge hides the
                         // border between the tab and the page, so the tab looks joined to the
                         // page.
-                        g.DrawLine(new Pen(new SolidBrush(clrOuterBorderAndSelectedTab), 1), new PointF(tabTextArea.Left + 1, tabTextArea.Bottom), new PointF(tabTextArea.Right - 1, tabTextArea.Bottom));
+                        using (Pen edgePen = new Pen(clrOuterBorderAndSelectedTab, 1))
+                            g.DrawLine(edgePen, new PointF(tabTextArea.Left + 1, tabTextArea.Bottom), new PointF(tabTextArea.Right - 1, tabTextArea.Bottom));
                     }
                     else if (i == this.MouseOverIndex_) // mouse is over tabcontrol index area
                     {
@@ -475,7 +477,8 @@ namespace TelnoNia
                             0, RoundRectType.TABBLEND, SmoothingMode.HighQuality, LinearGradientMode.Vertical);
                         RR_.DrawRoundedRects(ref g, tabTextArea, 1, RR_.TabRound_, RR_.boolAryRRSS_, c, 0, RoundRectType.NONE,
                             SmoothingMode.HighQuality, LinearGradientMode.Vertical);
-                        g.DrawLine(new Pen(new SolidBrush(clrOuterBorderAndSelectedTab), 1), new PointF(tabTextArea.Left + 1, tabTextArea.Bottom), new PointF(tabTextArea.Right - 1, tabTextArea.Bottom));
+                        using (Pen edgePen = new Pen(clrOuterBorderAndSelectedTab, 1))
+                            g.DrawLine(edgePen, new PointF(tabTextArea.Left + 1, tabTextArea.Bottom), new PointF(tabTextArea.Right - 1, tabTextArea.Bottom));
                     }
                     else
                     {
@@ -485,7 +488,11 @@ namespace TelnoNia
                         RR_.DrawRoundedRects(ref g, tabTextArea, 1, RR_.TabRound_, RR_.boolAryRRSS_, c, 0, RoundRectType.NONE, SmoothingMode.HighQuality, LinearGradientMode.Vertical);
                     }
                     g.DrawString(page.Text, font, br, tabTextArea, centerFormat);
+                    font.Dispose();
+                    family.Dispose();
+                    br.Dispose();
                 }
+                centerFormat.Dispose();
 
                 // write the expand collapse arrow
                 if (TabCount > 0)
@@ -502,7 +509,8 @@ namespace TelnoNia
 
                     RR_.DrawRoundedRects(ref g, pos, 1, RR_.TabRound_, RR_.boolAryRRSS_, aryColorArrow, 0, RoundRectType.FILLGRAD, SmoothingMode.HighQuality, LinearGradientMode.Vertical);
                     RR_.DrawRoundedRects(ref g, pos, 1, RR_.TabRound_, RR_.boolAryRRSS_, c, 0, RoundRectType.NONE, SmoothingMode.HighQuality, LinearGradientMode.Vertical);
-                    g.DrawLine(new Pen(new SolidBrush(clrOuterBorderAndSelectedTab), 1), new PointF(pos.Left + 1, pos.Bottom), new PointF(pos.Right - 1, pos.Bottom));
+                    using (Pen edgePen = new Pen(clrOuterBorderAndSelectedTab, 1))
+                        g.DrawLine(edgePen, new PointF(pos.Left + 1, pos.Bottom), new PointF(pos.Right - 1, pos.Bottom));
 
                     System.Drawing.Drawing2D.GraphicsPath myPath = new System.Drawing.Drawing2D.GraphicsPath();
 
@@ -530,7 +538,9 @@ namespace TelnoNia
                         myPath.AddLine(p1, p2);
                         myPath.AddLine(p2, p0);
                     }
-                    g.FillPath(new SolidBrush(Color.FromArgb(200, 40, 40, 40)), myPath);
+                    using (SolidBrush arrowBrush = new SolidBrush(Color.FromArgb(200, 40, 40, 40)))
+                        g.FillPath(arrowBrush, myPath);
+                    myPath.Dispose();
                 }
             }
             catch (Exception ex)
