@@ -144,9 +144,9 @@ namespace TelnoNia
             }
             set
             {
-                // Items are appended, not replaced, so setting this more than once duplicates the
-                // entries in the list.
+                // Items are replaced, so setting this again rebuilds the entries in the list.
                 this._itemList = value;
+                this.Items.Clear();
                 //populate the listbox items (strings only without icons) with the arg values
                 for (int i = 0; i < this._itemList.Count; i++)
                 {
