@@ -7,11 +7,11 @@ namespace TelnoNia
     {
         private Form1 Parent_;
 
-        private ToolStripTextBox TSTextBoxInfo_;
-        private ToolStripTextBox TSTextBoxAlert_;
+        private ToolStripTextBox TSTextBoxInfo_ = new ToolStripTextBox();
+        private ToolStripTextBox TSTextBoxAlert_ = new ToolStripTextBox();
         public TextInformation()
         {
-            // Both text boxes are never assigned, so ClearTextBoxes dereferences null fields here.
+            // Start with both text boxes empty.
             ClearTextBoxes();
         }
 
