@@ -110,7 +110,7 @@ namespace TelnoNia
                     numelems = 1;
 
                     //If a struct, then find the num of elems for that struct then multiply 
-                    if (this.IsStruct(fieldsd.ValType_))
+                    if (this.IsStruct(fieldsd.ValType_) && fieldsd.IndirLevel_ == 0)
                     {
                         numelems += GetTotNumFieldElems(fieldsd.ValType_);
                     }
