@@ -100,11 +100,11 @@ namespace TelnoNia
 		public override void Worker()
 		{
 			
-			// Never used; the access rule below names the group by its account name instead.
+			// The access rule below names the group by this SID, which does not depend on the system language.
 			SecurityIdentifier sid = new SecurityIdentifier(WellKnownSidType.WorldSid
 															, null) ;
           PipeAccessRule rule
-              = new PipeAccessRule("Everyone",
+              = new PipeAccessRule(sid,
                   PipeAccessRights.ReadData
                    | PipeAccessRights.WriteData
                    | PipeAccessRights.ReadAttributes
