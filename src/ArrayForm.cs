@@ -329,15 +329,15 @@ namespace TelnoNia
                         return;
                     }
 
-                    // Both ends are capped at NumArrayElements_: with 10 elements, 50 becomes 10.
-                    if (FromTextBoxInt > NumArrayElements_)
+                    // Both ends are capped at the last index: with 10 elements, 50 becomes 9.
+                    if (FromTextBoxInt > NumArrayElements_ - 1)
                     {
-                        FromTextBoxInt = NumArrayElements_;
+                        FromTextBoxInt = NumArrayElements_ - 1;
                     }
 
-                    if (ToTextBoxInt > NumArrayElements_)
+                    if (ToTextBoxInt > NumArrayElements_ - 1)
                     {
-                        ToTextBoxInt = NumArrayElements_;
+                        ToTextBoxInt = NumArrayElements_ - 1;
                     }
 
                     // A reversed range is swapped, in the text boxes too, so 7 through 3 opens 3
@@ -514,7 +514,7 @@ namespace TelnoNia
                         }
                     case WindowsMessages.WM_MOUSEMOVE:
                         {
-                            Point MousePositionFormRelative = new Point(LOWORD(m.LParam.ToInt32()), HIWORD(m.LParam.ToInt32()));
+                            Point MousePositionFormRelative = new Point(LOWORD((int)m.LParam.ToInt64()), HIWORD((int)m.LParam.ToInt64()));
                             if (IsLButtonDown_ && !IsLocationChanged_)
                             {
                                 // The form has no border, so it is dragged by hand. It moves by
@@ -540,7 +540,7 @@ namespace TelnoNia
                                 // new location, so this message only re-bases the press point
                                 // instead of moving again.
                                 IsLocationChanged_ = false;
-                                PtLButtonDown_ = new Point(LOWORD(m.LParam.ToInt32()), HIWORD(m.LParam.ToInt32()));
+                                PtLButtonDown_ = new Point(LOWORD((int)m.LParam.ToInt64()), HIWORD((int)m.LParam.ToInt64()));
                             }
 
                             IsOverCloseButton(MousePositionFormRelative);
