@@ -206,7 +206,7 @@ namespace TelnoNia
             DefineCallTipScinStyles();
         }
 
-        public void SetTopLevelSucka(bool blnTop)
+        public void SetTopLevelForm(bool blnTop)
         {
             SetTopLevel(blnTop);
         }

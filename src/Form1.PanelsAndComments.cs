@@ -162,7 +162,7 @@ namespace TelnoNia
                 // What clearing MdiParent does under .NET (the docked view is no MDI child under
                 // Mono, so there it does nothing): out of the tab, a window of its own.
                 ObjFormCurrent.Parent = null;
-                ObjFormCurrent.SetTopLevelSucka(true);
+                ObjFormCurrent.SetTopLevelForm(true);
                 ObjFormCurrent.Visible = true;
                 ObjFormCurrent.Location = new Point(500, 300);
                 ObjFormCurrent.ObjViewPopState_ = ObjectViewPopState.POPPED;
@@ -190,7 +190,7 @@ namespace TelnoNia
                     return;
                 }
 
-                ObjFormCurrent.SetTopLevelSucka(false);
+                ObjFormCurrent.SetTopLevelForm(false);
                 // FindFormParent moves the form into its matching tab. Mono refuses an MDI child
                 // there (and leaves a non-top-level form hidden), so the form goes in directly
                 // and is shown again.

@@ -185,7 +185,7 @@ namespace TelnoNia
                     return;
                 bool isInTopLevel = false;
                 MemoryView mf = null;
-                int viewNum = of.IsPointInMemoryView_2(of.RButtonDownPt_, of.DynMemTreeL_, ref mf, ref isInTopLevel);
+                int viewNum = of.IsPointInMemoryView(of.RButtonDownPt_, of.DynMemTreeL_, ref mf, ref isInTopLevel);
                 DynamicMemoryView dmv = (DynamicMemoryView)mf;
                 if (dmv != null && dmv.Slmi_ != null)
                 {
@@ -220,7 +220,7 @@ namespace TelnoNia
                     return;
                 bool isInTopLevel = false;
                 MemoryView mf = null;
-                int viewNum = of.IsPointInMemoryView_2(of.RButtonDownPt_, of.DynMemTreeL_, ref mf, ref isInTopLevel);
+                int viewNum = of.IsPointInMemoryView(of.RButtonDownPt_, of.DynMemTreeL_, ref mf, ref isInTopLevel);
                 DynamicMemoryView dmv = (DynamicMemoryView)mf;
                 // t stays null when the click missed a dynamic view or the view has no Slmi_.
                 // ShowHorizontalStringData is still called with it.

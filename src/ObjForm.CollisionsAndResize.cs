@@ -396,7 +396,7 @@ namespace TelnoNia
 
         //
         // IsMouseOverMemoryView() - utilizes the
-        //      IsPointInMemoryView_2() function
+        //      IsPointInMemoryView() function
         //      to determine if the mouse is over any memoryview
         //
         //      InvalidateIt - if true, indicates that the form needs
@@ -416,22 +416,22 @@ namespace TelnoNia
 
                 if (this.StackMemTreeL_ != null)
                 {
-                    IsPointInMemoryView_2(ptMouse, this.StackMemTreeL_, ref mvOver, ref InvalidateIt);
+                    IsPointInMemoryView(ptMouse, this.StackMemTreeL_, ref mvOver, ref InvalidateIt);
                 }
 
                 if (this.DynMemTreeL_ != null)
                 {
-                    IsPointInMemoryView_2(ptMouse, this.DynMemTreeL_, ref mvOver, ref InvalidateIt);
+                    IsPointInMemoryView(ptMouse, this.DynMemTreeL_, ref mvOver, ref InvalidateIt);
                 }
 
                 if (this.GlobalsMemTreeL_ != null)
                 {
-                    IsPointInMemoryView_2(ptMouse, this.GlobalsMemTreeL_, ref mvOver, ref InvalidateIt);
+                    IsPointInMemoryView(ptMouse, this.GlobalsMemTreeL_, ref mvOver, ref InvalidateIt);
                 }
 
                 if (this.StringLitMemTreeL_ != null)
                 {
-                    IsPointInMemoryView_2(ptMouse, this.StringLitMemTreeL_, ref mvOver, ref InvalidateIt);
+                    IsPointInMemoryView(ptMouse, this.StringLitMemTreeL_, ref mvOver, ref InvalidateIt);
                 }
             }
             catch (Exception e)
@@ -443,7 +443,7 @@ namespace TelnoNia
             return mvOver;
         }
 
-        public int IsPointInMemoryView_2(PointF pt, List<MemoryView> memoryViewL,
+        public int IsPointInMemoryView(PointF pt, List<MemoryView> memoryViewL,
             ref MemoryView MemView, ref bool InvalidateIt)
         {
             int ii = 0;
@@ -456,7 +456,7 @@ namespace TelnoNia
                 foreach (MemoryView mv in memoryViewL)
                 {
                     //
-                    //      IsPointInMemoryView_2
+                    //      IsPointInMemoryView
                     //
                     //      This function determines if point is in memory view mv,
                     //      and sets its IsOver_ toggle to true.

@@ -744,7 +744,7 @@ namespace TelnoNia
             }
         }
 
-        public void SetTopLevelSucka(bool blnTop)
+        public void SetTopLevelForm(bool blnTop)
         {
             SetTopLevel(blnTop);
             // .NET makes the window again for a form turned top-level; Mono keeps the child

@@ -857,7 +857,7 @@ namespace TelnoNia
                 StringFormat vs1 = new StringFormat();
                 int top = SystemInformation.Border3DSize.Width;
                 RectangleF dr = this.DisplayRectangle;
-                System.Drawing.Rectangle cr999 = this.ClientRectangle;
+                System.Drawing.Rectangle clientRect = this.ClientRectangle;
 
                 // The display rectangle is grown by 4 on each side, then shrunk by one pixel so
                 // the 1-pixel outline fits inside the drawn area.
@@ -894,7 +894,7 @@ namespace TelnoNia
                     vs1.LineAlignment = StringAlignment.Center;
 
                     // Draw the container rectangle
-                    g.FillRectangle(new SolidBrush(CInColor_.clrFormBackColor_), cr999);
+                    g.FillRectangle(new SolidBrush(CInColor_.clrFormBackColor_), clientRect);
                     int bufferY = 0;
                     if (TabPages.Count > 0)
                     {
@@ -956,7 +956,7 @@ namespace TelnoNia
                         }
                         // Tabs that are partly outside the client area after scrolling are not
                         // drawn at all.
-                        if (rOuterTab.X >= 0 && rOuterTab.Right <= cr999.Right)
+                        if (rOuterTab.X >= 0 && rOuterTab.Right <= clientRect.Right)
                         {
                             RectangleF rTabArea = new RectangleF(
                                 rOuterTab.X,
