@@ -23,55 +23,55 @@ namespace TelnoNia
                 switch (FoldSymbolIndex_)
                 {
                     case 0: //arrow
-                        SendMessage(ScinHandle, 2041, (IntPtr)30, (IntPtr)Theme.MarkerFoldFore_);
-                        SendMessage(ScinHandle, 2042, (IntPtr)30, (IntPtr)Theme.MarkerFoldBack_);
-                        SendMessage(ScinHandle, 2041, (IntPtr)31, (IntPtr)Theme.MarkerFoldFore_);
-                        SendMessage(ScinHandle, 2042, (IntPtr)31, (IntPtr)Theme.MarkerFoldBack_);
-                        SendMessage(ScinHandle, 2042, (IntPtr)29, (IntPtr)Theme.MarkerFoldBack_);
-                        SendMessage(ScinHandle, 2042, (IntPtr)28, (IntPtr)Theme.MarkerFoldBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETFORE, (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)Theme.MarkerFoldFore_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETBACK, (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)Theme.MarkerFoldBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETFORE, (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.MarkerFoldFore_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETBACK, (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.MarkerFoldBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETBACK, (IntPtr)Scintilla.SC_MARKNUM_FOLDERSUB, (IntPtr)Theme.MarkerFoldBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETBACK, (IntPtr)Scintilla.SC_MARKNUM_FOLDERTAIL, (IntPtr)Theme.MarkerFoldBack_);
                         break;
                     // Cases 1 to 4 send identical messages. They differ from 0 and 5 only in using
                     // FoldMarginBack_ instead of MarkerFoldFore_ as the foreground of markers 30
                     // and 31. Markers 28 and 29 get only a background in every case.
                     case 1: //circle minus+
-                        SendMessage(ScinHandle, 2041, (IntPtr)30, (IntPtr)Theme.FoldMarginBack_);
-                        SendMessage(ScinHandle, 2042, (IntPtr)30, (IntPtr)Theme.MarkerFoldBack_);
-                        SendMessage(ScinHandle, 2041, (IntPtr)31, (IntPtr)Theme.FoldMarginBack_);
-                        SendMessage(ScinHandle, 2042, (IntPtr)31, (IntPtr)Theme.MarkerFoldBack_);
-                        SendMessage(ScinHandle, 2042, (IntPtr)29, (IntPtr)Theme.MarkerFoldBack_);
-                        SendMessage(ScinHandle, 2042, (IntPtr)28, (IntPtr)Theme.MarkerFoldBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETFORE, (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)Theme.FoldMarginBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETBACK, (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)Theme.MarkerFoldBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETFORE, (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.FoldMarginBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETBACK, (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.MarkerFoldBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETBACK, (IntPtr)Scintilla.SC_MARKNUM_FOLDERSUB, (IntPtr)Theme.MarkerFoldBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETBACK, (IntPtr)Scintilla.SC_MARKNUM_FOLDERTAIL, (IntPtr)Theme.MarkerFoldBack_);
                         break;
                     case 2: //circle tree node
-                        SendMessage(ScinHandle, 2041, (IntPtr)30, (IntPtr)Theme.FoldMarginBack_);
-                        SendMessage(ScinHandle, 2042, (IntPtr)30, (IntPtr)Theme.MarkerFoldBack_);
-                        SendMessage(ScinHandle, 2041, (IntPtr)31, (IntPtr)Theme.FoldMarginBack_);
-                        SendMessage(ScinHandle, 2042, (IntPtr)31, (IntPtr)Theme.MarkerFoldBack_);
-                        SendMessage(ScinHandle, 2042, (IntPtr)29, (IntPtr)Theme.MarkerFoldBack_);
-                        SendMessage(ScinHandle, 2042, (IntPtr)28, (IntPtr)Theme.MarkerFoldBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETFORE, (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)Theme.FoldMarginBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETBACK, (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)Theme.MarkerFoldBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETFORE, (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.FoldMarginBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETBACK, (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.MarkerFoldBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETBACK, (IntPtr)Scintilla.SC_MARKNUM_FOLDERSUB, (IntPtr)Theme.MarkerFoldBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETBACK, (IntPtr)Scintilla.SC_MARKNUM_FOLDERTAIL, (IntPtr)Theme.MarkerFoldBack_);
                         break;
                     case 3: //box minus +
-                        SendMessage(ScinHandle, 2041, (IntPtr)30, (IntPtr)Theme.FoldMarginBack_);
-                        SendMessage(ScinHandle, 2042, (IntPtr)30, (IntPtr)Theme.MarkerFoldBack_);
-                        SendMessage(ScinHandle, 2041, (IntPtr)31, (IntPtr)Theme.FoldMarginBack_);
-                        SendMessage(ScinHandle, 2042, (IntPtr)31, (IntPtr)Theme.MarkerFoldBack_);
-                        SendMessage(ScinHandle, 2042, (IntPtr)29, (IntPtr)Theme.MarkerFoldBack_);
-                        SendMessage(ScinHandle, 2042, (IntPtr)28, (IntPtr)Theme.MarkerFoldBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETFORE, (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)Theme.FoldMarginBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETBACK, (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)Theme.MarkerFoldBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETFORE, (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.FoldMarginBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETBACK, (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.MarkerFoldBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETBACK, (IntPtr)Scintilla.SC_MARKNUM_FOLDERSUB, (IntPtr)Theme.MarkerFoldBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETBACK, (IntPtr)Scintilla.SC_MARKNUM_FOLDERTAIL, (IntPtr)Theme.MarkerFoldBack_);
                         break;
                     case 4: //box tree node
-                        SendMessage(ScinHandle, 2041, (IntPtr)30, (IntPtr)Theme.FoldMarginBack_);
-                        SendMessage(ScinHandle, 2042, (IntPtr)30, (IntPtr)Theme.MarkerFoldBack_);
-                        SendMessage(ScinHandle, 2041, (IntPtr)31, (IntPtr)Theme.FoldMarginBack_);
-                        SendMessage(ScinHandle, 2042, (IntPtr)31, (IntPtr)Theme.MarkerFoldBack_);
-                        SendMessage(ScinHandle, 2042, (IntPtr)29, (IntPtr)Theme.MarkerFoldBack_);
-                        SendMessage(ScinHandle, 2042, (IntPtr)28, (IntPtr)Theme.MarkerFoldBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETFORE, (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)Theme.FoldMarginBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETBACK, (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)Theme.MarkerFoldBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETFORE, (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.FoldMarginBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETBACK, (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.MarkerFoldBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETBACK, (IntPtr)Scintilla.SC_MARKNUM_FOLDERSUB, (IntPtr)Theme.MarkerFoldBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETBACK, (IntPtr)Scintilla.SC_MARKNUM_FOLDERTAIL, (IntPtr)Theme.MarkerFoldBack_);
                         break;
                     case 5: //caliente
-                        SendMessage(ScinHandle, 2041, (IntPtr)30, (IntPtr)Theme.MarkerFoldFore_);
-                        SendMessage(ScinHandle, 2042, (IntPtr)30, (IntPtr)Theme.MarkerFoldBack_);
-                        SendMessage(ScinHandle, 2041, (IntPtr)31, (IntPtr)Theme.MarkerFoldFore_);
-                        SendMessage(ScinHandle, 2042, (IntPtr)31, (IntPtr)Theme.MarkerFoldBack_);
-                        SendMessage(ScinHandle, 2042, (IntPtr)29, (IntPtr)Theme.MarkerFoldBack_);
-                        SendMessage(ScinHandle, 2042, (IntPtr)28, (IntPtr)Theme.MarkerFoldBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETFORE, (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)Theme.MarkerFoldFore_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETBACK, (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)Theme.MarkerFoldBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETFORE, (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.MarkerFoldFore_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETBACK, (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.MarkerFoldBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETBACK, (IntPtr)Scintilla.SC_MARKNUM_FOLDERSUB, (IntPtr)Theme.MarkerFoldBack_);
+                        SendMessage(ScinHandle, Scintilla.SCI_MARKERSETBACK, (IntPtr)Scintilla.SC_MARKNUM_FOLDERTAIL, (IntPtr)Theme.MarkerFoldBack_);
                         break;
                 }
             }
@@ -100,9 +100,9 @@ namespace TelnoNia
                         // Tabs are walked by index up to TabInfoL_.Count, so GetScinHandleAt must
                         // accept every index below that count. Both branches must touch the same
                         // three markers, 27, 28 and 29.
-                        SendMessage(TCM_.GetScinHandleAt(I), 2040, (IntPtr)29, (IntPtr)9);
-                        SendMessage(TCM_.GetScinHandleAt(I), 2040, (IntPtr)27, (IntPtr)10);
-                        SendMessage(TCM_.GetScinHandleAt(I), 2040, (IntPtr)28, (IntPtr)10);
+                        SendMessage(TCM_.GetScinHandleAt(I), Scintilla.SCI_MARKERDEFINE, (IntPtr)Scintilla.SC_MARKNUM_FOLDERSUB, (IntPtr)9);
+                        SendMessage(TCM_.GetScinHandleAt(I), Scintilla.SCI_MARKERDEFINE, (IntPtr)27, (IntPtr)10);
+                        SendMessage(TCM_.GetScinHandleAt(I), Scintilla.SCI_MARKERDEFINE, (IntPtr)Scintilla.SC_MARKNUM_FOLDERTAIL, (IntPtr)10);
                     }
                 }
                 else
@@ -110,9 +110,9 @@ namespace TelnoNia
                     //disable use of markers as vertical lines, set markers back to empty.
                     for (int I = 0; I < TCM_.TabInfoL_.Count; I++)
                     {
-                        SendMessage(TCM_.GetScinHandleAt(I), 2040, (IntPtr)29, (IntPtr)5);
-                        SendMessage(TCM_.GetScinHandleAt(I), 2040, (IntPtr)27, (IntPtr)5);
-                        SendMessage(TCM_.GetScinHandleAt(I), 2040, (IntPtr)28, (IntPtr)5);
+                        SendMessage(TCM_.GetScinHandleAt(I), Scintilla.SCI_MARKERDEFINE, (IntPtr)Scintilla.SC_MARKNUM_FOLDERSUB, (IntPtr)5);
+                        SendMessage(TCM_.GetScinHandleAt(I), Scintilla.SCI_MARKERDEFINE, (IntPtr)27, (IntPtr)5);
+                        SendMessage(TCM_.GetScinHandleAt(I), Scintilla.SCI_MARKERDEFINE, (IntPtr)Scintilla.SC_MARKNUM_FOLDERTAIL, (IntPtr)5);
                     }
                 }
 
@@ -146,12 +146,12 @@ namespace TelnoNia
                         // with 2025 after it, so each tab ends where it started. Every line from 0
                         // to lineCount - 1 gets 2234, so the cost grows with document length.
                         int lineCount = SendMessage(TCM_.GetScinHandleAt(I), 2154, (IntPtr)0, (IntPtr)0);
-                        int POS = SendMessage(TCM_.GetScinHandleAt(I), 2008, (IntPtr)0, (IntPtr)0);
+                        int POS = SendMessage(TCM_.GetScinHandleAt(I), Scintilla.SCI_GETCURRENTPOS, (IntPtr)0, (IntPtr)0);
                         for (int n = 0; n < lineCount; n++)
                         {
-                            SendMessage(TCM_.GetScinHandleAt(I), 2234, (IntPtr)n, (IntPtr)0);
+                            SendMessage(TCM_.GetScinHandleAt(I), Scintilla.SCI_ENSUREVISIBLEENFORCEPOLICY, (IntPtr)n, (IntPtr)0);
                         }
-                        SendMessage(TCM_.GetScinHandleAt(I), 2025, (IntPtr)POS, IntPtr.Zero);
+                        SendMessage(TCM_.GetScinHandleAt(I), Scintilla.SCI_GOTOPOS, (IntPtr)POS, IntPtr.Zero);
                     }
                     //Hide the fold margin
                     for (int I = 0; I < TCM_.TabInfoL_.Count; I++)
@@ -181,43 +181,43 @@ namespace TelnoNia
                     case 0: //arrow
                         for (int I = 0; I < TCM_.TabInfoL_.Count; I++)
                         {
-                            SendMessage(TCM_.GetScinHandleAt(I), 2040, (IntPtr)30, (IntPtr)2);
-                            SendMessage(TCM_.GetScinHandleAt(I), 2040, (IntPtr)31, (IntPtr)6);
+                            SendMessage(TCM_.GetScinHandleAt(I), Scintilla.SCI_MARKERDEFINE, (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)2);
+                            SendMessage(TCM_.GetScinHandleAt(I), Scintilla.SCI_MARKERDEFINE, (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)6);
                         }
                         break;
                     case 1: //circle minus+
                         for (int I = 0; I < TCM_.TabInfoL_.Count; I++)
                         {
-                            SendMessage(TCM_.GetScinHandleAt(I), 2040, (IntPtr)30, (IntPtr)18);
-                            SendMessage(TCM_.GetScinHandleAt(I), 2040, (IntPtr)31, (IntPtr)20);
+                            SendMessage(TCM_.GetScinHandleAt(I), Scintilla.SCI_MARKERDEFINE, (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)18);
+                            SendMessage(TCM_.GetScinHandleAt(I), Scintilla.SCI_MARKERDEFINE, (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)20);
                         }
                         break;
                     case 2: //circle tree
                         for (int I = 0; I < TCM_.TabInfoL_.Count; I++)
                         {
-                            SendMessage(TCM_.GetScinHandleAt(I), 2040, (IntPtr)30, (IntPtr)19);
-                            SendMessage(TCM_.GetScinHandleAt(I), 2040, (IntPtr)31, (IntPtr)21);
+                            SendMessage(TCM_.GetScinHandleAt(I), Scintilla.SCI_MARKERDEFINE, (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)19);
+                            SendMessage(TCM_.GetScinHandleAt(I), Scintilla.SCI_MARKERDEFINE, (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)21);
                         }
                         break;
                     case 3: //box minus
                         for (int I = 0; I < TCM_.TabInfoL_.Count; I++)
                         {
-                            SendMessage(TCM_.GetScinHandleAt(I), 2040, (IntPtr)30, (IntPtr)12);
-                            SendMessage(TCM_.GetScinHandleAt(I), 2040, (IntPtr)31, (IntPtr)14);
+                            SendMessage(TCM_.GetScinHandleAt(I), Scintilla.SCI_MARKERDEFINE, (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)12);
+                            SendMessage(TCM_.GetScinHandleAt(I), Scintilla.SCI_MARKERDEFINE, (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)14);
                         }
                         break;
                     case 4://box tree
                         for (int I = 0; I < TCM_.TabInfoL_.Count; I++)
                         {
-                            SendMessage(TCM_.GetScinHandleAt(I), 2040, (IntPtr)30, (IntPtr)13);
-                            SendMessage(TCM_.GetScinHandleAt(I), 2040, (IntPtr)31, (IntPtr)15);
+                            SendMessage(TCM_.GetScinHandleAt(I), Scintilla.SCI_MARKERDEFINE, (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)13);
+                            SendMessage(TCM_.GetScinHandleAt(I), Scintilla.SCI_MARKERDEFINE, (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)15);
                         }
                         break;
                     case 5: //caliente tree
                         for (int I = 0; I < TCM_.TabInfoL_.Count; I++)
                         {
-                            SendMessage(TCM_.GetScinHandleAt(I), 2040, (IntPtr)30, (IntPtr)8);
-                            SendMessage(TCM_.GetScinHandleAt(I), 2040, (IntPtr)31, (IntPtr)7);
+                            SendMessage(TCM_.GetScinHandleAt(I), Scintilla.SCI_MARKERDEFINE, (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)8);
+                            SendMessage(TCM_.GetScinHandleAt(I), Scintilla.SCI_MARKERDEFINE, (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)7);
                         }
                         break;
                 }

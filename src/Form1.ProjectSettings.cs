@@ -268,8 +268,8 @@ namespace TelnoNia
             {
                 IntPtr hScin = TCM_.GetScinHandleAt(tabIndex);
                 // 2143 is SCI_GETSELECTIONSTART, 2145 SCI_GETSELECTIONEND.
-                int start = SendMessage(hScin, 2143, IntPtr.Zero, IntPtr.Zero);
-                int end = SendMessage(hScin, 2145, IntPtr.Zero, IntPtr.Zero);
+                int start = SendMessage(hScin, Scintilla.SCI_GETSELECTIONSTART, IntPtr.Zero, IntPtr.Zero);
+                int end = SendMessage(hScin, Scintilla.SCI_GETSELECTIONEND, IntPtr.Zero, IntPtr.Zero);
                 byte[] selText = new byte[end - start + 1];
                 fixed (byte* p = selText)
                 {

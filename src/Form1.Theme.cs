@@ -174,18 +174,18 @@ namespace TelnoNia
 
                     // FOLDING MARKER
                     // FOLDEREND
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2041, (IntPtr)25, (IntPtr)Theme.MarkerFoldFore_);
+                    SendMessage(TCM_.GetScinHandleAt(i), Scintilla.SCI_MARKERSETFORE, (IntPtr)25, (IntPtr)Theme.MarkerFoldFore_);
                     // 2041 and 2042 set a marker's foreground and background. Markers 25, 26 and
                     // 27 are the end, open-mid and mid-tail fold markers of nested blocks. They
                     // take the same two theme colours whatever fold symbol style is chosen; the
                     // other fold markers are coloured per style in ChangeMarkerColors.
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2042, (IntPtr)25, (IntPtr)Theme.MarkerFoldBack_);
+                    SendMessage(TCM_.GetScinHandleAt(i), Scintilla.SCI_MARKERSETBACK, (IntPtr)25, (IntPtr)Theme.MarkerFoldBack_);
                     // FOLDMIDTAIL
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2041, (IntPtr)27, (IntPtr)Theme.MarkerFoldFore_);
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2042, (IntPtr)27, (IntPtr)Theme.MarkerFoldBack_);
+                    SendMessage(TCM_.GetScinHandleAt(i), Scintilla.SCI_MARKERSETFORE, (IntPtr)27, (IntPtr)Theme.MarkerFoldFore_);
+                    SendMessage(TCM_.GetScinHandleAt(i), Scintilla.SCI_MARKERSETBACK, (IntPtr)27, (IntPtr)Theme.MarkerFoldBack_);
                     // FOLDOPENMID
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2041, (IntPtr)26, (IntPtr)Theme.MarkerFoldFore_);
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2042, (IntPtr)26, (IntPtr)Theme.MarkerFoldBack_);
+                    SendMessage(TCM_.GetScinHandleAt(i), Scintilla.SCI_MARKERSETFORE, (IntPtr)26, (IntPtr)Theme.MarkerFoldFore_);
+                    SendMessage(TCM_.GetScinHandleAt(i), Scintilla.SCI_MARKERSETBACK, (IntPtr)26, (IntPtr)Theme.MarkerFoldBack_);
 
                     // LINE STATE BACK COLOR
                     SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)20, (IntPtr)Theme.DefaultTextRGB_);
@@ -363,14 +363,14 @@ namespace TelnoNia
 
                 // FOLDING MARKER
                 // FOLDEREND
-                SendMessage(ScinHandle, (uint)2041, (IntPtr)25, (IntPtr)Theme.MarkerFoldFore_);
-                SendMessage(ScinHandle, (uint)2042, (IntPtr)25, (IntPtr)Theme.MarkerFoldBack_);
+                SendMessage(ScinHandle, Scintilla.SCI_MARKERSETFORE, (IntPtr)25, (IntPtr)Theme.MarkerFoldFore_);
+                SendMessage(ScinHandle, Scintilla.SCI_MARKERSETBACK, (IntPtr)25, (IntPtr)Theme.MarkerFoldBack_);
                 // FOLDMIDTAIL
-                SendMessage(ScinHandle, (uint)2041, (IntPtr)27, (IntPtr)Theme.MarkerFoldFore_);
-                SendMessage(ScinHandle, (uint)2042, (IntPtr)27, (IntPtr)Theme.MarkerFoldBack_);
+                SendMessage(ScinHandle, Scintilla.SCI_MARKERSETFORE, (IntPtr)27, (IntPtr)Theme.MarkerFoldFore_);
+                SendMessage(ScinHandle, Scintilla.SCI_MARKERSETBACK, (IntPtr)27, (IntPtr)Theme.MarkerFoldBack_);
                 // FOLDOPENMID
-                SendMessage(ScinHandle, (uint)2041, (IntPtr)26, (IntPtr)Theme.MarkerFoldFore_);
-                SendMessage(ScinHandle, (uint)2042, (IntPtr)26, (IntPtr)Theme.MarkerFoldBack_);
+                SendMessage(ScinHandle, Scintilla.SCI_MARKERSETFORE, (IntPtr)26, (IntPtr)Theme.MarkerFoldFore_);
+                SendMessage(ScinHandle, Scintilla.SCI_MARKERSETBACK, (IntPtr)26, (IntPtr)Theme.MarkerFoldBack_);
                 // Per-style fold marker colours come last, after the fixed colours for markers 25
                 // to 27.
                 ChangeMarkerColors(Theme, ScinHandle);

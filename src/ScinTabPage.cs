@@ -120,8 +120,8 @@ namespace TelnoNia
             Sci_CharacterRange cr = new Sci_CharacterRange();
             try
             {
-                cr.cpMin = SendMessage(HwndScin_, 2143, IntPtr.Zero, IntPtr.Zero);
-                cr.cpMax = SendMessage(HwndScin_, 2145, IntPtr.Zero, IntPtr.Zero);
+                cr.cpMin = SendMessage(HwndScin_, Scintilla.SCI_GETSELECTIONSTART, IntPtr.Zero, IntPtr.Zero);
+                cr.cpMax = SendMessage(HwndScin_, Scintilla.SCI_GETSELECTIONEND, IntPtr.Zero, IntPtr.Zero);
             }
             catch (Exception ex)
             {
@@ -445,8 +445,8 @@ namespace TelnoNia
                     return;
                 long curPos = SendMessage(HwndScin_, 0x7D8, IntPtr.Zero, IntPtr.Zero);
 
-                int LineNum = SendMessage(HwndScin_, 2166, (IntPtr)curPos, IntPtr.Zero);
-                long LineStartPos = SendMessage(HwndScin_, 2167, (IntPtr)LineNum, IntPtr.Zero);
+                int LineNum = SendMessage(HwndScin_, Scintilla.SCI_LINEFROMPOSITION, (IntPtr)curPos, IntPtr.Zero);
+                long LineStartPos = SendMessage(HwndScin_, Scintilla.SCI_POSITIONFROMLINE, (IntPtr)LineNum, IntPtr.Zero);
 
                 CurrentWord cw = new CurrentWord();
                 cw = TenaciousC_.GetCurrentWord(curPos);
@@ -647,7 +647,7 @@ namespace TelnoNia
                 int iEnd = 0;
                 if (cta == CallTipAction.MOUSEDWELL)
                 {
-                    iEnd = SendMessage(Parent_.GetSelectedScinHandle(), 2166, (IntPtr)dwellPos, IntPtr.Zero);
+                    iEnd = SendMessage(Parent_.GetSelectedScinHandle(), Scintilla.SCI_LINEFROMPOSITION, (IntPtr)dwellPos, IntPtr.Zero);
 
                     int height = SendMessage(Parent_.GetSelectedScinHandle(), 2279, (IntPtr)iEnd, IntPtr.Zero);
 
@@ -673,8 +673,8 @@ namespace TelnoNia
                 {
                     if (cursorPos != -1)
                     {
-                        SendMessage(Parent_.GetSelectedScinHandle(), 2166, (IntPtr)cursorPos, IntPtr.Zero);
-                        iEnd = SendMessage(Parent_.GetSelectedScinHandle(), 2166, (IntPtr)dwellPos, IntPtr.Zero);
+                        SendMessage(Parent_.GetSelectedScinHandle(), Scintilla.SCI_LINEFROMPOSITION, (IntPtr)cursorPos, IntPtr.Zero);
+                        iEnd = SendMessage(Parent_.GetSelectedScinHandle(), Scintilla.SCI_LINEFROMPOSITION, (IntPtr)dwellPos, IntPtr.Zero);
                         return new Point(0, 0);
                     }
                 }
@@ -1222,7 +1222,7 @@ namespace TelnoNia
                     {
                         case ScintillaNotifications.SCN_MARGINCLICK:
                             int pos = pScn->position;
-                            int line = SendMessage(pScn->nmhdr.hwndFrom, 2166, (IntPtr)pos, IntPtr.Zero);
+                            int line = SendMessage(pScn->nmhdr.hwndFrom, Scintilla.SCI_LINEFROMPOSITION, (IntPtr)pos, IntPtr.Zero);
                             if (!HandleCodeFoldClick(line, pScn->margin))
                             {
                                 Parent_.SetBreakpoint(line, this);
@@ -1230,8 +1230,8 @@ namespace TelnoNia
                             break;
                         case ScintillaNotifications.SCN_UPDATEUI:
                             DetermineLineNumberMarginWidth();
-                            long curPos = SendMessage(pScn->nmhdr.hwndFrom, 2008, IntPtr.Zero, IntPtr.Zero);
-                            int curPosLine = SendMessage(pScn->nmhdr.hwndFrom, 2166, (IntPtr)curPos, IntPtr.Zero);
+                            long curPos = SendMessage(pScn->nmhdr.hwndFrom, Scintilla.SCI_GETCURRENTPOS, IntPtr.Zero, IntPtr.Zero);
+                            int curPosLine = SendMessage(pScn->nmhdr.hwndFrom, Scintilla.SCI_LINEFROMPOSITION, (IntPtr)curPos, IntPtr.Zero);
                             // A jump to another line, or a move of more than one character, closes
                             // the tip; a one-step move from typing keeps it open.
                             if (curPosLine != CurrentLine_ || (Math.Abs(curPos - CurrentPos_) > 1)) // Used in case of main selection change so that the intellisense doesn't redisplay
@@ -1269,7 +1269,7 @@ namespace TelnoNia
                             
                             break;
                         case ScintillaNotifications.SCN_CHARADDED:
-                            long curPos1 = SendMessage(HwndScin_, 2008, IntPtr.Zero, IntPtr.Zero);
+                            long curPos1 = SendMessage(HwndScin_, Scintilla.SCI_GETCURRENTPOS, IntPtr.Zero, IntPtr.Zero);
                             // The character is taken as a single byte; characters above 127 come
                             // out as '?' in ASCII.
                             string charAdded = System.Text.Encoding.ASCII.GetString(new byte[] { (byte)pScn->ch });
@@ -1373,10 +1373,10 @@ namespace TelnoNia
         {
             try
             {
-                long curPos = SendMessage(HwndScin_, 2008, IntPtr.Zero, IntPtr.Zero);
-                int LineNum = SendMessage(HwndScin_, 2166, (IntPtr)curPos, IntPtr.Zero);
+                long curPos = SendMessage(HwndScin_, Scintilla.SCI_GETCURRENTPOS, IntPtr.Zero, IntPtr.Zero);
+                int LineNum = SendMessage(HwndScin_, Scintilla.SCI_LINEFROMPOSITION, (IntPtr)curPos, IntPtr.Zero);
                 int CurrentLineLength = SendMessage(HwndScin_, 2350, (IntPtr)LineNum, IntPtr.Zero);
-                long LineStartPos = SendMessage(HwndScin_, 2167, (IntPtr)LineNum, IntPtr.Zero);
+                long LineStartPos = SendMessage(HwndScin_, Scintilla.SCI_POSITIONFROMLINE, (IntPtr)LineNum, IntPtr.Zero);
                 long RelativeEndPos = curPos - LineStartPos;
                 int strStartPos = 0;
                 int strEndPos = 0;
@@ -1453,10 +1453,10 @@ namespace TelnoNia
 
         public void HandleBraceHighlight()
         {
-            long curse = SendMessage(HwndScin_, 2008, IntPtr.Zero, IntPtr.Zero);
+            long curse = SendMessage(HwndScin_, Scintilla.SCI_GETCURRENTPOS, IntPtr.Zero, IntPtr.Zero);
             long leftbrace = SendMessage(HwndScin_, 2353, (IntPtr)(curse - 1), IntPtr.Zero);
             long rightbrace = SendMessage(HwndScin_, 2353, (IntPtr)curse, IntPtr.Zero);
-            long currline = SendMessage(HwndScin_, 2166, (IntPtr)curse, IntPtr.Zero);
+            long currline = SendMessage(HwndScin_, Scintilla.SCI_LINEFROMPOSITION, (IntPtr)curse, IntPtr.Zero);
             // A brace before the caret wins over one after it; when neither has a match, -1, -1
             // clears the highlight.
             if (leftbrace >= 0)
@@ -1503,12 +1503,12 @@ namespace TelnoNia
                 {
                     if (sp.SelCurrent_ < sp.SelStop_)
                     {
-                        SendMessage(HwndScin_, 2026, (IntPtr)(sp.SelStop_-2), IntPtr.Zero);
-                        SendMessage(HwndScin_, 2141, (IntPtr)sp.SelStart_, IntPtr.Zero);
+                        SendMessage(HwndScin_, Scintilla.SCI_SETANCHOR, (IntPtr)(sp.SelStop_-2), IntPtr.Zero);
+                        SendMessage(HwndScin_, Scintilla.SCI_SETCURRENTPOS, (IntPtr)sp.SelStart_, IntPtr.Zero);
                     }
                     else
                     {
-                        SendMessage(HwndScin_, 2141, (IntPtr)(sp.SelStop_-2), IntPtr.Zero);
+                        SendMessage(HwndScin_, Scintilla.SCI_SETCURRENTPOS, (IntPtr)(sp.SelStop_-2), IntPtr.Zero);
                     }
                 }
             }
@@ -1525,10 +1525,10 @@ namespace TelnoNia
             try
             {
                 long selStart = SendMessage(HwndScin_, 2585, (IntPtr)0, IntPtr.Zero);
-                long selStop = SendMessage(HwndScin_, 2145, (IntPtr)0, IntPtr.Zero);
-                long selStartLine = SendMessage(HwndScin_, 2166, (IntPtr)selStart, IntPtr.Zero);
-                long selStopLine = SendMessage(HwndScin_, 2166, (IntPtr)selStop, IntPtr.Zero);
-                long selCurrent = SendMessage(HwndScin_, 2008, (IntPtr)0, IntPtr.Zero);
+                long selStop = SendMessage(HwndScin_, Scintilla.SCI_GETSELECTIONEND, (IntPtr)0, IntPtr.Zero);
+                long selStartLine = SendMessage(HwndScin_, Scintilla.SCI_LINEFROMPOSITION, (IntPtr)selStart, IntPtr.Zero);
+                long selStopLine = SendMessage(HwndScin_, Scintilla.SCI_LINEFROMPOSITION, (IntPtr)selStop, IntPtr.Zero);
+                long selCurrent = SendMessage(HwndScin_, Scintilla.SCI_GETCURRENTPOS, (IntPtr)0, IntPtr.Zero);
                 sp.SelStart_ = selStart;
                 sp.SelStop_ = selStop;
                 sp.SelStartLine_ = selStartLine;
@@ -1632,9 +1632,9 @@ namespace TelnoNia
         public CurrentLinePosParams SetCurrentLineAndPos(IntPtr hWnd)
         {
             CurrentLinePosParams clpp = new CurrentLinePosParams();
-            clpp.CurrentPos_ = SendMessage(hWnd, 2008, IntPtr.Zero, IntPtr.Zero);
-            clpp.CurrentLine_ = SendMessage(hWnd, 2166, (IntPtr)clpp.CurrentPos_, IntPtr.Zero);
-            clpp.LineStartPos_ = SendMessage(hWnd, 2167, (IntPtr)clpp.CurrentLine_, IntPtr.Zero);
+            clpp.CurrentPos_ = SendMessage(hWnd, Scintilla.SCI_GETCURRENTPOS, IntPtr.Zero, IntPtr.Zero);
+            clpp.CurrentLine_ = SendMessage(hWnd, Scintilla.SCI_LINEFROMPOSITION, (IntPtr)clpp.CurrentPos_, IntPtr.Zero);
+            clpp.LineStartPos_ = SendMessage(hWnd, Scintilla.SCI_POSITIONFROMLINE, (IntPtr)clpp.CurrentLine_, IntPtr.Zero);
             return clpp;
         }
 

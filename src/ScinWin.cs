@@ -562,13 +562,13 @@ namespace TelnoNia
 			try {
 				// Each call pairs a marker number (25 to 31) with a symbol value, so each fold
 				// state gets its own symbol.
-				SendMessage(hwndScintilla_, 2040, (IntPtr)30, (IntPtr)2);
-				SendMessage(hwndScintilla_, 2040, (IntPtr)31, (IntPtr)6);
-				SendMessage(hwndScintilla_, 2040, (IntPtr)25, (IntPtr)5);
-				SendMessage(hwndScintilla_, 2040, (IntPtr)27, (IntPtr)10);
-				SendMessage(hwndScintilla_, 2040, (IntPtr)26, (IntPtr)5);
-				SendMessage(hwndScintilla_, 2040, (IntPtr)29, (IntPtr)9);
-				SendMessage(hwndScintilla_, 2040, (IntPtr)28, (IntPtr)10);
+				SendMessage(hwndScintilla_, Scintilla.SCI_MARKERDEFINE, (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)2);
+				SendMessage(hwndScintilla_, Scintilla.SCI_MARKERDEFINE, (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)6);
+				SendMessage(hwndScintilla_, Scintilla.SCI_MARKERDEFINE, (IntPtr)25, (IntPtr)5);
+				SendMessage(hwndScintilla_, Scintilla.SCI_MARKERDEFINE, (IntPtr)27, (IntPtr)10);
+				SendMessage(hwndScintilla_, Scintilla.SCI_MARKERDEFINE, (IntPtr)26, (IntPtr)5);
+				SendMessage(hwndScintilla_, Scintilla.SCI_MARKERDEFINE, (IntPtr)Scintilla.SC_MARKNUM_FOLDERSUB, (IntPtr)9);
+				SendMessage(hwndScintilla_, Scintilla.SCI_MARKERDEFINE, (IntPtr)Scintilla.SC_MARKNUM_FOLDERTAIL, (IntPtr)10);
 				SendMessage(hwndScintilla_, 2233, (IntPtr)16, IntPtr.Zero);
 			} catch (Exception Ex) {
 				LogComponent.logCritical(Ex, MethodBase.GetCurrentMethod().ToString());
@@ -615,15 +615,15 @@ namespace TelnoNia
 				}
 
 				// Delete the previous words pressed so that they can be replaced with the for loop.
-				SendMessage(hwndScintilla_, 2190, (IntPtr)position1, IntPtr.Zero); // Start selection.
-				SendMessage(hwndScintilla_, 2192, (IntPtr)position2, IntPtr.Zero); // End selection.
+				SendMessage(hwndScintilla_, Scintilla.SCI_SETTARGETSTART, (IntPtr)position1, IntPtr.Zero); // Start selection.
+				SendMessage(hwndScintilla_, Scintilla.SCI_SETTARGETEND, (IntPtr)position2, IntPtr.Zero); // End selection.
 				// Delete the selection.
 				string EmptyString = string.Empty;
 				EmptyString += '\0';
 				fixed (byte* pEmpty = System.Text.Encoding.ASCII.GetBytes(EmptyString)) {
 					// An empty string replaces the selection, so the two words are removed before
 					// the loop is inserted at position1.
-					SendMessage(hwndScintilla_, 2194, (IntPtr)(-1), (IntPtr)pEmpty);
+					SendMessage(hwndScintilla_, Scintilla.SCI_REPLACETARGET, (IntPtr)(-1), (IntPtr)pEmpty);
 				}
 
 				// Insert the for loop and move the cursor to the correct position.

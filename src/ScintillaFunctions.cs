@@ -20,8 +20,8 @@ namespace TelnoNia
         /// </summary>
         public void ScinHighlightText(IntPtr hWnd, long charPos, int length)
         {
-            SendMessage(hWnd, 2142, (IntPtr)charPos, IntPtr.Zero);
-            SendMessage(hWnd, 2144, (IntPtr)(charPos + length), IntPtr.Zero);
+            SendMessage(hWnd, Scintilla.SCI_SETSELECTIONSTART, (IntPtr)charPos, IntPtr.Zero);
+            SendMessage(hWnd, Scintilla.SCI_SETSELECTIONEND, (IntPtr)(charPos + length), IntPtr.Zero);
         }
         /// <summary>
         /// Replaces the whole editor text. An empty encoded result returns early, so an empty
@@ -35,7 +35,7 @@ namespace TelnoNia
                 return;
             // The array stays pinned only for this synchronous call, so the editor must read the
             // bytes before SendMessage returns.
-            fixed (byte* raw = rawStr) SendMessage(hWnd, 2181, IntPtr.Zero, (IntPtr)raw);
+            fixed (byte* raw = rawStr) SendMessage(hWnd, Scintilla.SCI_SETTEXT, IntPtr.Zero, (IntPtr)raw);
         }
         public unsafe void ScintillaAppendText(IntPtr hWnd, string text, bool UseItalics)
         {
