@@ -66,101 +66,101 @@ namespace TelnoNia
                     SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)16, (IntPtr)Theme.BackgroundRGB_);
 
                     // DEFAULT
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_DEFAULT, (IntPtr)Theme.DefaultTextRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)Scintilla.SCE_CPP_DEFAULT, (IntPtr)Theme.DefaultTextRGB_);
                     // DEFAULT BACKGROUND
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_DEFAULT, (IntPtr)Theme.BackgroundRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)Scintilla.SCE_CPP_DEFAULT, (IntPtr)Theme.BackgroundRGB_);
                     // IDENTIFIER
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_IDENTIFIER, (IntPtr)Theme.DefaultTextRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)Scintilla.SCE_CPP_IDENTIFIER, (IntPtr)Theme.DefaultTextRGB_);
                     // IDENTIFIER BACKGROUND
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_IDENTIFIER, (IntPtr)Theme.BackgroundRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)Scintilla.SCE_CPP_IDENTIFIER, (IntPtr)Theme.BackgroundRGB_);
 
                     // PREPROCESSOR
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_PREPROCESSOR, (IntPtr)Theme.PreprocessorRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)Scintilla.SCE_CPP_PREPROCESSOR, (IntPtr)Theme.PreprocessorRGB_);
                     // PREPROCESSOR BACKGROUND
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_PREPROCESSOR, (IntPtr)Theme.BackgroundRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)Scintilla.SCE_CPP_PREPROCESSOR, (IntPtr)Theme.BackgroundRGB_);
 
                     // COMMENT 
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_COMMENT, (IntPtr)Theme.CommentRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)Scintilla.SCE_CPP_COMMENT, (IntPtr)Theme.CommentRGB_);
                     // COMMENT BACKGROUND
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_COMMENT, (IntPtr)Theme.BackgroundRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)Scintilla.SCE_CPP_COMMENT, (IntPtr)Theme.BackgroundRGB_);
                     // COMMENTLINE
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_COMMENTLINE, (IntPtr)Theme.CommentLineRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)Scintilla.SCE_CPP_COMMENTLINE, (IntPtr)Theme.CommentLineRGB_);
                     // COMMENTLINE BACKGROUND
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_COMMENTLINE, (IntPtr)Theme.BackgroundRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)Scintilla.SCE_CPP_COMMENTLINE, (IntPtr)Theme.BackgroundRGB_);
                     // COMMENTDOC  
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_COMMENTDOC, (IntPtr)Theme.CommentDocRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)Scintilla.SCE_CPP_COMMENTDOC, (IntPtr)Theme.CommentDocRGB_);
                     // COMMENTDOC BACKGROUND
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_COMMENTDOC, (IntPtr)Theme.BackgroundRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)Scintilla.SCE_CPP_COMMENTDOC, (IntPtr)Theme.BackgroundRGB_);
                     // COMMENTDOCKEYWORD  
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_COMMENTDOCKEYWORD, (IntPtr)Theme.CommentDocKeywordRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)Scintilla.SCE_CPP_COMMENTDOCKEYWORD, (IntPtr)Theme.CommentDocKeywordRGB_);
                     // COMMENTDOCKEYWORD BACKGROUND
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_COMMENTDOCKEYWORD, (IntPtr)Theme.BackgroundRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)Scintilla.SCE_CPP_COMMENTDOCKEYWORD, (IntPtr)Theme.BackgroundRGB_);
                     // COMMENTLINEDOC 
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_COMMENTLINEDOC, (IntPtr)Theme.CommentLineDocRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)Scintilla.SCE_CPP_COMMENTLINEDOC, (IntPtr)Theme.CommentLineDocRGB_);
                     // COMMENTLINEDOC BACKGROUND
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_COMMENTLINEDOC, (IntPtr)Theme.BackgroundRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)Scintilla.SCE_CPP_COMMENTLINEDOC, (IntPtr)Theme.BackgroundRGB_);
                     // COMMENTDOCKEYWORDERROR
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_COMMENTDOCKEYWORDERROR, (IntPtr)Theme.COMMENTDOCKEYWORDERRORRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)Scintilla.SCE_CPP_COMMENTDOCKEYWORDERROR, (IntPtr)Theme.COMMENTDOCKEYWORDERRORRGB_);
                     // COMMENTDOCKEYWORDERROR BACKGROUND
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_COMMENTDOCKEYWORDERROR, (IntPtr)Theme.BackgroundRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)Scintilla.SCE_CPP_COMMENTDOCKEYWORDERROR, (IntPtr)Theme.BackgroundRGB_);
 
                     // STRING
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_STRING, (IntPtr)Theme.StringRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)Scintilla.SCE_CPP_STRING, (IntPtr)Theme.StringRGB_);
                     // STRING BACKGROUND
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_STRING, (IntPtr)Theme.BackgroundRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)Scintilla.SCE_CPP_STRING, (IntPtr)Theme.BackgroundRGB_);
                     // CHARACTER
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_CHARACTER, (IntPtr)Theme.CharacterRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)Scintilla.SCE_CPP_CHARACTER, (IntPtr)Theme.CharacterRGB_);
                     // CHARACTER BACKGROUND
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_CHARACTER, (IntPtr)Theme.BackgroundRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)Scintilla.SCE_CPP_CHARACTER, (IntPtr)Theme.BackgroundRGB_);
 
                     // OPERATOR
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_OPERATOR, (IntPtr)Theme.OperatorRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)Scintilla.SCE_CPP_OPERATOR, (IntPtr)Theme.OperatorRGB_);
                     // OPERATOR BACKGROUND
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_OPERATOR, (IntPtr)Theme.BackgroundRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)Scintilla.SCE_CPP_OPERATOR, (IntPtr)Theme.BackgroundRGB_);
                     // NUMBER
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_NUMBER, (IntPtr)Theme.NumberRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)Scintilla.SCE_CPP_NUMBER, (IntPtr)Theme.NumberRGB_);
                     // NUMBER BACKGROUND
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_NUMBER, (IntPtr)Theme.BackgroundRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)Scintilla.SCE_CPP_NUMBER, (IntPtr)Theme.BackgroundRGB_);
 
                     // GLOBALCLASS
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_GLOBALCLASS, (IntPtr)Theme.GlobalClassRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)Scintilla.SCE_CPP_GLOBALCLASS, (IntPtr)Theme.GlobalClassRGB_);
                     // GLOBALCLASS BACKGROUND
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_GLOBALCLASS, (IntPtr)Theme.BackgroundRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)Scintilla.SCE_CPP_GLOBALCLASS, (IntPtr)Theme.BackgroundRGB_);
 
                     // REGEX
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_REGEX, (IntPtr)Theme.RegexRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)Scintilla.SCE_CPP_REGEX, (IntPtr)Theme.RegexRGB_);
                     // REGEX BACKGROUND
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_REGEX, (IntPtr)Theme.BackgroundRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)Scintilla.SCE_CPP_REGEX, (IntPtr)Theme.BackgroundRGB_);
                     // STRINGEOL
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_STRINGEOL, (IntPtr)Theme.StringEOLRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)Scintilla.SCE_CPP_STRINGEOL, (IntPtr)Theme.StringEOLRGB_);
                     // STRINGEOL BACKGROUND
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_STRINGEOL, (IntPtr)Theme.BackgroundRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)Scintilla.SCE_CPP_STRINGEOL, (IntPtr)Theme.BackgroundRGB_);
                     // UUID
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_UUID, (IntPtr)Theme.UuidRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)Scintilla.SCE_CPP_UUID, (IntPtr)Theme.UuidRGB_);
                     // UUID BACKGROUND
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_UUID, (IntPtr)Theme.BackgroundRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)Scintilla.SCE_CPP_UUID, (IntPtr)Theme.BackgroundRGB_);
                     // VERBATIM
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_VERBATIM, (IntPtr)Theme.VerbatimRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2051, (IntPtr)Scintilla.SCE_CPP_VERBATIM, (IntPtr)Theme.VerbatimRGB_);
                     // VERBATIM BACKGROUND
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_VERBATIM, (IntPtr)Theme.BackgroundRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)Scintilla.SCE_CPP_VERBATIM, (IntPtr)Theme.BackgroundRGB_);
 
                     // CARET
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)(FenviRiaSCI_.SCI_SETCARETLINEBACK), (IntPtr)Theme.CaretBackRGB_, (IntPtr)0x0);
+                    SendMessage(TCM_.GetScinHandleAt(i), Scintilla.SCI_SETCARETLINEBACK, (IntPtr)Theme.CaretBackRGB_, (IntPtr)0x0);
                     // CARET ALPHA
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)(FenviRiaSCI_.SCI_SETCARETLINEBACKALPHA), (IntPtr)Theme.CaretA_, (IntPtr)0x0);
+                    SendMessage(TCM_.GetScinHandleAt(i), Scintilla.SCI_SETCARETLINEBACKALPHA, (IntPtr)Theme.CaretA_, (IntPtr)0x0);
                     // CARET FORE
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)(FenviRiaSCI_.SCI_SETCARETFORE), (IntPtr)Theme.CaretForeRGB_, (IntPtr)0x0);
+                    SendMessage(TCM_.GetScinHandleAt(i), Scintilla.SCI_SETCARETFORE, (IntPtr)Theme.CaretForeRGB_, (IntPtr)0x0);
 
                     // MAIN SELECTION FORE
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)(FenviRiaSCI_.SCI_SETSELFORE), (IntPtr)0, (IntPtr)Theme.DefaultTextRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), Scintilla.SCI_SETSELFORE, (IntPtr)0, (IntPtr)Theme.DefaultTextRGB_);
                     // MAIN SELECTION BACK
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)(FenviRiaSCI_.SCI_SETSELBACK), (IntPtr)1, (IntPtr)Theme.MainSelectionBackRGB_);
+                    SendMessage(TCM_.GetScinHandleAt(i), Scintilla.SCI_SETSELBACK, (IntPtr)1, (IntPtr)Theme.MainSelectionBackRGB_);
                     // ALPHA
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)(FenviRiaSCI_.SCI_SETSELALPHA), (IntPtr)Theme.MainSelectionA_, (IntPtr)0x0);
+                    SendMessage(TCM_.GetScinHandleAt(i), Scintilla.SCI_SETSELALPHA, (IntPtr)Theme.MainSelectionA_, (IntPtr)0x0);
                     // ADD SELECTION BACK
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)(FenviRiaSCI_.SCI_SETADDITIONALSELBACK), (IntPtr)Theme.AddSelectionBackRGB_, (IntPtr)0x0);
+                    SendMessage(TCM_.GetScinHandleAt(i), Scintilla.SCI_SETADDITIONALSELBACK, (IntPtr)Theme.AddSelectionBackRGB_, (IntPtr)0x0);
                     // ADD SELECTION ALPHA
-                    SendMessage(TCM_.GetScinHandleAt(i), (uint)(FenviRiaSCI_.SCI_SETADDITIONALSELALPHA), (IntPtr)Theme.AddSelectionA_, (IntPtr)0x0);
+                    SendMessage(TCM_.GetScinHandleAt(i), Scintilla.SCI_SETADDITIONALSELALPHA, (IntPtr)Theme.AddSelectionA_, (IntPtr)0x0);
 
                     // BRACE BACK
                     SendMessage(TCM_.GetScinHandleAt(i), (uint)2052, (IntPtr)34, (IntPtr)Theme.BracesBackRGB_);
@@ -255,101 +255,101 @@ namespace TelnoNia
                 SendMessage(ScinHandle, (uint)2052, (IntPtr)16, (IntPtr)Theme.BackgroundRGB_);
 
                 // DEFAULT
-                SendMessage(ScinHandle, (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_DEFAULT, (IntPtr)Theme.DefaultTextRGB_);
+                SendMessage(ScinHandle, (uint)2051, (IntPtr)Scintilla.SCE_CPP_DEFAULT, (IntPtr)Theme.DefaultTextRGB_);
                 // DEFAULT BACKGROUND
-                SendMessage(ScinHandle, (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_DEFAULT, (IntPtr)Theme.BackgroundRGB_);
+                SendMessage(ScinHandle, (uint)2052, (IntPtr)Scintilla.SCE_CPP_DEFAULT, (IntPtr)Theme.BackgroundRGB_);
                 // IDENTIFIER
-                SendMessage(ScinHandle, (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_IDENTIFIER, (IntPtr)Theme.DefaultTextRGB_);
+                SendMessage(ScinHandle, (uint)2051, (IntPtr)Scintilla.SCE_CPP_IDENTIFIER, (IntPtr)Theme.DefaultTextRGB_);
                 // IDENTIFIER BACKGROUND
-                SendMessage(ScinHandle, (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_IDENTIFIER, (IntPtr)Theme.BackgroundRGB_);
+                SendMessage(ScinHandle, (uint)2052, (IntPtr)Scintilla.SCE_CPP_IDENTIFIER, (IntPtr)Theme.BackgroundRGB_);
 
                 // PREPROCESSOR
-                SendMessage(ScinHandle, (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_PREPROCESSOR, (IntPtr)Theme.PreprocessorRGB_);
+                SendMessage(ScinHandle, (uint)2051, (IntPtr)Scintilla.SCE_CPP_PREPROCESSOR, (IntPtr)Theme.PreprocessorRGB_);
                 // PREPROCESSOR BACKGROUND
-                SendMessage(ScinHandle, (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_PREPROCESSOR, (IntPtr)Theme.BackgroundRGB_);
+                SendMessage(ScinHandle, (uint)2052, (IntPtr)Scintilla.SCE_CPP_PREPROCESSOR, (IntPtr)Theme.BackgroundRGB_);
 
                 // COMMENT 
-                SendMessage(ScinHandle, (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_COMMENT, (IntPtr)Theme.CommentRGB_);
+                SendMessage(ScinHandle, (uint)2051, (IntPtr)Scintilla.SCE_CPP_COMMENT, (IntPtr)Theme.CommentRGB_);
                 // COMMENT BACKGROUND
-                SendMessage(ScinHandle, (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_COMMENT, (IntPtr)Theme.BackgroundRGB_);
+                SendMessage(ScinHandle, (uint)2052, (IntPtr)Scintilla.SCE_CPP_COMMENT, (IntPtr)Theme.BackgroundRGB_);
                 // COMMENTLINE
-                SendMessage(ScinHandle, (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_COMMENTLINE, (IntPtr)Theme.CommentLineRGB_);
+                SendMessage(ScinHandle, (uint)2051, (IntPtr)Scintilla.SCE_CPP_COMMENTLINE, (IntPtr)Theme.CommentLineRGB_);
                 // COMMENTLINE BACKGROUND
-                SendMessage(ScinHandle, (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_COMMENTLINE, (IntPtr)Theme.BackgroundRGB_);
+                SendMessage(ScinHandle, (uint)2052, (IntPtr)Scintilla.SCE_CPP_COMMENTLINE, (IntPtr)Theme.BackgroundRGB_);
                 // COMMENTDOC  
-                SendMessage(ScinHandle, (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_COMMENTDOC, (IntPtr)Theme.CommentDocRGB_);
+                SendMessage(ScinHandle, (uint)2051, (IntPtr)Scintilla.SCE_CPP_COMMENTDOC, (IntPtr)Theme.CommentDocRGB_);
                 // COMMENTDOC BACKGROUND
-                SendMessage(ScinHandle, (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_COMMENTDOC, (IntPtr)Theme.BackgroundRGB_);
+                SendMessage(ScinHandle, (uint)2052, (IntPtr)Scintilla.SCE_CPP_COMMENTDOC, (IntPtr)Theme.BackgroundRGB_);
                 // COMMENTDOCKEYWORD  
-                SendMessage(ScinHandle, (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_COMMENTDOCKEYWORD, (IntPtr)Theme.CommentDocKeywordRGB_);
+                SendMessage(ScinHandle, (uint)2051, (IntPtr)Scintilla.SCE_CPP_COMMENTDOCKEYWORD, (IntPtr)Theme.CommentDocKeywordRGB_);
                 // COMMENTDOCKEYWORD BACKGROUND
-                SendMessage(ScinHandle, (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_COMMENTDOCKEYWORD, (IntPtr)Theme.BackgroundRGB_);
+                SendMessage(ScinHandle, (uint)2052, (IntPtr)Scintilla.SCE_CPP_COMMENTDOCKEYWORD, (IntPtr)Theme.BackgroundRGB_);
                 // COMMENTLINEDOC 
-                SendMessage(ScinHandle, (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_COMMENTLINEDOC, (IntPtr)Theme.CommentLineDocRGB_);
+                SendMessage(ScinHandle, (uint)2051, (IntPtr)Scintilla.SCE_CPP_COMMENTLINEDOC, (IntPtr)Theme.CommentLineDocRGB_);
                 // COMMENTLINEDOC BACKGROUND
-                SendMessage(ScinHandle, (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_COMMENTLINEDOC, (IntPtr)Theme.BackgroundRGB_);
+                SendMessage(ScinHandle, (uint)2052, (IntPtr)Scintilla.SCE_CPP_COMMENTLINEDOC, (IntPtr)Theme.BackgroundRGB_);
                 // COMMENTDOCKEYWORDERROR
-                SendMessage(ScinHandle, (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_COMMENTDOCKEYWORDERROR, (IntPtr)Theme.COMMENTDOCKEYWORDERRORRGB_);
+                SendMessage(ScinHandle, (uint)2051, (IntPtr)Scintilla.SCE_CPP_COMMENTDOCKEYWORDERROR, (IntPtr)Theme.COMMENTDOCKEYWORDERRORRGB_);
                 // COMMENTDOCKEYWORDERROR BACKGROUND
-                SendMessage(ScinHandle, (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_COMMENTDOCKEYWORDERROR, (IntPtr)Theme.BackgroundRGB_);
+                SendMessage(ScinHandle, (uint)2052, (IntPtr)Scintilla.SCE_CPP_COMMENTDOCKEYWORDERROR, (IntPtr)Theme.BackgroundRGB_);
 
                 // STRING
-                SendMessage(ScinHandle, (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_STRING, (IntPtr)Theme.StringRGB_);
+                SendMessage(ScinHandle, (uint)2051, (IntPtr)Scintilla.SCE_CPP_STRING, (IntPtr)Theme.StringRGB_);
                 // STRING BACKGROUND
-                SendMessage(ScinHandle, (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_STRING, (IntPtr)Theme.BackgroundRGB_);
+                SendMessage(ScinHandle, (uint)2052, (IntPtr)Scintilla.SCE_CPP_STRING, (IntPtr)Theme.BackgroundRGB_);
                 // CHARACTER
-                SendMessage(ScinHandle, (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_CHARACTER, (IntPtr)Theme.CharacterRGB_);
+                SendMessage(ScinHandle, (uint)2051, (IntPtr)Scintilla.SCE_CPP_CHARACTER, (IntPtr)Theme.CharacterRGB_);
                 // CHARACTER BACKGROUND
-                SendMessage(ScinHandle, (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_CHARACTER, (IntPtr)Theme.BackgroundRGB_);
+                SendMessage(ScinHandle, (uint)2052, (IntPtr)Scintilla.SCE_CPP_CHARACTER, (IntPtr)Theme.BackgroundRGB_);
 
                 // OPERATOR
-                SendMessage(ScinHandle, (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_OPERATOR, (IntPtr)Theme.OperatorRGB_);
+                SendMessage(ScinHandle, (uint)2051, (IntPtr)Scintilla.SCE_CPP_OPERATOR, (IntPtr)Theme.OperatorRGB_);
                 // OPERATOR BACKGROUND
-                SendMessage(ScinHandle, (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_OPERATOR, (IntPtr)Theme.BackgroundRGB_);
+                SendMessage(ScinHandle, (uint)2052, (IntPtr)Scintilla.SCE_CPP_OPERATOR, (IntPtr)Theme.BackgroundRGB_);
                 // NUMBER
-                SendMessage(ScinHandle, (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_NUMBER, (IntPtr)Theme.NumberRGB_);
+                SendMessage(ScinHandle, (uint)2051, (IntPtr)Scintilla.SCE_CPP_NUMBER, (IntPtr)Theme.NumberRGB_);
                 // NUMBER BACKGROUND
-                SendMessage(ScinHandle, (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_NUMBER, (IntPtr)Theme.BackgroundRGB_);
+                SendMessage(ScinHandle, (uint)2052, (IntPtr)Scintilla.SCE_CPP_NUMBER, (IntPtr)Theme.BackgroundRGB_);
 
                 // GLOBALCLASS
-                SendMessage(ScinHandle, (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_GLOBALCLASS, (IntPtr)Theme.GlobalClassRGB_);
+                SendMessage(ScinHandle, (uint)2051, (IntPtr)Scintilla.SCE_CPP_GLOBALCLASS, (IntPtr)Theme.GlobalClassRGB_);
                 // GLOBALCLASS BACKGROUND
-                SendMessage(ScinHandle, (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_GLOBALCLASS, (IntPtr)Theme.BackgroundRGB_);
+                SendMessage(ScinHandle, (uint)2052, (IntPtr)Scintilla.SCE_CPP_GLOBALCLASS, (IntPtr)Theme.BackgroundRGB_);
 
                 // REGEX
-                SendMessage(ScinHandle, (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_REGEX, (IntPtr)Theme.RegexRGB_);
+                SendMessage(ScinHandle, (uint)2051, (IntPtr)Scintilla.SCE_CPP_REGEX, (IntPtr)Theme.RegexRGB_);
                 // REGEX BACKGROUND
-                SendMessage(ScinHandle, (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_REGEX, (IntPtr)Theme.BackgroundRGB_);
+                SendMessage(ScinHandle, (uint)2052, (IntPtr)Scintilla.SCE_CPP_REGEX, (IntPtr)Theme.BackgroundRGB_);
                 // STRINGEOL
-                SendMessage(ScinHandle, (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_STRINGEOL, (IntPtr)Theme.StringEOLRGB_);
+                SendMessage(ScinHandle, (uint)2051, (IntPtr)Scintilla.SCE_CPP_STRINGEOL, (IntPtr)Theme.StringEOLRGB_);
                 // STRINGEOL BACKGROUND
-                SendMessage(ScinHandle, (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_STRINGEOL, (IntPtr)Theme.BackgroundRGB_);
+                SendMessage(ScinHandle, (uint)2052, (IntPtr)Scintilla.SCE_CPP_STRINGEOL, (IntPtr)Theme.BackgroundRGB_);
                 // UUID
-                SendMessage(ScinHandle, (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_UUID, (IntPtr)Theme.UuidRGB_);
+                SendMessage(ScinHandle, (uint)2051, (IntPtr)Scintilla.SCE_CPP_UUID, (IntPtr)Theme.UuidRGB_);
                 // UUID BACKGROUND
-                SendMessage(ScinHandle, (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_UUID, (IntPtr)Theme.BackgroundRGB_);
+                SendMessage(ScinHandle, (uint)2052, (IntPtr)Scintilla.SCE_CPP_UUID, (IntPtr)Theme.BackgroundRGB_);
                 // VERBATIM
-                SendMessage(ScinHandle, (uint)2051, (IntPtr)FenviRiaSCI_.SCE_CPP_VERBATIM, (IntPtr)Theme.VerbatimRGB_);
+                SendMessage(ScinHandle, (uint)2051, (IntPtr)Scintilla.SCE_CPP_VERBATIM, (IntPtr)Theme.VerbatimRGB_);
                 // VERBATIM BACKGROUND
-                SendMessage(ScinHandle, (uint)2052, (IntPtr)FenviRiaSCI_.SCE_CPP_VERBATIM, (IntPtr)Theme.BackgroundRGB_);
+                SendMessage(ScinHandle, (uint)2052, (IntPtr)Scintilla.SCE_CPP_VERBATIM, (IntPtr)Theme.BackgroundRGB_);
 
                 // CARET
-                SendMessage(ScinHandle, (uint)(FenviRiaSCI_.SCI_SETCARETLINEBACK), (IntPtr)Theme.CaretBackRGB_, (IntPtr)0x0);
+                SendMessage(ScinHandle, Scintilla.SCI_SETCARETLINEBACK, (IntPtr)Theme.CaretBackRGB_, (IntPtr)0x0);
                 // CARET ALPHA
-                SendMessage(ScinHandle, (uint)(FenviRiaSCI_.SCI_SETCARETLINEBACKALPHA), (IntPtr)Theme.CaretA_, (IntPtr)0x0);
+                SendMessage(ScinHandle, Scintilla.SCI_SETCARETLINEBACKALPHA, (IntPtr)Theme.CaretA_, (IntPtr)0x0);
                 // CARET FORE
-                SendMessage(ScinHandle, (uint)(FenviRiaSCI_.SCI_SETCARETFORE), (IntPtr)Theme.CaretForeRGB_, (IntPtr)0x0);
+                SendMessage(ScinHandle, Scintilla.SCI_SETCARETFORE, (IntPtr)Theme.CaretForeRGB_, (IntPtr)0x0);
 
                 // MAIN SELECTION FORE
-                SendMessage(ScinHandle, (uint)(FenviRiaSCI_.SCI_SETSELFORE), (IntPtr)0, (IntPtr)Theme.DefaultTextRGB_);
+                SendMessage(ScinHandle, Scintilla.SCI_SETSELFORE, (IntPtr)0, (IntPtr)Theme.DefaultTextRGB_);
                 // MAIN SELECTION BACK
-                SendMessage(ScinHandle, (uint)(FenviRiaSCI_.SCI_SETSELBACK), (IntPtr)1, (IntPtr)Theme.MainSelectionBackRGB_);
+                SendMessage(ScinHandle, Scintilla.SCI_SETSELBACK, (IntPtr)1, (IntPtr)Theme.MainSelectionBackRGB_);
                 // ALPHA
-                SendMessage(ScinHandle, (uint)(FenviRiaSCI_.SCI_SETSELALPHA), (IntPtr)Theme.MainSelectionA_, (IntPtr)0x0);
+                SendMessage(ScinHandle, Scintilla.SCI_SETSELALPHA, (IntPtr)Theme.MainSelectionA_, (IntPtr)0x0);
                 // ADD SELECTION BACK
-                SendMessage(ScinHandle, (uint)(FenviRiaSCI_.SCI_SETADDITIONALSELBACK), (IntPtr)Theme.AddSelectionBackRGB_, (IntPtr)0x0);
+                SendMessage(ScinHandle, Scintilla.SCI_SETADDITIONALSELBACK, (IntPtr)Theme.AddSelectionBackRGB_, (IntPtr)0x0);
                 // ADD SELECTION ALPHA
-                SendMessage(ScinHandle, (uint)(FenviRiaSCI_.SCI_SETADDITIONALSELALPHA), (IntPtr)Theme.AddSelectionA_, (IntPtr)0x0);
+                SendMessage(ScinHandle, Scintilla.SCI_SETADDITIONALSELALPHA, (IntPtr)Theme.AddSelectionA_, (IntPtr)0x0);
 
                 // BRACE BACK
                 SendMessage(ScinHandle, (uint)2052, (IntPtr)34, (IntPtr)Theme.BracesBackRGB_);
@@ -400,14 +400,14 @@ namespace TelnoNia
                     // foreground on the marker background.
                     case (0):
                         {
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2041), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDER, (IntPtr)Theme.MarkerFoldFore_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDER, (IntPtr)Theme.MarkerFoldBack_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2041), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.MarkerFoldFore_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.MarkerFoldBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2041), (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)Theme.MarkerFoldFore_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)Theme.MarkerFoldBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2041), (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.MarkerFoldFore_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.MarkerFoldBack_);
                             // Sub and tail markers get only a background colour, because Scintilla
                             // draws its line-shaped fold symbols in a marker's background colour.
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDERSUB, (IntPtr)Theme.MarkerFoldBack_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDERTAIL, (IntPtr)Theme.MarkerFoldBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)Scintilla.SC_MARKNUM_FOLDERSUB, (IntPtr)Theme.MarkerFoldBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)Scintilla.SC_MARKNUM_FOLDERTAIL, (IntPtr)Theme.MarkerFoldBack_);
                             break;
                         }
                     // Styles 1 to 4 send identical messages. The foreground of the folder and
@@ -415,53 +415,53 @@ namespace TelnoNia
                     // symbol blends into the margin and only the marker background stands out.
                     case (1):
                         {
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2041), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDER, (IntPtr)Theme.FoldMarginBack_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDER, (IntPtr)Theme.MarkerFoldBack_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2041), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.FoldMarginBack_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.MarkerFoldBack_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDERSUB, (IntPtr)Theme.MarkerFoldBack_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDERTAIL, (IntPtr)Theme.MarkerFoldBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2041), (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)Theme.FoldMarginBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)Theme.MarkerFoldBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2041), (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.FoldMarginBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.MarkerFoldBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)Scintilla.SC_MARKNUM_FOLDERSUB, (IntPtr)Theme.MarkerFoldBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)Scintilla.SC_MARKNUM_FOLDERTAIL, (IntPtr)Theme.MarkerFoldBack_);
                             break;
                         }
                     case (2):
                         {
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2041), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDER, (IntPtr)Theme.FoldMarginBack_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDER, (IntPtr)Theme.MarkerFoldBack_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2041), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.FoldMarginBack_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.MarkerFoldBack_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDERSUB, (IntPtr)Theme.MarkerFoldBack_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDERTAIL, (IntPtr)Theme.MarkerFoldBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2041), (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)Theme.FoldMarginBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)Theme.MarkerFoldBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2041), (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.FoldMarginBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.MarkerFoldBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)Scintilla.SC_MARKNUM_FOLDERSUB, (IntPtr)Theme.MarkerFoldBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)Scintilla.SC_MARKNUM_FOLDERTAIL, (IntPtr)Theme.MarkerFoldBack_);
                             break;
                         }
                     case (3):
                         {
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2041), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDER, (IntPtr)Theme.FoldMarginBack_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDER, (IntPtr)Theme.MarkerFoldBack_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2041), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.FoldMarginBack_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.MarkerFoldBack_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDERSUB, (IntPtr)Theme.MarkerFoldBack_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDERTAIL, (IntPtr)Theme.MarkerFoldBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2041), (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)Theme.FoldMarginBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)Theme.MarkerFoldBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2041), (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.FoldMarginBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.MarkerFoldBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)Scintilla.SC_MARKNUM_FOLDERSUB, (IntPtr)Theme.MarkerFoldBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)Scintilla.SC_MARKNUM_FOLDERTAIL, (IntPtr)Theme.MarkerFoldBack_);
                             break;
                         }
                     case (4):
                         {
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2041), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDER, (IntPtr)Theme.FoldMarginBack_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDER, (IntPtr)Theme.MarkerFoldBack_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2041), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.FoldMarginBack_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.MarkerFoldBack_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDERSUB, (IntPtr)Theme.MarkerFoldBack_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDERTAIL, (IntPtr)Theme.MarkerFoldBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2041), (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)Theme.FoldMarginBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)Theme.MarkerFoldBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2041), (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.FoldMarginBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.MarkerFoldBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)Scintilla.SC_MARKNUM_FOLDERSUB, (IntPtr)Theme.MarkerFoldBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)Scintilla.SC_MARKNUM_FOLDERTAIL, (IntPtr)Theme.MarkerFoldBack_);
                             break;
                         }
                     // Style 5 colours the markers the same way as style 0.
                     case (5):
                         {
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2041), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDER, (IntPtr)Theme.MarkerFoldFore_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDER, (IntPtr)Theme.MarkerFoldBack_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2041), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.MarkerFoldFore_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.MarkerFoldBack_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDERSUB, (IntPtr)Theme.MarkerFoldBack_);
-                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)FenviRiaSCI_.SC_MARKNUM_FOLDERTAIL, (IntPtr)Theme.MarkerFoldBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2041), (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)Theme.MarkerFoldFore_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)Scintilla.SC_MARKNUM_FOLDER, (IntPtr)Theme.MarkerFoldBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2041), (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.MarkerFoldFore_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)Scintilla.SC_MARKNUM_FOLDEROPEN, (IntPtr)Theme.MarkerFoldBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)Scintilla.SC_MARKNUM_FOLDERSUB, (IntPtr)Theme.MarkerFoldBack_);
+                            SendMessage(TCM_.GetScinHandleAt(i), (uint)(2042), (IntPtr)Scintilla.SC_MARKNUM_FOLDERTAIL, (IntPtr)Theme.MarkerFoldBack_);
                             break;
                         }
                 }

@@ -127,7 +127,6 @@ namespace TelnoNia {
     public class ScintillaMsg : Scintilla { }
     public class Sci : Scintilla { }
     public class SCI_ : Scintilla { }
-    public class FenviRiaSCI_ : Scintilla { }
 }
 
 namespace Npp {
