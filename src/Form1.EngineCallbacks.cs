@@ -804,7 +804,7 @@ namespace TelnoNia {
 			try {
 				// When the search form is hidden, focus is sent back to the selected editor.
 				if (!frmSearch_.Visible) {
-					FormSendMessage(TCM_.GetSelectedScinHandle(), (uint)Sci.SCI_SETFOCUS, (IntPtr)1, (IntPtr)0);
+					FormSendMessage(TCM_.GetSelectedScinHandle(), Sci.SCI_SETFOCUS, (IntPtr)1, (IntPtr)0);
 				}
 			}
 			catch (Exception ex) {

@@ -334,7 +334,7 @@ namespace TelnoNia
                 Application.UseWaitCursor = true;
                 // In Scintilla, cursor value 4 selects the wait cursor. ExitWaitState passes -1 to
                 // restore the normal one.
-                FormSendMessage(TCM_.GetSelectedScinHandle(), (uint)ScintillaMsg.SCI_SETCURSOR, (IntPtr)4, (IntPtr)0);
+                FormSendMessage(TCM_.GetSelectedScinHandle(), ScintillaMsg.SCI_SETCURSOR, (IntPtr)4, (IntPtr)0);
                 runToolStripButton.Enabled = false;
             }
             catch (Exception e)
@@ -349,7 +349,7 @@ namespace TelnoNia
             try
             {
                 Application.UseWaitCursor = false;
-                FormSendMessage(TCM_.GetSelectedScinHandle(), (uint)ScintillaMsg.SCI_SETCURSOR, (IntPtr)(-1), (IntPtr)0);
+                FormSendMessage(TCM_.GetSelectedScinHandle(), ScintillaMsg.SCI_SETCURSOR, (IntPtr)(-1), (IntPtr)0);
                 runToolStripButton.Enabled = true;
             }
             catch (Exception e)
@@ -435,7 +435,7 @@ namespace TelnoNia
             try
             {
                 Application.UseWaitCursor = false;
-                FormSendMessage(TCM_.GetSelectedScinHandle(), (uint)ScintillaMsg.SCI_SETCURSOR, (IntPtr)(-1), (IntPtr)0);
+                FormSendMessage(TCM_.GetSelectedScinHandle(), ScintillaMsg.SCI_SETCURSOR, (IntPtr)(-1), (IntPtr)0);
                 runToolStripButton.Enabled = true;
             }
             catch (Exception e)
@@ -570,7 +570,7 @@ namespace TelnoNia
                 // are reset.
                 IsRunning_ = false;
                 runToolStripButton.Enabled = true;
-                SendMessage(TCM_.GetSelectedScinHandle(), (uint)ScintillaMsg.SCI_MARKERDELETEALL, (IntPtr)(-1), (IntPtr)(-1));
+                SendMessage(TCM_.GetSelectedScinHandle(), ScintillaMsg.SCI_MARKERDELETEALL, (IntPtr)(-1), (IntPtr)(-1));
                 StopPipeIo();
                 StopPipePrompt();
                 AddAllBreakpoints();
@@ -891,7 +891,7 @@ namespace TelnoNia
                     BuildStatus_ = BuildStatus.BUILD_SUCCEEDED;
                     frmConsole.Text = "Build: Succeeded";
                     Cursor.Current = Cursors.WaitCursor;
-                    FormSendMessage(TCM_.GetSelectedScinHandle(), (uint)ScintillaMsg.SCI_MARKERDELETEALL, (IntPtr)(-1), (IntPtr)(-1));
+                    FormSendMessage(TCM_.GetSelectedScinHandle(), ScintillaMsg.SCI_MARKERDELETEALL, (IntPtr)(-1), (IntPtr)(-1));
                     AddAllBreakpoints();
                     InitializeCodeWorks();
                     InitializeAllObjForms();

@@ -651,8 +651,8 @@ namespace TelnoNia
                     int num = Convert.ToInt32(temp);
                     // The line is made visible first (unfolding it if needed), then the caret is
                     // moved. Scintilla lines are 0-based, so line 1 is sent as 0.
-                    Parent_.FormSendMessage(Parent_.TCM_.GetSelectedScinHandle(), (uint)Scintilla.SCI_ENSUREVISIBLEENFORCEPOLICY, (IntPtr)(num - 1), IntPtr.Zero);
-                    Parent_.FormSendMessage(Parent_.TCM_.GetSelectedScinHandle(), (uint)Scintilla.SCI_GOTOLINE, (IntPtr)(num - 1), IntPtr.Zero);
+                    Parent_.FormSendMessage(Parent_.TCM_.GetSelectedScinHandle(), Scintilla.SCI_ENSUREVISIBLEENFORCEPOLICY, (IntPtr)(num - 1), IntPtr.Zero);
+                    Parent_.FormSendMessage(Parent_.TCM_.GetSelectedScinHandle(), Scintilla.SCI_GOTOLINE, (IntPtr)(num - 1), IntPtr.Zero);
                     Close();
                 }
                 catch
@@ -1249,34 +1249,34 @@ namespace TelnoNia
                     findrange = Parent_.GetDocStartStopPos();
                     Parent_.FormSendMessage(
                             Parent_.TCM_.GetSelectedScinHandle(),
-                            (uint)Scintilla.SCI_SETTARGETSTART, (IntPtr)nextPos_, IntPtr.Zero);
+                            Scintilla.SCI_SETTARGETSTART, (IntPtr)nextPos_, IntPtr.Zero);
                     Parent_.FormSendMessage(
                         Parent_.TCM_.GetSelectedScinHandle(),
-                        (uint)Scintilla.SCI_SETTARGETEND, (IntPtr)findrange.cpMax, IntPtr.Zero);
+                        Scintilla.SCI_SETTARGETEND, (IntPtr)findrange.cpMax, IntPtr.Zero);
                     
                     // The flags must be set before SCI_SEARCHINTARGET, because the search reads
                     // them at that moment.
                     Parent_.FormSendMessage(
                         Parent_.TCM_.GetSelectedScinHandle(),
-                        (uint)Scintilla.SCI_SETSEARCHFLAGS, (IntPtr)searchFlag_, IntPtr.Zero);
+                        Scintilla.SCI_SETSEARCHFLAGS, (IntPtr)searchFlag_, IntPtr.Zero);
                     // The pattern is passed as ANSI bytes, and len is its character count. Text
                     // with characters outside the ANSI code page can therefore differ in byte
                     // length from len.
                     lastPos_ = (Int32)Parent_.FormSendMessage(
                         Parent_.TCM_.GetSelectedScinHandle(),
-                        (uint)Scintilla.SCI_SEARCHINTARGET, (IntPtr)len, Marshal.StringToHGlobalAnsi(toFind));
+                        Scintilla.SCI_SEARCHINTARGET, (IntPtr)len, Marshal.StringToHGlobalAnsi(toFind));
 
                     if (lastPos_ > -1)
                     {
                         Parent_.FormSendMessage(
                             Parent_.TCM_.GetSelectedScinHandle(),
-                            (uint)Scintilla.SCI_SETSELECTIONSTART, (IntPtr)lastPos_, IntPtr.Zero);
+                            Scintilla.SCI_SETSELECTIONSTART, (IntPtr)lastPos_, IntPtr.Zero);
                         Parent_.FormSendMessage(
                             Parent_.TCM_.GetSelectedScinHandle(),
-                            (uint)Scintilla.SCI_SETSELECTIONEND, (IntPtr)(lastPos_ + len), IntPtr.Zero);
+                            Scintilla.SCI_SETSELECTIONEND, (IntPtr)(lastPos_ + len), IntPtr.Zero);
                         Parent_.FormSendMessage(
                             Parent_.TCM_.GetSelectedScinHandle(),
-                            (uint)Scintilla.SCI_SCROLLCARET, IntPtr.Zero, IntPtr.Zero);
+                            Scintilla.SCI_SCROLLCARET, IntPtr.Zero, IntPtr.Zero);
 
                         // Example: a match at 40 makes the next downward search begin at 41, so
                         // "aaa" searched for "aa" finds 0 and then 1.
@@ -1311,31 +1311,31 @@ namespace TelnoNia
                     }
                     Parent_.FormSendMessage(
                     Parent_.TCM_.GetSelectedScinHandle(),
-                    (uint)Scintilla.SCI_SETTARGETSTART, (IntPtr)nextPos_, IntPtr.Zero);
+                    Scintilla.SCI_SETTARGETSTART, (IntPtr)nextPos_, IntPtr.Zero);
                     // A target end lower than the target start makes Scintilla search backwards
                     // from nextPos_ toward position 0.
                     Parent_.FormSendMessage(
                        Parent_.TCM_.GetSelectedScinHandle(),
-                       (uint)Scintilla.SCI_SETTARGETEND, (IntPtr)0, IntPtr.Zero);
+                       Scintilla.SCI_SETTARGETEND, (IntPtr)0, IntPtr.Zero);
                     
                     Parent_.FormSendMessage(
                         Parent_.TCM_.GetSelectedScinHandle(),
-                        (uint)Scintilla.SCI_SETSEARCHFLAGS, (IntPtr)searchFlag_, IntPtr.Zero);
+                        Scintilla.SCI_SETSEARCHFLAGS, (IntPtr)searchFlag_, IntPtr.Zero);
                     lastPos_ = (Int32)Parent_.FormSendMessage(
                         Parent_.TCM_.GetSelectedScinHandle(),
-                        (uint)Scintilla.SCI_SEARCHINTARGET, (IntPtr)len, Marshal.StringToHGlobalAnsi(toFind));
+                        Scintilla.SCI_SEARCHINTARGET, (IntPtr)len, Marshal.StringToHGlobalAnsi(toFind));
 
                     if (lastPos_ > -1)
                     {
                         Parent_.FormSendMessage(
                             Parent_.TCM_.GetSelectedScinHandle(),
-                            (uint)Scintilla.SCI_SETSELECTIONSTART, (IntPtr)lastPos_, IntPtr.Zero);
+                            Scintilla.SCI_SETSELECTIONSTART, (IntPtr)lastPos_, IntPtr.Zero);
                         Parent_.FormSendMessage(
                             Parent_.TCM_.GetSelectedScinHandle(),
-                            (uint)Scintilla.SCI_SETSELECTIONEND, (IntPtr)(lastPos_ + len), IntPtr.Zero);
+                            Scintilla.SCI_SETSELECTIONEND, (IntPtr)(lastPos_ + len), IntPtr.Zero);
                         Parent_.FormSendMessage(
                             Parent_.TCM_.GetSelectedScinHandle(),
-                            (uint)Scintilla.SCI_SCROLLCARET, IntPtr.Zero, IntPtr.Zero);
+                            Scintilla.SCI_SCROLLCARET, IntPtr.Zero, IntPtr.Zero);
                         // Stepping one before the match start lets the next upward search find a
                         // match that begins earlier. Example: a match at 40 gives 39.
                         nextPos_ = lastPos_ - 1;
@@ -1416,22 +1416,22 @@ namespace TelnoNia
                     // position, so Replace works without a prior Find Next.
                     lastPos_ = Parent_.FormSendMessage(
                         Parent_.TCM_.GetSelectedScinHandle(), 
-                        (uint)Scintilla.SCI_GETSELECTIONSTART,
+                        Scintilla.SCI_GETSELECTIONSTART,
                         (IntPtr)lastPos_, IntPtr.Zero);
                 }
                 Parent_.FormSendMessage(
                         Parent_.TCM_.GetSelectedScinHandle(),
-                        (uint)Scintilla.SCI_SETTARGETSTART,
+                        Scintilla.SCI_SETTARGETSTART,
                         (IntPtr)lastPos_, IntPtr.Zero);
                 // The target spans the Find text's length, not the selected text's. Both are equal
                 // here because the selection matched.
                 Parent_.FormSendMessage(
                     Parent_.TCM_.GetSelectedScinHandle(),
-                    (uint)Scintilla.SCI_SETTARGETEND,
+                    Scintilla.SCI_SETTARGETEND,
                     (IntPtr)(lastPos_ + lFind), IntPtr.Zero);
                 Parent_.FormSendMessage(
                     Parent_.TCM_.GetSelectedScinHandle(),
-                    (uint)Scintilla.SCI_REPLACETARGET,
+                    Scintilla.SCI_REPLACETARGET,
                     (IntPtr)length, Marshal.StringToHGlobalAnsi(replacement));
 
                 // The replacement stays selected, so repeated Replace clicks move on to the next
@@ -1440,13 +1440,13 @@ namespace TelnoNia
                 {
                     Parent_.FormSendMessage(
                         Parent_.TCM_.GetSelectedScinHandle(),
-                        (uint)Scintilla.SCI_GOTOPOS, (IntPtr)lastPos_, IntPtr.Zero);
+                        Scintilla.SCI_GOTOPOS, (IntPtr)lastPos_, IntPtr.Zero);
                     Parent_.FormSendMessage(
                         Parent_.TCM_.GetSelectedScinHandle(),
-                        (uint)Scintilla.SCI_SETSELECTIONSTART, (IntPtr)lastPos_, IntPtr.Zero);
+                        Scintilla.SCI_SETSELECTIONSTART, (IntPtr)lastPos_, IntPtr.Zero);
                     Parent_.FormSendMessage(
                         Parent_.TCM_.GetSelectedScinHandle(),
-                        (uint)Scintilla.SCI_SETSELECTIONEND, (IntPtr)(lastPos_ + length), IntPtr.Zero);
+                        Scintilla.SCI_SETSELECTIONEND, (IntPtr)(lastPos_ + length), IntPtr.Zero);
                 }
             }
             catch (Exception exception)

@@ -264,14 +264,14 @@ namespace TelnoNia {
 							// fixed native pointer for SCI_SETTEXT. The bytes are only valid
 							// inside the fixed block.
 							fixed (Byte* p = Encoding.UTF8.GetBytes(data + "\0")) {
-								Parent_.FormSendMessage(ti.TabPage_.HwndScin_, (uint)NppMsg.SCI_SETTEXT, IntPtr.Zero, (IntPtr)p);
+								Parent_.FormSendMessage(ti.TabPage_.HwndScin_, NppMsg.SCI_SETTEXT, IntPtr.Zero, (IntPtr)p);
 							}
 							// Marking a save point and then clearing undo makes the freshly loaded
 							// text count as unmodified, so undo cannot go back past the load. Undo
 							// collection is then switched on again.
-							Parent_.FormSendMessage(ti.TabPage_.HwndScin_, (uint)NppMsg.SCI_SETSAVEPOINT, IntPtr.Zero, IntPtr.Zero);
-							Parent_.FormSendMessage(ti.TabPage_.HwndScin_, (uint)NppMsg.SCI_EMPTYUNDOBUFFER, IntPtr.Zero, IntPtr.Zero);
-							Parent_.FormSendMessage(ti.TabPage_.HwndScin_, (uint)NppMsg.SCI_SETUNDOCOLLECTION, (IntPtr)1, IntPtr.Zero);
+							Parent_.FormSendMessage(ti.TabPage_.HwndScin_, NppMsg.SCI_SETSAVEPOINT, IntPtr.Zero, IntPtr.Zero);
+							Parent_.FormSendMessage(ti.TabPage_.HwndScin_, NppMsg.SCI_EMPTYUNDOBUFFER, IntPtr.Zero, IntPtr.Zero);
+							Parent_.FormSendMessage(ti.TabPage_.HwndScin_, NppMsg.SCI_SETUNDOCOLLECTION, (IntPtr)1, IntPtr.Zero);
 						}
 					}
 				} catch (Exception) {
