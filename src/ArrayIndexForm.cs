@@ -195,8 +195,7 @@ namespace TelnoNia
              this.Location = new Point(Location.X - Size.Width,Location.Y);
 
              // Kept so the array form can later be moved by the same amount as the popup.
-             Point PtCoorRef = new Point();
-             PtCoorRef = this.Location;
+             Point PtCoorRef = this.Location;
 
              Rectangle testRectScrn = new Rectangle(new Point(PtLocObjViewRelative.X - Size.Width, PtLocObjViewRelative.Y), this.Size);
              WindowBreach wb = (Parent_ == null) ? WindowBreach.NONE : IsBreached(testRectScrn.Size, testRectScrn.Location); 

@@ -140,8 +140,7 @@ namespace TelnoNia
                 return;
             }
 
-            CurrentWord CW = new CurrentWord();
-            CW = TenaciousC_.GetCurrentWord(SendMessage(TenaciousC_.TCM_.GetSelectedScinHandle(), Scintilla.SCI_GETCURRENTPOS, (System.IntPtr)(0), (System.IntPtr)(0)));
+            CurrentWord CW = TenaciousC_.GetCurrentWord(SendMessage(TenaciousC_.TCM_.GetSelectedScinHandle(), Scintilla.SCI_GETCURRENTPOS, (System.IntPtr)(0), (System.IntPtr)(0)));
 
             // A struct member is inserted as is; other kinds also pass the word at the position
             // message 2008 returns.

@@ -389,8 +389,7 @@ namespace TelnoNia
             try
             {
                 long curPos = SendMessage(HwndScin_, 0x7D8, IntPtr.Zero, IntPtr.Zero);
-                CurrentWord cw = new CurrentWord();
-                cw = TenaciousC_.GetCurrentWord(curPos);
+                CurrentWord cw = TenaciousC_.GetCurrentWord(curPos);
                 if ( CallTipForm_ != null && CallTipForm_.Visible)
                 {
                     CallTipForm_ = new CallTipForm(TenaciousC_, CallTipType.AUTOCOMPLETE, this);
@@ -448,8 +447,7 @@ namespace TelnoNia
                 int LineNum = SendMessage(HwndScin_, Scintilla.SCI_LINEFROMPOSITION, (IntPtr)curPos, IntPtr.Zero);
                 long LineStartPos = SendMessage(HwndScin_, Scintilla.SCI_POSITIONFROMLINE, (IntPtr)LineNum, IntPtr.Zero);
 
-                CurrentWord cw = new CurrentWord();
-                cw = TenaciousC_.GetCurrentWord(curPos);
+                CurrentWord cw = TenaciousC_.GetCurrentWord(curPos);
                 
                 CallTipForm_ = new CallTipForm(TenaciousC_, CallTipType.FUNCTION, this);
 
@@ -505,8 +503,7 @@ namespace TelnoNia
                     return;
                 long curPos = SendMessage(HwndScin_, 0x7D8, IntPtr.Zero, IntPtr.Zero);
 
-                CurrentWord cw = new CurrentWord();
-                cw = TenaciousC_.GetCurrentWord(curPos);
+                CurrentWord cw = TenaciousC_.GetCurrentWord(curPos);
 
                 if (CallTipForm_ != null && CallTipForm_.Visible)
                 {
@@ -575,8 +572,7 @@ namespace TelnoNia
                 if (dwellPos == -1)
                     return;
 
-                CurrentWord cw = new CurrentWord();
-                cw = TenaciousC_.GetCurrentWord(dwellPos);
+                CurrentWord cw = TenaciousC_.GetCurrentWord(dwellPos);
 
                 CallTipForm_ = new CallTipForm(TenaciousC_, CallTipType.MOUSEDWELL, this);
                 InitializeCallTipFormParams(CallTipAction.MOUSEDWELL, FormBorderStyle.Sizable);
@@ -1618,8 +1614,7 @@ namespace TelnoNia
                 // The functions found on the line are not used, and the method always returns
                 // false.
                 string strLine = GetLineTextAsString(200, (int)clpp.CurrentLine_);
-                List<string> lst = new List<string>();
-                lst = GetAllLineFunctions(strLine, (int)relativeCurrPos);
+                List<string> lst = GetAllLineFunctions(strLine, (int)relativeCurrPos);
             }
             catch (Exception ex)
             {

@@ -587,8 +587,7 @@ namespace TelnoNia
             {
                 for (int i = 0; i < TabCount; i++)
                 {
-                    Rectangle bufferRect = new Rectangle();
-                    bufferRect = GetTabRect(i);
+                    Rectangle bufferRect = GetTabRect(i);
                     bufferRect.X += TabOffsetX_;
                     if (i == TabCount - 1)
                     {

@@ -313,8 +313,7 @@ namespace TelnoNia
             {
                 for (int i = 0; i < this.TabCount; i++)
                 {
-                    Rectangle rect = new Rectangle();
-                    rect = GetTabRect(i);
+                    Rectangle rect = GetTabRect(i);
                     if (rect.Contains(ptMouse))
                         return i;
                 }
