@@ -388,7 +388,7 @@ namespace TelnoNia
         {
             try
             {
-                long curPos = SendMessage(HwndScin_, 0x7D8, IntPtr.Zero, IntPtr.Zero);
+                long curPos = SendMessage(HwndScin_, Scintilla.SCI_GETCURRENTPOS, IntPtr.Zero, IntPtr.Zero);
                 CurrentWord cw = TenaciousC_.GetCurrentWord(curPos);
                 if ( CallTipForm_ != null && CallTipForm_.Visible)
                 {
@@ -442,7 +442,7 @@ namespace TelnoNia
             {
                 if (!TenaciousC_.ScintillaUseIntelli_)
                     return;
-                long curPos = SendMessage(HwndScin_, 0x7D8, IntPtr.Zero, IntPtr.Zero);
+                long curPos = SendMessage(HwndScin_, Scintilla.SCI_GETCURRENTPOS, IntPtr.Zero, IntPtr.Zero);
 
                 int LineNum = SendMessage(HwndScin_, Scintilla.SCI_LINEFROMPOSITION, (IntPtr)curPos, IntPtr.Zero);
                 long LineStartPos = SendMessage(HwndScin_, Scintilla.SCI_POSITIONFROMLINE, (IntPtr)LineNum, IntPtr.Zero);
@@ -501,7 +501,7 @@ namespace TelnoNia
             {
                 if (!TenaciousC_.ScintillaUseIntelli_)
                     return;
-                long curPos = SendMessage(HwndScin_, 0x7D8, IntPtr.Zero, IntPtr.Zero);
+                long curPos = SendMessage(HwndScin_, Scintilla.SCI_GETCURRENTPOS, IntPtr.Zero, IntPtr.Zero);
 
                 CurrentWord cw = TenaciousC_.GetCurrentWord(curPos);
 
