@@ -889,8 +889,8 @@ namespace TelnoNia
         public List<ObjectRow> DeadPointerSet_ = new List<ObjectRow>();
 
         public Dictionary<ObjectRow, ObjectRow> AdjacencyList_ = new Dictionary<ObjectRow, ObjectRow>();
-        public List<PointerPairs2> PointerPairsList_ = new List<PointerPairs2>();
-        public List<PointerPairs2> ClickedPPList_ = new List<PointerPairs2>();
+        public List<PointerPair> PointerPairsList_ = new List<PointerPair>();
+        public List<PointerPair> ClickedPPList_ = new List<PointerPair>();
 
         //Each clicked address can have various addresses that point to it: we need to track the newest ones
         //such that we really only have to change one row's indirection arrows rather than all of them.
@@ -901,7 +901,7 @@ namespace TelnoNia
 
         //Maps every mouse clicked address with the possible pointers to it. newer pointers are moved
         // to overwrite old pointers when clicked addressess space dont have enough room for addresses
-        public Dictionary<uint, Vector<PointerPairs2>> TargetInfoSet_ = new Dictionary<uint, Vector<PointerPairs2>>();
+        public Dictionary<uint, Vector<PointerPair>> TargetInfoSet_ = new Dictionary<uint, Vector<PointerPair>>();
 
         public List<MemoryView> LinkedListGraph_ = new List<MemoryView>();
 

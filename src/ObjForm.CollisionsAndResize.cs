@@ -1416,7 +1416,7 @@ namespace TelnoNia
         }
 
         //
-        // DeterminePointerPairType2 - Determine if what variety of arrow indicator is
+        // DeterminePointerPairType - Determine if what variety of arrow indicator is
         //      required to indicate what type of reference this is. Reference types:
         //
         //          (1) PHANTOMED - at least one end of the pointer cannot be located
@@ -1435,7 +1435,7 @@ namespace TelnoNia
         //
         //
 
-        public PointerPairs2 DeterminePointerPairType2(ObjectRow source, ObjectRow target)
+        public PointerPair DeterminePointerPairType(ObjectRow source, ObjectRow target)
         {
             // Pointer pairs are built only for a source that holds a pointer (indirection above
             // zero) whose value text is the target's address as "0x" plus eight uppercase hex
@@ -1447,7 +1447,7 @@ namespace TelnoNia
 
             // Starts as NORMAL; only the phantom tests below can add flags, and an exception part
             // way through still returns the pair built so far.
-            PointerPairs2 pp2 = new PointerPairs2(PointerPairType.NORMAL);
+            PointerPair pp2 = new PointerPair(PointerPairType.NORMAL);
 
             try
             {

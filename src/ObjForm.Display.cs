@@ -559,7 +559,7 @@ namespace TelnoNia
             if (!ShowAllPointerValuesAsArrow_)
                 return;
 
-            foreach (PointerPairs2 pp in PointerPairsList_)
+            foreach (PointerPair pp in PointerPairsList_)
             {
                 if (pp.Source_ == null || pp.Target_ == null)
                     continue;

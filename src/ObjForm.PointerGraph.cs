@@ -29,7 +29,7 @@ namespace TelnoNia
         /// Flags both ends of a pair as changed when the source row matches a ChangeSet_ entry by
         /// symbol, address and index. The match is by value, not by reference.
         /// </summary>
-        public PointerPairs2 UpdateChanged(ObjectRow source, ObjectRow target, PointerPairs2 pp)
+        public PointerPair UpdateChanged(ObjectRow source, ObjectRow target, PointerPair pp)
         {
             try
             {
@@ -65,7 +65,7 @@ namespace TelnoNia
         /// Reapplies a click to a freshly built pair when its source is in ClickSet_, so clicks
         /// survive a rebuild of the pointer graph.
         /// </summary>
-        public PointerPairs2 UpdateClicked(ObjectRow source, ObjectRow target, PointerPairs2 pp)
+        public PointerPair UpdateClicked(ObjectRow source, ObjectRow target, PointerPair pp)
         {
             try
             {
@@ -148,7 +148,7 @@ namespace TelnoNia
                             // order.
                             if (target.Sd_.Address_ == dmv.Dmi_.Ptr_ && source.ParentMemoryView_.HighlightBorder_)
                             {
-                                foreach (PointerPairs2 pp in PointerPairsList_)
+                                foreach (PointerPair pp in PointerPairsList_)
                                 {
                                     if (pp.Source_ == source && pp.Target_ == target)
                                         pp.Type_ |= PointerPairType.CLICKED;
@@ -331,9 +331,9 @@ namespace TelnoNia
             return Reduce(mapOut);
         }
 
-        public List<PointerPairs2> BuildPointerPairsList(Dictionary<ObjectRow, ObjectRow> adjList)
+        public List<PointerPair> BuildPointerPairsList(Dictionary<ObjectRow, ObjectRow> adjList)
         {
-            List<PointerPairs2> l = new List<PointerPairs2>();
+            List<PointerPair> l = new List<PointerPair>();
 
             try
             {
@@ -343,7 +343,7 @@ namespace TelnoNia
                     ObjectRow source = kvp.Key;
                     ObjectRow target = kvp.Value;
 
-                    PointerPairs2 pp = DeterminePointerPairType2(kvp.Key, kvp.Value);
+                    PointerPair pp = DeterminePointerPairType(kvp.Key, kvp.Value);
 
                     // Every pair in the adjacency list must classify as some pointer type.
                     Debug.Assert(pp.Type_ != PointerPairType.NULL);
@@ -373,7 +373,7 @@ namespace TelnoNia
                     // TargetInfoSet_ groups pairs by target address, because several sources can
                     // point at the same address.
                     if (!TargetInfoSet_.ContainsKey(target.Sd_.Address_))
-                        TargetInfoSet_.Add(target.Sd_.Address_, new Vector<PointerPairs2>());
+                        TargetInfoSet_.Add(target.Sd_.Address_, new Vector<PointerPair>());
 
                     TargetInfoSet_[target.Sd_.Address_].Push(pp);
 
@@ -393,11 +393,11 @@ namespace TelnoNia
         /// Reads the PointerPairsList_ field, not its argument. Callers must assign
         /// PointerPairsList_ first.
         /// </summary>
-        public void BuildClickedPPList(List<PointerPairs2> lstPointerPairs)
+        public void BuildClickedPPList(List<PointerPair> lstPointerPairs)
         {
-            ClickedPPList_ = new List<PointerPairs2>();
+            ClickedPPList_ = new List<PointerPair>();
 
-            foreach (PointerPairs2 pp in PointerPairsList_)
+            foreach (PointerPair pp in PointerPairsList_)
             {
                 // A pair counts as clicked when its source's right landing pad is pressed.
                 if (pp.Source_.RightLandingPad_.IsPressed_)
@@ -459,7 +459,7 @@ namespace TelnoNia
 
             try
             {
-                foreach (PointerPairs2 pp in PointerPairsList_)
+                foreach (PointerPair pp in PointerPairsList_)
                 {
                     if (pp.Target_.Sd_.Key_ == strTargetKey)
                     {
@@ -494,7 +494,7 @@ namespace TelnoNia
                 // collapsed subtree.
                 if (lstObjSources.Count == 0)
                 {
-                    foreach (PointerPairs2 pp in PointerPairsList_)
+                    foreach (PointerPair pp in PointerPairsList_)
                     {
                         ObjectRow objrow =
                             TreeFxn_.FindObjectRowByKey(pp.Target_.Sd_.Key_, objTarget.Tree_);
@@ -624,8 +624,8 @@ namespace TelnoNia
 
                 foreach(ObjectRow or in lstObjRowTargets)
                 {
-                    PointerPairs2 pp = ClickedPPList_.Find(
-                        delegate(PointerPairs2 s)
+                    PointerPair pp = ClickedPPList_.Find(
+                        delegate(PointerPair s)
                         {
                             // Rows are matched by ShowMeIndex_ and the view's Order_, not by
                             // reference.
@@ -685,7 +685,7 @@ namespace TelnoNia
             {
                 var lstObjRowTargets = this.CreateMemoryViewTargetList(mv);
 
-                foreach(PointerPairs2 pp in PointerPairsList_)
+                foreach(PointerPair pp in PointerPairsList_)
                 {
                     for(int i = 0; i < lstObjRowTargets.Count; i++)
                     {
@@ -766,7 +766,7 @@ namespace TelnoNia
             {
                 // Only the first pair with this source is flagged. AdjacencyList_ is keyed by
                 // source, so there is one pair per source.
-                foreach (PointerPairs2 pp in PointerPairsList_)
+                foreach (PointerPair pp in PointerPairsList_)
                 {
                     if (pp.Source_ == source)
                     {
@@ -879,7 +879,7 @@ namespace TelnoNia
                     unclickFromStack = unclickFromStack && (ClickedAddressStack_[lat].Count > 1);
                 }
 
-                foreach (PointerPairs2 pp in PointerPairsList_)
+                foreach (PointerPair pp in PointerPairsList_)
                 {
                     if (pp.Source_ == source && pp.Target_ == target)
                     {
@@ -1174,7 +1174,7 @@ namespace TelnoNia
                                     Tree t2 = TreeFxn_.FindTreeNodeByRealAddress(dmv_.Dmi_.Ptr_, dmv_.Tree_);
                                     if(t2 != null)
                                     {
-                                        foreach (PointerPairs2 pp in PointerPairsList_)
+                                        foreach (PointerPair pp in PointerPairsList_)
                                         {
                                             if (pp.Target_ == t2.Data_ && (pp.Type_ & PointerPairType.CLICKED) != 0)
                                                 pp.Type_ = pp.Type_ & ~PointerPairType.CLICKED;

@@ -30,7 +30,7 @@ namespace TelnoNia
             this.GlobalsMemTreeL_ = new List<MemoryView>();
             this.StringLitMemTreeL_ = new List<MemoryView>();
             this.WatchlistMemTreeL_ = new List<MemoryView>();
-            this.PointerPairsList_ = new List<PointerPairs2>();
+            this.PointerPairsList_ = new List<PointerPair>();
             this.AdjacencyList_ = new Dictionary<ObjectRow, ObjectRow>();
             this.CallStack_ = new List<CallstackInfo>();
             this.ClickedAddressStack_ = new Dictionary<uint, Vector<ObjectRow>>();

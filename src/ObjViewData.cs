@@ -108,13 +108,13 @@ namespace TelnoNia
     /// <summary>
     /// One pointer arrow: the row holding the pointer, the row it points at, and its flags.
     /// </summary>
-    public class PointerPairs2
+    public class PointerPair
     {
         public PointerPairType Type_;
         public ObjectRow Source_;
         public ObjectRow Target_;
 
-        public PointerPairs2(PointerPairType type)
+        public PointerPair(PointerPairType type)
         {
             Type_ = type;
             Source_ = null;

@@ -172,15 +172,15 @@ namespace TelnoNia.Tests
             MemoryView mainFrame = Frame(of, "main");
 
             // a local pointer to a heap block: an arrow from the stack view into the block's view
-            PointerPairs2 toHeap = of.PointerPairsList_.Single(pp => pp.Source_ == Row(mainFrame, "p"));
+            PointerPair toHeap = of.PointerPairsList_.Single(pp => pp.Source_ == Row(mainFrame, "p"));
             Assert.Same(Block(of, HeapNode), toHeap.Target_.ParentMemoryView_);
 
             // a.next points at b, within the frame
-            PointerPairs2 next = of.PointerPairsList_.Single(pp => pp.Source_.Sd_.Symbol_ == "next" && pp.Source_.ParentMemoryView_ == mainFrame);
+            PointerPair next = of.PointerPairsList_.Single(pp => pp.Source_.Sd_.Symbol_ == "next" && pp.Source_.ParentMemoryView_ == mainFrame);
             Assert.Equal("b", next.Target_.Sd_.Symbol_);
 
             // the global char pointer got a view of its string literal
-            PointerPairs2 literal = of.PointerPairsList_.Single(pp => pp.Source_ == Row(of.GlobalsMemTreeL_[0], "g_msg"));
+            PointerPair literal = of.PointerPairsList_.Single(pp => pp.Source_ == Row(of.GlobalsMemTreeL_[0], "g_msg"));
             DynamicMemoryView lit = (DynamicMemoryView)literal.Target_.ParentMemoryView_;
             Assert.True(lit.Dmi_.IsStringLiteral_);
             Assert.Equal(Literal, lit.Dmi_.Ptr_);
