@@ -295,7 +295,7 @@ namespace TelnoNia
 
         private void ScinSelectAll__Click(object sender, EventArgs e)
         {
-            FormSendMessage(TCM_.GetSelectedScinHandle(), Scintilla.SCI_SELECTALL, IntPtr.Zero, IntPtr.Zero); //SCI_SELECTALL
+            FormSendMessage(TCM_.GetSelectedScinHandle(), Scintilla.SCI_SELECTALL, IntPtr.Zero, IntPtr.Zero);
         }
 
         /// <summary>
@@ -354,8 +354,8 @@ namespace TelnoNia
                     TCM_.SetSelectedTabIndex(index);
                 }
                 IntPtr hWnd = TCM_.GetSelectedScinHandle();
-                FormSendMessage(hWnd, Scintilla.SCI_ENSUREVISIBLEENFORCEPOLICY, (IntPtr)(data.LineNumber - 1), IntPtr.Zero); //SCI_ENSUREVISIBLEENFORCEPOLICY
-                FormSendMessage(hWnd, Scintilla.SCI_GOTOLINE, (IntPtr)(data.LineNumber - 1), IntPtr.Zero); //SCI_GOTOLINE
+                FormSendMessage(hWnd, Scintilla.SCI_ENSUREVISIBLEENFORCEPOLICY, (IntPtr)(data.LineNumber - 1), IntPtr.Zero);
+                FormSendMessage(hWnd, Scintilla.SCI_GOTOLINE, (IntPtr)(data.LineNumber - 1), IntPtr.Zero);
             }
             catch (Exception ex)
             {
@@ -403,8 +403,8 @@ namespace TelnoNia
                 if (declaration.Trim() == "")
                 {
                     IntPtr hWnd = TCM_.GetSelectedScinHandle();
-                    int pos = FormSendMessage(hWnd, Scintilla.SCI_GETCURRENTPOS, IntPtr.Zero, IntPtr.Zero); //SCI_GETCURRENTPOS
-                    int line = FormSendMessage(hWnd, Scintilla.SCI_LINEFROMPOSITION, (IntPtr)pos, IntPtr.Zero); //SCI_LINEFROMPOSITION
+                    int pos = FormSendMessage(hWnd, Scintilla.SCI_GETCURRENTPOS, IntPtr.Zero, IntPtr.Zero);
+                    int line = FormSendMessage(hWnd, Scintilla.SCI_LINEFROMPOSITION, (IntPtr)pos, IntPtr.Zero);
                     int length = FormSendMessage(hWnd, 2350, (IntPtr)line, IntPtr.Zero); //SCI_LINELENGTH
                     byte[] lineText = GetLineText(length, line);
                     declaration = BytesToString(lineText, length);
@@ -477,7 +477,7 @@ namespace TelnoNia
 
         private void CDeclSelectAll__Click(object sender, EventArgs e)
         {
-            FormSendMessage(frmObjectView5.hWndCDecl_, Scintilla.SCI_SELECTALL, IntPtr.Zero, IntPtr.Zero); //SCI_SELECTALL
+            FormSendMessage(frmObjectView5.hWndCDecl_, Scintilla.SCI_SELECTALL, IntPtr.Zero, IntPtr.Zero);
         }
 
         private void CDeclClearAll__Click(object sender, EventArgs e)

@@ -80,12 +80,12 @@ namespace TelnoNia
                                 alpha = 0;
                                 // Marker 3 is the breakpoint marker throughout this file; symbol 0
                                 // is SC_MARK_CIRCLE.
-                                SendMessage(ti.ScinWin_.hwndScintilla_, Scintilla.SCI_MARKERDEFINE, (IntPtr)3, (IntPtr)alpha);            // SCI_MARKERDEFINE
-                                SendMessage(ti.ScinWin_.hwndScintilla_, Scintilla.SCI_MARKERSETFORE, (IntPtr)3, (IntPtr)markerColor);           // SCI_MARKERSETFORE
-                                SendMessage(ti.ScinWin_.hwndScintilla_, Scintilla.SCI_MARKERSETBACK, (IntPtr)3, (IntPtr)markerColor);                    // SCI_MARKERSETBACK
+                                SendMessage(ti.ScinWin_.hwndScintilla_, Scintilla.SCI_MARKERDEFINE, (IntPtr)3, (IntPtr)alpha);
+                                SendMessage(ti.ScinWin_.hwndScintilla_, Scintilla.SCI_MARKERSETFORE, (IntPtr)3, (IntPtr)markerColor);
+                                SendMessage(ti.ScinWin_.hwndScintilla_, Scintilla.SCI_MARKERSETBACK, (IntPtr)3, (IntPtr)markerColor);
                                 // SCI_MARKERADD takes the 0-based line, not the +1 value sent to
                                 // set_breakpoint.
-                                SendMessage(ti.ScinWin_.hwndScintilla_, Scintilla.SCI_MARKERADD, (IntPtr)bpInfo.LineNumber_, (IntPtr)3);         // SCI_MARKERADD  
+                                SendMessage(ti.ScinWin_.hwndScintilla_, Scintilla.SCI_MARKERADD, (IntPtr)bpInfo.LineNumber_, (IntPtr)3);
                             }
                         }
                     }
@@ -122,10 +122,10 @@ namespace TelnoNia
                             markerColor = IPAddress.HostToNetworkOrder(markColor);
                             markerColor >>= 8;
                             alpha = 0;
-                            SendMessage(ti.ScinWin_.hwndScintilla_, Scintilla.SCI_MARKERDEFINE, (IntPtr)3, (IntPtr)alpha);            // SCI_MARKERDEFINE
-                            SendMessage(ti.ScinWin_.hwndScintilla_, Scintilla.SCI_MARKERSETFORE, (IntPtr)3, (IntPtr)markerColor);           // SCI_MARKERSETFORE
-                            SendMessage(ti.ScinWin_.hwndScintilla_, Scintilla.SCI_MARKERSETBACK, (IntPtr)3, (IntPtr)markerColor);                    // SCI_MARKERSETBACK
-                            SendMessage(ti.ScinWin_.hwndScintilla_, Scintilla.SCI_MARKERADD, (IntPtr)bpInfo.LineNumber_, (IntPtr)3);         // SCI_MARKERADD  
+                            SendMessage(ti.ScinWin_.hwndScintilla_, Scintilla.SCI_MARKERDEFINE, (IntPtr)3, (IntPtr)alpha);
+                            SendMessage(ti.ScinWin_.hwndScintilla_, Scintilla.SCI_MARKERSETFORE, (IntPtr)3, (IntPtr)markerColor);
+                            SendMessage(ti.ScinWin_.hwndScintilla_, Scintilla.SCI_MARKERSETBACK, (IntPtr)3, (IntPtr)markerColor);
+                            SendMessage(ti.ScinWin_.hwndScintilla_, Scintilla.SCI_MARKERADD, (IntPtr)bpInfo.LineNumber_, (IntPtr)3);
                         }
                     }
                 }
@@ -219,11 +219,11 @@ namespace TelnoNia
                         markerColor = IPAddress.HostToNetworkOrder(markColor);
                         markerColor >>= 8;
                         alpha = 0;
-                        SendMessage(ti.ScinWin_.hwndScintilla_, Scintilla.SCI_MARKERDEFINE, (IntPtr)3, (IntPtr)alpha);            // SCI_MARKERDEFINE
+                        SendMessage(ti.ScinWin_.hwndScintilla_, Scintilla.SCI_MARKERDEFINE, (IntPtr)3, (IntPtr)alpha);
                         SendMessage(ti.ScinWin_.hwndScintilla_, 2244, (IntPtr)3, (IntPtr)alpha);
-                        SendMessage(ti.ScinWin_.hwndScintilla_, Scintilla.SCI_MARKERSETFORE, (IntPtr)3, (IntPtr)markerColor);           // SCI_MARKERSETFORE
-                        SendMessage(ti.ScinWin_.hwndScintilla_, Scintilla.SCI_MARKERSETBACK, (IntPtr)3, (IntPtr)markerColor);                    // SCI_MARKERSETBACK
-                        SendMessage(ti.ScinWin_.hwndScintilla_, Scintilla.SCI_MARKERADD, (IntPtr)line, (IntPtr)3);         // SCI_MARKERADD  
+                        SendMessage(ti.ScinWin_.hwndScintilla_, Scintilla.SCI_MARKERSETFORE, (IntPtr)3, (IntPtr)markerColor);
+                        SendMessage(ti.ScinWin_.hwndScintilla_, Scintilla.SCI_MARKERSETBACK, (IntPtr)3, (IntPtr)markerColor);
+                        SendMessage(ti.ScinWin_.hwndScintilla_, Scintilla.SCI_MARKERADD, (IntPtr)line, (IntPtr)3);
                     }
                 }
             }
