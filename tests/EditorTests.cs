@@ -25,7 +25,7 @@ namespace TelnoNia.Tests
             Assert.False(main.TCM_.IsDirtyAt(idx));
 
             // Comment the third line (caret put there as go-to-line does).
-            main.FormSendMessage(main.TCM_.GetSelectedScinHandle(), 2024, (IntPtr)2, IntPtr.Zero);
+            main.FormSendMessage(main.TCM_.GetSelectedScinHandle(), Scintilla.SCI_GOTOLINE, (IntPtr)2, IntPtr.Zero);
             main.CommentSelection();
             string commented = "int main() // café\r\n{\r\n\t//return 0;\r\n}\r\n";
             Assert.Equal(commented, Encoding.UTF8.GetString(main.GetText(idx)));
@@ -59,7 +59,7 @@ namespace TelnoNia.Tests
             string path = OpenProject(main, "int a;\nint b;\n");
             main.TCM_.AddNewTab(true, path, false, true, false);
             int idx = main.TCM_.GetSelectedTabIndex();
-            main.FormSendMessage(main.TCM_.GetSelectedScinHandle(), 2144, (IntPtr)10, IntPtr.Zero); //SCI_SETSELECTIONEND
+            main.FormSendMessage(main.TCM_.GetSelectedScinHandle(), Scintilla.SCI_SETSELECTIONEND, (IntPtr)10, IntPtr.Zero);
             main.CommentSelection();
             Assert.Equal("//int a;\n//int b;\n", Encoding.ASCII.GetString(main.GetText(idx)));
             main.UncommentSelection();
