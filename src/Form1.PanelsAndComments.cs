@@ -687,7 +687,7 @@ namespace TelnoNia
         /// FileContentsReplace into the local copy at FileStartPos, so the copy grows by the same
         /// amount as the editor.
         /// </summary>
-        public void ScintillaReplace(int startposition, int endposition, int FileStartPos, ref string FileContents, ref string StrReplace, ref string FileContentsReplace)
+        public unsafe void ScintillaReplace(int startposition, int endposition, int FileStartPos, ref string FileContents, ref string StrReplace, ref string FileContentsReplace)
         {
             try
             {
@@ -696,8 +696,10 @@ namespace TelnoNia
                 // target a line
                 FormSendMessage(hwndSelectedTab, SciMsg.SCI_SETTARGETSTART, (IntPtr)startposition, IntPtr.Zero);
                 FormSendMessage(hwndSelectedTab, SciMsg.SCI_SETTARGETEND, (IntPtr)endposition, IntPtr.Zero);
-                // replace with the modified text
-                FormSendMessage(hwndSelectedTab, SciMsg.SCI_REPLACETARGET, (IntPtr)StrReplace.Length, Marshal.StringToHGlobalAnsi(StrReplace));
+                // replace with the modified text, one byte per char as it was read
+                byte[] line = Array.ConvertAll(StrReplace.ToCharArray(), c => (byte)c);
+                fixed (byte* text = line)
+                    FormSendMessage(hwndSelectedTab, SciMsg.SCI_REPLACETARGET, (IntPtr)line.Length, (IntPtr)text);
                 // replace it in entire copy
                 FileContents = FileContents.Insert(FileStartPos, FileContentsReplace);
             }
@@ -808,7 +810,7 @@ namespace TelnoNia
         /// from the local copy at FileStartPos. The removed count must equal how much the editor
         /// text shrank, or later positions drift.
         /// </summary>
-        public void ScintillaUncomment(int startposition, int endposition, int FileStartPos, ref string FileContents, ref string StrReplace, ref string FileContentsReplace)
+        public unsafe void ScintillaUncomment(int startposition, int endposition, int FileStartPos, ref string FileContents, ref string StrReplace, ref string FileContentsReplace)
         {
             try
             {
@@ -817,8 +819,10 @@ namespace TelnoNia
                 // target a line
                 FormSendMessage(hwndSelectedTab, SciMsg.SCI_SETTARGETSTART, (IntPtr)startposition, IntPtr.Zero);
                 FormSendMessage(hwndSelectedTab, SciMsg.SCI_SETTARGETEND, (IntPtr)endposition, IntPtr.Zero);
-                // replace with the modified text
-                FormSendMessage(hwndSelectedTab, SciMsg.SCI_REPLACETARGET, (IntPtr)StrReplace.Length, Marshal.StringToHGlobalAnsi(StrReplace));
+                // replace with the modified text, one byte per char as it was read
+                byte[] line = Array.ConvertAll(StrReplace.ToCharArray(), c => (byte)c);
+                fixed (byte* text = line)
+                    FormSendMessage(hwndSelectedTab, SciMsg.SCI_REPLACETARGET, (IntPtr)line.Length, (IntPtr)text);
                 // replace it in entire copy
                 FileContents = FileContents.Remove(FileStartPos, FileContentsReplace.Length);
             }
@@ -833,7 +837,7 @@ namespace TelnoNia
         /// Same as the other overload, except the caller passes the exact number of characters
         /// removed from the line. Used by back-tab, where that count varies.
         /// </summary>
-        public void ScintillaUncomment(int startposition, int endposition, int FileStartPos, ref string FileContents, ref string StrReplace, int ReplaceLen)
+        public unsafe void ScintillaUncomment(int startposition, int endposition, int FileStartPos, ref string FileContents, ref string StrReplace, int ReplaceLen)
         {
             try
             {
@@ -842,8 +846,10 @@ namespace TelnoNia
                 // target a line
                 FormSendMessage(hwndSelectedTab, SciMsg.SCI_SETTARGETSTART, (IntPtr)startposition, IntPtr.Zero);
                 FormSendMessage(hwndSelectedTab, SciMsg.SCI_SETTARGETEND, (IntPtr)endposition, IntPtr.Zero);
-                // replace with the modified text
-                FormSendMessage(hwndSelectedTab, SciMsg.SCI_REPLACETARGET, (IntPtr)StrReplace.Length, Marshal.StringToHGlobalAnsi(StrReplace));
+                // replace with the modified text, one byte per char as it was read
+                byte[] line = Array.ConvertAll(StrReplace.ToCharArray(), c => (byte)c);
+                fixed (byte* text = line)
+                    FormSendMessage(hwndSelectedTab, SciMsg.SCI_REPLACETARGET, (IntPtr)line.Length, (IntPtr)text);
                 // replace it in entire copy
                 FileContents = FileContents.Remove(FileStartPos, ReplaceLen);
             }

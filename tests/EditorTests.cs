@@ -56,14 +56,15 @@ namespace TelnoNia.Tests
         public void CommentAndUncommentSelectionOverLinesWithLfEnds()
         {
             Form1 main = Start();
-            string path = OpenProject(main, "int a;\nint b;\n");
+            // The first line's "é" is two bytes in the editor and must come back unchanged.
+            string path = OpenProject(main, "int a; /* café */\nint b;\n");
             main.TCM_.AddNewTab(true, path, false, true, false);
             int idx = main.TCM_.GetSelectedTabIndex();
-            main.FormSendMessage(main.TCM_.GetSelectedScinHandle(), Scintilla.SCI_SETSELECTIONEND, (IntPtr)10, IntPtr.Zero);
+            main.FormSendMessage(main.TCM_.GetSelectedScinHandle(), Scintilla.SCI_SETSELECTIONEND, (IntPtr)22, IntPtr.Zero);
             main.CommentSelection();
-            Assert.Equal("//int a;\n//int b;\n", Encoding.ASCII.GetString(main.GetText(idx)));
+            Assert.Equal(Encoding.UTF8.GetBytes("//int a; /* café */\n//int b;\n"), main.GetText(idx));
             main.UncommentSelection();
-            Assert.Equal("int a;\nint b;\n", Encoding.ASCII.GetString(main.GetText(idx)));
+            Assert.Equal(Encoding.UTF8.GetBytes("int a; /* café */\nint b;\n"), main.GetText(idx));
         }
     }
 }
