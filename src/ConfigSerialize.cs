@@ -353,6 +353,7 @@ namespace TelnoNia
         {
             //Create the default values here
             CINColor_ = CIn_.DefaultColors();
+            CINDefault_ = CIn_.DefaultColors();
             lstTabs_ = new List<string>();
             projFile_ = String.Empty;
             posInfo_ = DefaultPosInfo();

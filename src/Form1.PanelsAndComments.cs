@@ -762,13 +762,17 @@ namespace TelnoNia
                     bool foundCommentText = false;
                     int backsCounted = 0;
                     int posFound = 0;
-                    // This counts '/' anywhere on the line and stops at the second one. The first
-                    // two slashes do not need to be adjacent.
+                    // This looks for two adjacent slashes after the line's leading blanks, where
+                    // Comment Selection puts them; any other character ends the search.
                     for (int i = 0; i < StrText.Length; i++)
                     {
                         if (StrText[i] == '/')
                         {
                             backsCounted++;
+                        }
+                        else if (backsCounted > 0 || (StrText[i] != ' ' && StrText[i] != '\t'))
+                        {
+                            break;
                         }
                         if (backsCounted == 2)
                         {

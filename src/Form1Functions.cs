@@ -702,11 +702,11 @@ namespace TelnoNia
                 PipeIo_ = new PipeIo(this);
                 PipeIoThread_ = new Thread(new ThreadStart(PipeIo_.Worker));
                 PipeIoThread_.Start();
-                // The thread is given 200 ms and is then polled until IsAlive is true before this
-                // returns.
+                // The thread is given 200 ms and is then polled until it has started before this
+                // returns; a worker that has already ended also counts as started.
                 System.Threading.Thread.Sleep(200);
                 do { }
-                while (!PipeIoThread_.IsAlive);
+                while ((PipeIoThread_.ThreadState & ThreadState.Unstarted) != 0);
             }
             catch (Exception e)
             {
@@ -724,9 +724,9 @@ namespace TelnoNia
                 PipePrompt_ = new PipePrompt(this);
                 PipePromptThread_ = new Thread(new ThreadStart(PipePrompt_.Worker));
                 PipePromptThread_.Start();
-                // Spins without sleeping until the new thread reports that it is alive.
+                // Spins without sleeping until the new thread has started (it may have ended).
                 do { }
-                while (!PipePromptThread_.IsAlive);
+                while ((PipePromptThread_.ThreadState & ThreadState.Unstarted) != 0);
             }
             catch (Exception e)
             {

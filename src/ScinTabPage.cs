@@ -155,7 +155,9 @@ namespace TelnoNia
         public void HandleCallTipAction(CallTipType ctt, string charAdded, long lPos, Keys keyData)
         {
             FunctionParams fp = GetLineFunction(HwndScin_, keyData);
-            string strCurrentSourceFileName = new FileInfo(TenaciousC_.ProjectSettings_.ProjectNameFullPath_).Directory.FullName;
+            // With no saved project there is no project directory; no project file then needs a
+            // temporary copy there.
+            string strCurrentSourceFileName = TenaciousC_.ProjectSettings_.ProjectNameFullPath_ == "" ? "" : new FileInfo(TenaciousC_.ProjectSettings_.ProjectNameFullPath_).Directory.FullName;
             if (charAdded == "(")
             {
                 if (CallTipForm_ != null)
@@ -246,6 +248,9 @@ namespace TelnoNia
                 {
                     ObjForm of = Parent_.Parent_.ObjFormManager_.ObjFormLst_[3];
                     TVMerged.Dock = DockStyle.Fill;
+                    // The new tree takes the place of the last one.
+                    foreach (TreeView old in of.Controls.OfType<TreeView>().ToList())
+                        old.Dispose();
                     of.Controls.Add(TVMerged);
                 }
                 tn = null;

@@ -989,8 +989,8 @@ namespace TelnoNia
         }
 
         /// <summary>
-        /// Finds the first file in lstRemaining whose contents contain the Find text. It always
-        /// reads cmbFind1_, the Find tab's box, whichever tab started the search. On success it
+        /// Finds the first file in lstRemaining whose contents contain the Find text. It reads the
+        /// box of the tab that started the search, as ScinFindNext does. On success it
         /// sets filename and returns true. On an empty list it returns false and leaves filename
         /// unchanged.
         /// </summary>
@@ -1001,7 +1001,7 @@ namespace TelnoNia
                 int index = -1;
                 foreach (string item in lstRemaining)
                 {
-                    index = IsStringInFile(item, ParseSpecials(cmbFind1_.Text));
+                    index = IsStringInFile(item, ParseSpecials(tabFind_.SelectedIndex == 0 ? cmbFind1_.Text : cmbFind2_.Text));
                     if (index != -1)
                     {
                         filename = item;

@@ -722,6 +722,9 @@ namespace TelnoNia
             {
                 // restore the default color
                 CInColor_ = Parent_.Parent_.TCColorDefault_;
+                // The selection colours are an array: the working scheme gets its own copy, so a
+                // colour picked later leaves the defaults unchanged.
+                CInColor_.clrSelected_ = (System.Drawing.Color[])CInColor_.clrSelected_.Clone();
                 Parent_.Parent_.TCColor_ = CInColor_;
                 // true reads from CInColor_, which now holds the defaults. -1 leaves clrArrayTemp_
                 // untouched.

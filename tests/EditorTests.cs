@@ -65,6 +65,9 @@ namespace TelnoNia.Tests
             Assert.Equal(Encoding.UTF8.GetBytes("//int a; /* café */\n//int b;\n"), main.GetText(idx));
             main.UncommentSelection();
             Assert.Equal(Encoding.UTF8.GetBytes("int a; /* café */\nint b;\n"), main.GetText(idx));
+            // lines that do not start with "//" keep their other slashes
+            main.UncommentSelection();
+            Assert.Equal(Encoding.UTF8.GetBytes("int a; /* café */\nint b;\n"), main.GetText(idx));
         }
     }
 }

@@ -62,6 +62,14 @@ namespace TelnoNia.Tests
                 Assert.Equal(CallTipType.AUTOCOMPLETE, p.Page.CallTipForm_.Type_);
                 // case is ignored: the comment's "Count" begins with "cou" too
                 Assert.Equal(new List<string> { "Count", "count", "counter" }, p.Page.CallTipForm_._itemList.OrderBy(w => w, StringComparer.Ordinal).ToList());
+
+                // a file opened with no project open
+                p.Main.ProjWin_.CloseCurrentProject();
+                p.Main.TCM_.AddNewTab(true, p.UtilPath, false, true, false);
+                p.Caret(SearchIntelliProgram.UtilC.Length);
+                p.Type("cou");
+                Assert.Equal(CallTipType.AUTOCOMPLETE, p.Page.CallTipForm_.Type_);
+                Assert.Equal(new List<string> { "count" }, p.Page.CallTipForm_._itemList);
             }
         }
 
@@ -118,6 +126,12 @@ namespace TelnoNia.Tests
                 Assert.Contains("add", names);
                 TreeNode point = global.Nodes.Cast<TreeNode>().First(n => n.Text == "point");
                 Assert.Equal(new List<string> { "x", "y" }, point.Nodes.Cast<TreeNode>().Select(n => n.Text).ToList());
+
+                // each member access shows the new parse in place of the last one
+                p.Caret(SearchIntelliProgram.EmptyLine8);
+                p.Type("s.");
+                p.Type("s.");
+                Assert.Single(p.Main.frmObjectView4.Controls.OfType<TreeView>());
             }
         }
 

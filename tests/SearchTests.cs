@@ -139,6 +139,21 @@ namespace TelnoNia.Tests
         }
 
         [Fact]
+        public void FindNextInTheProjectFromTheReplaceTabOpensTheFileThatHoldsTheText()
+        {
+            using (SearchIntelliProgram p = new SearchIntelliProgram(false))
+            {
+                p.Key(Keys.Control | Keys.H);
+                Ctl<TextBox>(p, "cmbFind1_").Text = "absent"; // left in the Find tab
+                Ctl<ComboBox>(p, "cmbLook2_").SelectedIndex = 1;
+                Ctl<ComboBox>(p, "cmbFind2_").Text = "a + b";
+                Ctl<Button>(p, "btnFindNext2_").PerformClick();
+                Assert.Equal(p.UtilPath, p.Main.TCM_.GetFileNameAt(p.Main.TCM_.GetSelectedTabIndex()));
+                Assert.Equal(SearchIntelliProgram.PosOf(SearchIntelliProgram.UtilC, "a + b"), SelStart(p));
+            }
+        }
+
+        [Fact]
         public void ReplaceAllInTheProjectRewritesFilesThatAreNotOpen()
         {
             using (SearchIntelliProgram p = new SearchIntelliProgram(false))

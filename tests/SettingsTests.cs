@@ -37,6 +37,12 @@ namespace TelnoNia.Tests
             Assert.Equal(8, Form1.SendMessage(main.TCM_.GetSelectedScinHandle(), 2121, IntPtr.Zero, IntPtr.Zero)); // SCI_GETTABWIDTH
             prefs.ThemeSettings_.cbScintillaTheme_.SelectedIndex = 1;
             Assert.Equal((ScintillaThemes)1, main.ScintillaTheme_);
+            // a colour picked after restoring the default colours leaves the defaults
+            System.Drawing.Color selected = main.TCColorDefault_.clrSelected_[0];
+            Call(prefs, "btnRestore__Click", null, EventArgs.Empty);
+            prefs.TCEnvironmentSettings_.StoreColor(11, System.Drawing.Color.Red); // the colour dialog's pick for row 11
+            Call(prefs, "btnRestore__Click", null, EventArgs.Empty);
+            Assert.Equal(selected, main.TCColor_.clrSelected_[0]);
             string inc = Path.Combine(Dir_, "inc");
             Directory.CreateDirectory(inc);
             File.WriteAllText(Path.Combine(inc, "answer.h"), "#define ANSWER 42\n");

@@ -441,19 +441,24 @@ namespace TelnoNia.Intellisense
                 {
                     String filePath = check.Path + ":" + check.IntelliName;
                     TreeNode[] nodes = xView.Nodes.Find(check.IntelliName, true);
-                    // Indexing [0] throws when there is no match. The catch below then ends the
-                    // loop, so later entries are not processed.
+                    // An entry whose name or referenced type is not in the tree is skipped, and
+                    // the later entries are still processed.
+                    if (nodes.Length == 0)
+                        continue;
                     TreeNode currentNode = nodes[0];
 
                     TreeNode[] bNodes = xView.Nodes.Find(check.Reference, true);
+                    if (bNodes.Length == 0)
+                        continue;
                     TreeNode bNode = bNodes[0];
                     TreeNode subNode1 = bNode;
 
                     foreach (TreeNode reader in subNode1.Nodes)
                     {
-                        TreeNode writerNode1 = (TreeNode)reader.Clone();
                         foreach (TreeNode someNode in nodes)
                         {
+                            // Each parent gets a clone of its own.
+                            TreeNode writerNode1 = (TreeNode)reader.Clone();
                             someNode.Nodes.Add(writerNode1);
 
                         }
@@ -533,14 +538,11 @@ namespace TelnoNia.Intellisense
 
                             TreeNode subNode = currentNode;
                             // Clones the members of the first matching type node under the local
-                            // node, so the local shows the members of its type.
+                            // node once, so the local shows the members of its type.
                             foreach (TreeNode reader in subNode.Nodes)
                             {
                                 TreeNode writerNode = (TreeNode)reader.Clone();
-                                foreach (TreeNode someNode in FoundNodes)
-                                {
-                                    pathNode.Nodes.Add(writerNode);
-                                }
+                                pathNode.Nodes.Add(writerNode);
                             }
                         }
 
